@@ -1,0 +1,16 @@
+using Assets.CyneTec.Unity3D.StandardClassesExtended;
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace Assets.CyneTec.Unity3D.Animations.EasingFunction
+{
+    /// <summary>
+    /// Controls which end of a transition the easing applies to.
+    /// </summary>
+    public enum EasingMode
+    {
+        EaseIn,
+        EaseOut,
+        EaseInOut,
+        EaseOutIn
+    };
+}

@@ -1,0 +1,22 @@
+using Assets.CyneTec.Unity3D.StandardClassesExtended;
+using NGUI.Scripts.Internal;
+using System.Collections.Generic;
+using UnityEngine;
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace Assets.CyneTec.Unity3D.Input {
+	/// <summary>
+	/// Kinds of pointer events.
+	/// </summary>
+	public enum PointerActionEnum {
+		Down, 
+		Up, 
+		Move, 
+	}
+
+	/// <summary>
+	/// Raised with the list of pointers involved in a manipulation.
+	/// </summary>
+	public delegate void ManipulatedEventHandler(object sender, List<Pointer> args);
+
+}

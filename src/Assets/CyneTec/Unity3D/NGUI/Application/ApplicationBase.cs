@@ -1,0 +1,54 @@
+using Assets.CyneTec.Unity3D.NGUI.Pages;
+using Assets.CyneTec.Unity3D.Pages;
+using UnityEngine;
+
+namespace Assets.CyneTec.Unity3D.NGUI.Application
+{
+    /// <summary>
+    /// Entry point for NGUI apps. It supplies the NGUI navigation controller, button components and
+    /// start page.
+    /// </summary>
+    public abstract class ApplicationBase : global::Assets.CyneTec.Unity3D.Application.EntryPointBase
+    {
+        public global::Assets.CyneTec.Unity3D.NGUI.Pages.PageBase StartPage;
+
+        protected override void Start()
+        {
+            base.Start();
+            // Without a splash screen, the app counts as started once the start page has loaded.
+            if (!ShowSplashScreen)
+            {
+                StartPage.OnPageLoaded += (sender, args) => OnAppStarted();
+            }
+        }
+
+        public override void OnAppStarted()
+        {
+            base.OnAppStarted();
+            // Pop-ups are shown only after the base start handling has run.
+            InitAppNotifyManager.ShowPopUps();
+        }
+
+        public override NavigationControllerBase InitNavigationController()
+        {
+            // StartPage must already be set, in the inspector or through SetStartPage.
+            NavigationController = new global::Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController(this.StartPage);
+            return NavigationController;
+        }
+
+        public override UIButtonSimpleBase CreateUiButtonSimple(GameObject go)
+        {
+            return go.AddComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonSimple>();
+        }
+
+        public override UIButtonLockableBase CreateUiButtonLockable(GameObject go)
+        {
+            return go.AddComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonLockable>();
+        }
+
+        public override void SetStartPage(GameObject startPageGo)
+        {
+            StartPage = startPageGo.GetComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.PageBase>();
+        }
+    }
+}

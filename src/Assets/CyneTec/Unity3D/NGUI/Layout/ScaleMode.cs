@@ -1,0 +1,14 @@
+using Assets.CyneTec.Unity3D.StandardClassesExtended.MathExtender;
+
+namespace Assets.CyneTec.Unity3D.NGUI.Layout {
+	/// <summary>
+	/// Chooses which dimension drives scaling.
+	/// </summary>
+	public enum ScaleMode {
+		ScreenWidth,
+		ScreenHeight,
+		MinOfWidthAndHeight,
+		MaxOfWidthAndHeight,
+		BasedOnOtherWidgetKeepingRatio
+	};
+}

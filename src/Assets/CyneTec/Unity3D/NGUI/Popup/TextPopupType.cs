@@ -1,0 +1,14 @@
+using Assets.CyneTec.Unity3D.NGUI.ContainersLayout;
+using NGUI.Scripts.Internal;
+using UnityEngine;
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace Assets.CyneTec.Unity3D.NGUI.Popup {
+	/// <summary>
+	/// Chooses between a full-screen popup and a centered popup.
+	/// </summary>
+	public enum TextPopupType { 
+		FullScreenPopup,
+		CenteredPopup
+	}
+}

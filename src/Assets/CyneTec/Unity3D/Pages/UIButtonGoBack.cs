@@ -1,0 +1,25 @@
+using Assets.CyneTec.Unity3D.Application;
+
+namespace Assets.CyneTec.Unity3D.Pages
+{
+    public class UIButtonGoBack : UIButtonNavigationBase
+    {
+        protected override void Start()
+        {
+            base.Start();
+            
+            // The load type is read at click time, so changes to LoadTypy after Start still apply.
+            Click += (sender, args) =>
+                    {
+						if (LoadTypyDefault)
+						{
+							ApplicationBase.NavigationController.GoBack(ApplicationBase.Current.LoadTypeBase);
+						}
+						else
+						{
+							ApplicationBase.NavigationController.GoBack(LoadTypy);
+						}                        
+                    };
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Assets.CyneTec.Unity3D.Application;
+
+namespace Assets.CyneTec.Unity3D.Pages
+{
+    public class UIButtonGoHome : UIButtonNavigationBase
+    {
+        protected override void Start()
+        {
+            base.Start();
+
+            // Clears all pop-ups and returns to the first page with the chosen or default load
+            // type.
+            Click += (sender, args) =>
+            {
+				if (LoadTypyDefault)
+				{
+					ApplicationBase.NavigationController.GoToStartPage(
+						ApplicationBase.Current.LoadTypeBase);
+				}
+				else
+				{
+					ApplicationBase.NavigationController.GoToStartPage(
+						LoadTypy);					
+				}
+            };
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using Assets.CyneTec.Unity3D;
+using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.DataContracts;
+using Assets.CyneTec.Unity3D.NativePlugins;
+using Assets.CyneTec.Unity3D.Pages;
+using Assets.CyneTec.Unity3D.ResourcesHelpers;
+using Assets.Scripts.NavigationArguments;
+using Assets.Scripts.Pages.Settings;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+using Screen = UnityEngine.Screen;
+
+namespace Assets.Scripts.Pages
+{
+	/// <summary>
+	/// Menu Page  
+	/// </summary>
+	public class MenuPage : PageBase
+	{
+		#region Constants
+
+		/// <summary>
+		/// Used when the play button is the only button left, so it can be moved to the centre.
+		/// </summary>
+		private const int ButtonPlaySingleOffset = -48;
+
+		#endregion Constants
+
+		#region Fields
+
+		public Transform ButtonPlay;
+		public GameObject ButtonMoreGames;
+    	public GameObject ButtonBuyFullVersion;
+
+        public UISprite ButtonPlaySprite;
+        public UISprite ButtonMoreGamesSprite;
+        public UISprite ButtonBuyFullVersionSprite;
+
+		public PageBase PuzzleSelectionPage;
+		public PageBase GameMenuPage;
+
+		#endregion Fields
+
+		#region Properties
+
+		#endregion Properties
+
+		#region Methods
+
+		protected override void Start()
+		{
+			// Without a current application, none of the buttons are hooked up, including play.
+			if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current != null)
+			{
+				if (!Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.ShowExternalLinks)
+				{
+					ButtonMoreGames.SetActive(false);
+				}
+				else
+				{
+					ButtonMoreGames.GetComponent<UIButtonLockable>().Click += ShowMoreGames;
+				}
+
+				if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion)
+				{
+					ButtonBuyFullVersion.SetActive(false);
+				}
+
+				if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion &&
+					!Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.ShowExternalLinks)
+				{
+					ButtonPlay.localPosition = new Vector2(0, ButtonPlaySingleOffset);
+				}
+
+				UIEventListener.Get(ButtonPlay.gameObject).onClick += OnPlayButtonClicked;
+			}
+
+			base.Start();
+		}
+
+		public override void OnNavigatedTo(object arg)
+		{
+			base.OnNavigatedTo(arg);
+			FlurryAgent.Instance.logEvent("MainActivity");
+		}
+
+
+
+		private void ShowMoreGames(object sender, EventArgs args)
+		{
+			ResetButtonsColors(); //Android fix
+			new NativePluginFactory().GetNativePlugin().ShowPublisherApps();
+		}
+
+		//Android fix
+		private void ResetButtonsColors()
+		{
+			ButtonBuyFullVersionSprite.color = Color.white;
+			ButtonMoreGamesSprite.color = Color.white;
+			ButtonPlaySprite.color = Color.white;
+		}
+
+		private void OnPlayButtonClicked(GameObject go)
+		{
+			// The first element of the reward activity decides the route: above zero goes straight
+			// to the game menu; otherwise the puzzle selection page opens first, with a callback
+			// that then goes to the game menu.
+			var raward = OptionsProvider.GetCurrentRewardActivity();
+
+			var is_playing = raward[0] > 0;
+
+			if (is_playing)
+			{
+				ApplicationBase.NavigationController.NavitageTo(GameMenuPage);
+			}
+			else
+			{
+				Action action = () => { ApplicationBase.NavigationController.NavitageTo(GameMenuPage); };
+				ApplicationBase.NavigationController.NavitageTo(PuzzleSelectionPage, action);
+			}
+		}
+		#endregion Methods
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace Boomlagoon.JSON {
+	/// <summary>
+	/// The kinds of value a JSON value can hold.
+	/// </summary>
+	public enum JSONValueType {
+		String,
+		Number,
+		Object,
+		Array,
+		Boolean,
+		Null
+	}
+}

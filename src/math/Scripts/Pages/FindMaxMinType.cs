@@ -1,0 +1,13 @@
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace math.Scripts.Pages
+{
+	/// <summary>
+	/// Selects whether the player picks the smallest or the largest number.
+	/// </summary>
+	public enum FindMaxMinType
+	{
+		min,
+		max
+	}
+}
