@@ -2,7 +2,7 @@ using System;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.Pages;
-using math.Scripts.Application;
+using static math.Scripts.Application;
 using math.Scripts.Pages.Rewards;
 using UnityEngine;
 using NGUI.Scripts.UI;

@@ -1,14 +1,15 @@
-namespace Assets.Scripts.Pages
+namespace math.Scripts.Pages
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
+    using Assets.CyneTec.Unity3D.Analytics;
     using Assets.CyneTec.Unity3D.Animations;
     using Assets.CyneTec.Unity3D.Animations.EasingFunction;
     using Assets.CyneTec.Unity3D.Application;
-    using Assets.CyneTec.Unity3D.Pages;
-    using Assets.Scripts.Pages.Settings;
+    using Assets.CyneTec.Unity3D.NGUI.Pages;
+    using math.Scripts.Pages.Settings;
 
     using UnityEngine;
 
@@ -86,7 +87,7 @@ namespace Assets.Scripts.Pages
         public override void OnNavigatedToCompleted()
         {
             base.OnNavigatedToCompleted();
-            ApplicationBase.Current.PromoNotifyManager.ShowPopUps();
+            EntryPointBase.Current.PromoNotifyManager.ShowPopUps();
             this.SetCheckMarks();
         }
 
@@ -107,13 +108,13 @@ namespace Assets.Scripts.Pages
         {
             base.Start();
 
-            if (((Application)ApplicationBase.Current).LeapFrog)
+            if (((Application)EntryPointBase.Current).LeapFrog)
             {
                 this.HomeButton.SetActive(false);
             }
 
-            this.MaxButton.Click += (sender, args) => ApplicationBase.NavigationController.NavitageTo(this.MinMaxPage, FindMaxMinPage.GameType.Max);
-            this.MinButton.Click += (sender, args) => ApplicationBase.NavigationController.NavitageTo(this.MinMaxPage, FindMaxMinPage.GameType.Min);
+            this.MaxButton.Click += (sender, args) => EntryPointBase.NavigationController.NavitageTo(this.MinMaxPage, FindMaxMinType.max);
+            this.MinButton.Click += (sender, args) => EntryPointBase.NavigationController.NavitageTo(this.MinMaxPage, FindMaxMinType.min);
         }
 
         /// <summary>

@@ -1,11 +1,11 @@
-namespace Assets.Scripts.Pages
+namespace math.Scripts.Pages
 {
     using System.Collections;
 
     using Assets.CyneTec.Unity3D.Application;
-    using Assets.CyneTec.Unity3D.Pages;
-    using Assets.Scripts.Pages.Rewards;
-    using Assets.Scripts.Pages.Settings;
+    using Assets.CyneTec.Unity3D.NGUI.Pages;
+    using math.Scripts.Pages.Settings;
+    using math.Scripts.TasksManagers;
 
     using UnityEngine;
 
@@ -20,19 +20,30 @@ namespace Assets.Scripts.Pages
         private const float DelayForReward = 1f;
 
         /// <summary>
-        /// The puzzle assembly page.
-        /// </summary>
-        public PuzzleAssemblyPage PuzzleAssemblyPage;
-
-        /// <summary>
-        /// The puzzle selection page.
-        /// </summary>
-        public PuzzleSelectionPage PuzzleSelectionPage;
-
-        /// <summary>
         /// The activity index.
         /// </summary>
         public int ActivityIndex;
+
+        /// <summary>
+        /// The tasks of this game (an asset); in module mode a Modulario one.
+        /// </summary>
+        public MathGameTasksManager MathGameTasksManager;
+
+        /// <summary>
+        /// Seconds between the page being shown and its spoken assignment.
+        /// </summary>
+        public float IntroDelayVo = 1f;
+
+        /// <summary>
+        /// The page's navigation buttons (back, settings), which the tasks manager may hide.
+        /// </summary>
+        public GameObject[] NavigationButtons = new GameObject[0];
+
+        public override void OnNavigatedTo(object arg)
+        {
+            base.OnNavigatedTo(arg);
+            MathGameTasksManager.SetNavigationButtons(NavigationButtons, gameObject.scene);
+        }
 
         /// <summary>
         /// The show reward.
@@ -51,6 +62,8 @@ namespace Assets.Scripts.Pages
             {
                 Application.AppOptions.SetCurrentRewardActivity(this.ActivityIndex, false);
             }
+            // The game is won: in module mode this reports the exercise to the host app.
+            MathGameTasksManager.OnGameFinish();
         }
 
         /// <summary>
@@ -62,22 +75,12 @@ namespace Assets.Scripts.Pages
         private IEnumerator DelayedAction()
         {
             yield return new WaitForSeconds(DelayForReward);
-            // A true result means the puzzle is finished, so the selection page is shown with an
-            // action that leads on to the assembly page.
-            var isComplete = this.PuzzleAssemblyPage.LoadCurrentRewardProgress(0);
-            if (isComplete)
+            // The puzzle pages plug in here once they are joined: the reward then leads to the
+            // assembly page (or, when the puzzle is finished, to the selection page). Until then
+            // the game goes back to the game menu, which shows the new check mark.
+            if (EntryPointBase.NavigationController.CanGoBack())
             {
-                System.Action newAction = () => ApplicationBase.NavigationController.NavitageTo(this.PuzzleAssemblyPage);
-
-                ApplicationBase.NavigationController.NavitageTo(this.PuzzleSelectionPage, newAction);
-                // Takes the page just before the selection page out of the back stack and shifts
-                // the current index down by one to keep it pointing at the selection page.
-                NavigationController.Pages.RemoveAt(NavigationController.CurrentPageIndex - 1);
-                --NavigationController.CurrentPageIndex;
-            }
-            else
-            {
-                ApplicationBase.NavigationController.NavitageTo(this.PuzzleAssemblyPage);
+                EntryPointBase.NavigationController.GoBack();
             }
         }
     }

@@ -1,17 +1,18 @@
 using System;
 using Assets.CyneTec.Unity3D;
+using Assets.CyneTec.Unity3D.Analytics;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.DataContracts;
 using Assets.CyneTec.Unity3D.NativePlugins;
-using Assets.CyneTec.Unity3D.Pages;
+using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.ResourcesHelpers;
-using Assets.Scripts.NavigationArguments;
-using Assets.Scripts.Pages.Settings;
+using math.Scripts.Pages.Settings;
+using NGUI.Scripts.Internal;
+using NGUI.Scripts.UI;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Screen = UnityEngine.Screen;
 
-namespace Assets.Scripts.Pages
+namespace math.Scripts.Pages
 {
 	/// <summary>
 	/// Menu Page  
@@ -51,9 +52,9 @@ namespace Assets.Scripts.Pages
 		protected override void Start()
 		{
 			// Without a current application, none of the buttons are hooked up, including play.
-			if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current != null)
+			if (EntryPointBase.Current != null)
 			{
-				if (!Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.ShowExternalLinks)
+				if (!EntryPointBase.Current.ShowExternalLinks)
 				{
 					ButtonMoreGames.SetActive(false);
 				}
@@ -62,13 +63,13 @@ namespace Assets.Scripts.Pages
 					ButtonMoreGames.GetComponent<UIButtonLockable>().Click += ShowMoreGames;
 				}
 
-				if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion)
+				if (EntryPointBase.Current.IsFullVersion)
 				{
 					ButtonBuyFullVersion.SetActive(false);
 				}
 
-				if (Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion &&
-					!Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.ShowExternalLinks)
+				if (EntryPointBase.Current.IsFullVersion &&
+					!EntryPointBase.Current.ShowExternalLinks)
 				{
 					ButtonPlay.localPosition = new Vector2(0, ButtonPlaySingleOffset);
 				}
@@ -108,16 +109,17 @@ namespace Assets.Scripts.Pages
 			// that then goes to the game menu.
 			var raward = OptionsProvider.GetCurrentRewardActivity();
 
-			var is_playing = raward[0] > 0;
+			// Until the puzzle pages are joined the scene has none, and Play goes to the game menu.
+			var is_playing = raward[0] > 0 || PuzzleSelectionPage == null;
 
 			if (is_playing)
 			{
-				ApplicationBase.NavigationController.NavitageTo(GameMenuPage);
+				EntryPointBase.NavigationController.NavitageTo(GameMenuPage);
 			}
 			else
 			{
-				Action action = () => { ApplicationBase.NavigationController.NavitageTo(GameMenuPage); };
-				ApplicationBase.NavigationController.NavitageTo(PuzzleSelectionPage, action);
+				Action action = () => { EntryPointBase.NavigationController.NavitageTo(GameMenuPage); };
+				EntryPointBase.NavigationController.NavitageTo(PuzzleSelectionPage, action);
 			}
 		}
 		#endregion Methods

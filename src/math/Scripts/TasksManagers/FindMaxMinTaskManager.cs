@@ -20,7 +20,7 @@ namespace math.Scripts.TasksManagers
         public virtual FindMaxMinType GetGameType(object arg)
         {
             // Any argument other than "min" selects Max, and a null arg throws.
-            return arg.ToString().Equals("min") ? FindMaxMinType.Min : FindMaxMinType.Max;
+            return arg.ToString().Equals("min") ? FindMaxMinType.min : FindMaxMinType.max;
         }
 
         public virtual int GetBalloonsCount(int index)

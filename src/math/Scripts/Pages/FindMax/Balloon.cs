@@ -1,6 +1,7 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
+using EasingFunction = Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.UI;
 using UnityEngine;

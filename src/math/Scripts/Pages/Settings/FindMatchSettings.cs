@@ -2,7 +2,7 @@ using System;
 using Assets.CyneTec.Unity3D.Analytics;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.Popup;
-using math.Scripts.Application;
+using static math.Scripts.Application;
 using UnityEngine;
 
 namespace math.Scripts.Pages.Settings

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace  Assets.Scripts.Localizer {
+namespace Assets.CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer {
 	public class AppLocalizer : MonoBehaviour {
 		public static string DefaultLocalizationName = "Default";
 

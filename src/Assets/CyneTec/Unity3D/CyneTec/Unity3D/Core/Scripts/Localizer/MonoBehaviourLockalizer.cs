@@ -1,7 +1,9 @@
-namespace Assets.Scripts.Localizer {
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+
+namespace Assets.CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer {
 
 	// ReSharper disable once CheckNamespace
-	using CyneTec.Unity3D.Application;
+	using Assets.CyneTec.Unity3D.Application;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -28,11 +30,20 @@ namespace Assets.Scripts.Localizer {
 
 		private void OnEnable()
 		{
+			Init();
+		}
+
+		/// <summary>
+		/// Applies the value again; the application calls it on every lockalizer after a language
+		/// change.
+		/// </summary>
+		public void Init()
+		{
 			if (AppLocalizer == null)
 			{
 				// This falls back to the AppLocalizer on the application object, so
-				// ApplicationBase.Current must already be set.
-				AppLocalizer = ApplicationBase.Current.gameObject.GetComponent<AppLocalizer>();
+				// EntryPointBase.Current must already be set.
+				AppLocalizer = EntryPointBase.Current.gameObject.GetComponent<AppLocalizer>();
 			}
 			if (TargetMonoBehaviour == null || string.IsNullOrEmpty(TargetField))
 			{
