@@ -11,9 +11,9 @@ namespace NGUI.Scripts.Interaction
 
         public int group;
         public List<EventDelegate> onChange = new List<EventDelegate>();
-        public bool isOn;
+        public bool isOn; // the state, a field so that prefab clones keep it
 
-        /// <summary>A change turns the group's other toggles off, then raises onChange.</summary>
+        /// <summary>A change turns the group's other toggles off (destroyed ones dropped), then raises onChange.</summary>
         public bool value
         {
             get { return isOn; }
@@ -22,6 +22,7 @@ namespace NGUI.Scripts.Interaction
                 if (isOn == value)
                     return;
                 isOn = value;
+                Active.RemoveAll(t => t == null);
                 if (value && group != 0)
                     foreach (var other in Active.ToArray())
                         if (other != this && other.group == group)

@@ -56,7 +56,7 @@ namespace NGUI.Scripts.UI
                 Panels.RemoveAll(p => p == null);
                 var max = 0;
                 foreach (var p in Panels)
-                    max = Mathf.Max(max, p.depth);
+                    max = System.Math.Max(max, p.depth);
                 return max + 1;
             }
         }
