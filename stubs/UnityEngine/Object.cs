@@ -182,7 +182,7 @@ namespace UnityEngine
                 for (int i = 0; i < source.Length; i++)
                 {
                     object item;
-                    if (TryCopyValue(source.GetValue(i), elementType, map, out item)) array.SetValue(item, i);
+                    array.SetValue(TryCopyValue(source.GetValue(i), elementType, map, out item) ? item : source.GetValue(i), i);
                 }
                 copy = array;
                 return true;
@@ -194,7 +194,7 @@ namespace UnityEngine
                 foreach (var element in (IList)value)
                 {
                     object item;
-                    list.Add(TryCopyValue(element, elementType, map, out item) ? item : null);
+                    list.Add(TryCopyValue(element, elementType, map, out item) ? item : element);
                 }
                 copy = list;
                 return true;
