@@ -13,6 +13,8 @@ namespace math.Scripts.Pages
 
     using UnityEngine;
 
+    using Application = math.Scripts.Application;
+
     /// <summary>
     /// The game menu page.
     /// </summary>

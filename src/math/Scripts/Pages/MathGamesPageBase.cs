@@ -9,6 +9,8 @@ namespace math.Scripts.Pages
 
     using UnityEngine;
 
+    using Application = math.Scripts.Application;
+
     /// <summary>
     /// The math games page base.
     /// </summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using math.Scripts.Pages.Settings;
+using math.Scripts.TasksManagers;
 using NGUI.Scripts.UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
