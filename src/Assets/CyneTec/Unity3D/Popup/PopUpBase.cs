@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using UnityEngine;
+using EasingFunction = Assets.CyneTec.Unity3D.Animations.EasingFunction;
 
 namespace Assets.CyneTec.Unity3D.Popup
 {

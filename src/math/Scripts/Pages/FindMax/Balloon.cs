@@ -4,6 +4,7 @@ using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.UI;
 using UnityEngine;
+using EasingFunction = Assets.CyneTec.Unity3D.Animations.EasingFunction;
 
 namespace math.Scripts.Pages.FindMax
 {

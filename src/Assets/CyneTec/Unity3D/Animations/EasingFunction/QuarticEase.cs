@@ -1,0 +1,10 @@
+namespace Assets.CyneTec.Unity3D.Animations.EasingFunction
+{
+    public class QuarticEase : EasingFunctionBase
+    {
+        protected override double EaseInCore(double t)
+        {
+            return t * t * t * t;
+        }
+    }
+}
