@@ -5,7 +5,10 @@ using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.HandHint.Drag;
 using Assets.CyneTec.Unity3D.Popup;
+using math.Scripts.Pages.FindMax;
+using math.Scripts.Pages.FindSolution;
 using math.Scripts.Pages.Menu;
+using NGUI.Scripts.UI;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -97,27 +100,49 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void AutoReverse_GoesToToAndBackToFrom_AndStopInCompletedRemovesTheStoryboard()
+        public void AnswerController_BouncesUpAndBack_OncePerTap()
         {
-            // As AnswerController: rise 20 and come back; Balloon stops the storyboard in Completed.
-            var gameObject = new GameObject("answer");
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            var rise = new DoubleAnimation { From = 100f, To = 120f, AutoReverse = true, Duration = TimeSpan.FromMilliseconds(100), EasingFunction = new CubicEase { EasingMode = EasingMode.EaseOut } };
-            var values = new List<float>();
-            rise.Tick += value => values.Add((float)value);
-            var completed = 0;
-            storyboard.Children.Add(rise);
-            storyboard.Completed += (sender, args) => { completed++; storyboard.Stop(); };
+            var answer = new GameObject("answer").AddComponent<AnswerController>();
+            answer.Text = answer.gameObject.AddComponent<UILabel>();
+            answer.Text.text = "7";
+            answer.Transform = answer.transform;
+            answer.Transform.localPosition = new Vector2(5, 100);
+            var taps = new List<string>();
+            var done = 0;
+            answer.Click = text => { taps.Add(text); return () => done++; };
 
-            storyboard.Begin();
-            EngineHost.Run(0.15f);
-            Assert.Equal(0, completed);
-            EngineHost.Run(0.5f);
+            answer.gameObject.SendMessage("OnClick");
+            EngineHost.Run(0.1f);
+            Assert.Equal(120f, answer.Transform.localPosition.y, 1);
+            answer.gameObject.SendMessage("OnClick");
+            EngineHost.Run(0.2f);
 
-            Assert.Equal(1, completed);
-            Assert.True(values.Max() > 119f);
-            Assert.Equal(100f, values.Last());
-            Assert.Null(gameObject.GetComponent<Storyboard>());
+            // AutoReverse ends exactly at From; the tap during the bounce was ignored.
+            Assert.Equal(new Vector3(5, 100, 0), answer.Transform.localPosition);
+            Assert.Equal(new[] { "7" }, taps);
+            Assert.Equal(1, done);
+            answer.gameObject.SendMessage("OnClick");
+            Assert.Equal(2, taps.Count);
+        }
+
+        [Fact]
+        public void Balloon_BobsUntilMovedUp_ThenCallsBackOnceAndDropsItsStoryboard()
+        {
+            var balloon = new GameObject("balloon").AddComponent<Balloon>();
+            balloon.Loop(0, 10);
+            EngineHost.Run(4f);
+            Assert.Equal(10f, balloon.transform.localPosition.y, 2);
+            EngineHost.Run(4f);
+            Assert.Equal(0f, balloon.transform.localPosition.y, 2);
+
+            var arrived = 0;
+            balloon.MoveUp(300, () => arrived++);
+            EngineHost.Run(2f);
+
+            Assert.Equal(300f, balloon.transform.localPosition.y);
+            Assert.Equal(1, arrived);
+            // Its Completed handler stops the storyboard, which removes it.
+            Assert.Null(balloon.GetComponent<Storyboard>());
         }
 
         [Fact]
