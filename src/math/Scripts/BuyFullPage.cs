@@ -4,7 +4,6 @@ using Assets.CyneTec.Unity3D.FullVersionHelper;
 using Assets.CyneTec.Unity3D.NGUI.Application;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.Popup;
-using Assets.CyneTec.Unity3D.Utils;
 
 namespace math.Scripts
 {

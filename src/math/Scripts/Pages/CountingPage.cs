@@ -1,5 +1,4 @@
 using Assets.CyneTec.Unity3D.Analytics;
-using Assets.CyneTec.Unity3D.Extensions;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using math.Scripts.Pages.FindSolution;
 using math.Scripts.Pages.Settings;

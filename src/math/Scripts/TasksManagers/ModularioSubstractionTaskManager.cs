@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Boomlagoon.JSON;
 using math.Scripts.Pages;
 using math.Scripts.Pages.Settings;

@@ -129,7 +129,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 
         protected virtual void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.Escape))
             {
                 if (!EntryPointBase.NavigationController.CanGoBack())
                 {

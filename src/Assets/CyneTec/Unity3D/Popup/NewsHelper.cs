@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.Controllers;
 using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.Pages;
 using Boomlagoon.JSON;

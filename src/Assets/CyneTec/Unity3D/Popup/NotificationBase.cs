@@ -1,5 +1,4 @@
 using System;
-using Assets.CyneTec.Unity3D.Controllers;
 using Assets.CyneTec.Unity3D.LocalStorage;
 using Assets.CyneTec.Unity3D.Pages;
 using Boomlagoon.JSON;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.CyneTec.Unity3D.Controllers;
 
 namespace Assets.CyneTec.Unity3D.Popup
 {

@@ -1,4 +1,3 @@
-using NGUI.Scripts.GUIHelpers.NGUIForms;
 using NGUI.Scripts.Internal;
 using UnityEngine;
 using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;

@@ -23,7 +23,7 @@ namespace Assets.CyneTec.Unity3D.Popup
             get { return PopUpLayout.transform; }
         }
 
-        public virtual void SetButtonsCount(int count, bool okButtonLeft)
+        public virtual void SetButtonsCount(int count, bool okButtonLeft = false)
         {
         }
 

@@ -1,6 +1,3 @@
-using Assets.Cynetec.Unity3D.NGUIHelpers.NGUIForms;
-using Assets.Cynetec.Unity3D.NGUIHelpers.NGUILateralTexture;
-using NGUI.Scripts.GUIHelpers.NGUIForms;
 using NGUI.Scripts.Internal;
 using UnityEngine;
 using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;

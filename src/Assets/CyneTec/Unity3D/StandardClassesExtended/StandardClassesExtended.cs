@@ -36,7 +36,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
         {
             if (obj != null)
             {
-                if (Application.isPlaying)
+                if (UnityEngine.Application.isPlaying)
                 {
                     if (obj is GameObject)
                     {
@@ -116,6 +116,17 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
             // The upper bound of the integer Range is exclusive, so the index is 0 to Count-1. An
             // empty list throws.
             return list[UnityEngine.Random.Range(0, list.Count)];
+        }
+
+        /// <summary>
+        /// Takes the first item out of the list and returns it, so preset tasks come in order. An
+        /// empty list throws.
+        /// </summary>
+        public static T Pop<T>(this IList<T> list)
+        {
+            var item = list[0];
+            list.RemoveAt(0);
+            return item;
         }
     }
 }

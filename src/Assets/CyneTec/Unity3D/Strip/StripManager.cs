@@ -57,7 +57,7 @@ namespace Assets.CyneTec.Unity3D.Strip
         {
             get
             {
-                return Input.touchCount <= 0 && !Input.GetMouseButton(0);
+                return UnityEngine.Input.touchCount <= 0 && !UnityEngine.Input.GetMouseButton(0);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.FullVersionHelper;
-using Assets.CyneTec.Unity3D.Localisation;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using NGUI.Scripts.UI;
 using UnityEngine;

@@ -1,13 +1,10 @@
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.NGUI.Extensions;
 using Assets.CyneTec.Unity3D.NGUI.Layout;
-using Assets.CyneTec.Unity3D.NGUI.Localizer;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Settings;
 using Assets.CyneTec.Unity3D.Settings;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
-using Assets.CyneTec.Unity3D.Utils;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using System;

@@ -1,4 +1,3 @@
-using Assets.CyneTec.Unity3D.NGUI.Localizer;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.Settings;
 using math.Scripts.Localizer;

@@ -1,4 +1,3 @@
-using Assets.CyneTec.Unity3D.StandardClassesExtended.MathExtender;
 
 namespace Assets.CyneTec.Unity3D.NGUI.Layout {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Assets.CyneTec.Unity3D.NGUI.ContainersLayout;
 using NGUI.Scripts.Internal;
 using UnityEngine;
 using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NGUI.Scripts.GUIHelpers.NGUIForms;
 using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace Assets.CyneTec.Unity3D.NGUI.ResourcesHelpers {

@@ -6,6 +6,7 @@ using Application = UnityEngine.Application;
 using Object = UnityEngine.Object;
 using SpriteRenderer = UnityEngine.SpriteRenderer;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.ResourcesHelpers;
 
 namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 {

@@ -19,7 +19,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
         {
             // Only manifests in the top level of the streaming assets folder are listed. The one
             // named "StreamingAssets" is left out of the bundle names.
-            string path = Application.streamingAssetsPath + "/";
+            string path = UnityEngine.Application.streamingAssetsPath + "/";
             DirectoryInfo info = new DirectoryInfo(path);
             FileInfo[] fileInfo = info.GetFiles("*.manifest");
 
@@ -61,7 +61,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                     continue;
                 }
 
-                string path = Application.streamingAssetsPath + "/" + loadPaths[i];
+                string path = UnityEngine.Application.streamingAssetsPath + "/" + loadPaths[i];
 
                 AssetBundle bundle;
                 if (isLoadAsync)
