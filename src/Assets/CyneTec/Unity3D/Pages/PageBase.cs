@@ -230,7 +230,7 @@ namespace Assets.CyneTec.Unity3D.Pages
         {
 			// Every active page runs this check on the same frame; the IsNavigationRan guard stops
 			// the back request from taking effect more than once while a transition runs.
-			if (UnityEngine.Input.GetKeyDown(KeyCode.Escape))
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				// On the last page with no pop-ups, Escape shows the promotion instead of
 				// quitting, and turns off Escape back navigation.

@@ -1,5 +1,6 @@
 using System;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.Audio;
 using Assets.CyneTec.Unity3D.ChildLock;
 using Assets.CyneTec.Unity3D.Timer;
 using UnityEngine;
