@@ -1,5 +1,6 @@
 using System;
 using Assets.CyneTec.Unity3D.Analytics;
+using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.Pages;
 using Boomlagoon.JSON;
