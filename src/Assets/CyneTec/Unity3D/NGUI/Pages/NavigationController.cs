@@ -5,24 +5,24 @@ using UnityEngine;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.Loading;
+using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
+using NGUI.Scripts.UI;
 
 
-namespace Assets.CyneTec.Unity3D.Pages
+namespace Assets.CyneTec.Unity3D.NGUI.Pages
 {
     /// <summary>
     /// Keeps a stack of pages in the static Pages list, with CurrentPageIndex pointing at the
     /// visible one; the state is static, so a new controller resets it for every caller.
     /// </summary>
-    public class NavigationController
+    public class NavigationController : NavigationControllerBase
     {
-		public static int CurrentPageIndex;
-		public static readonly List<PageBase> Pages = new List<PageBase>();
-				
 		private static readonly TimeSpan NavigationAnimationDuration = TimeSpan.FromMilliseconds(300);
-		private static PageBase _nextPage;
-		private static PageBase _currentPage;
+		private static NavigationControl _nextPage;
+		private static NavigationControl _currentPage;
 		protected bool IsNavigationRan;	
+		private bool _startPageRan;
 
 		protected enum NaivgationDirection
 		{
@@ -34,44 +34,57 @@ namespace Assets.CyneTec.Unity3D.Pages
 			Present = 1
 		}
 		
-	    public NavigationController(PageBase startPage)
+	    public NavigationController(NavigationControl startPage)
 	    {
 			// Building a controller discards any earlier stack, leaving the start page alone at
 			// index 0.
 			Pages.Clear();
 			Pages.Add(startPage);
+			CurrentPageIndex = 0;
 			startPage.gameObject.SetActive(true);
 			startPage.OnNavigatedTo(null);
 	    }
 
-	    public PageBase ActivPage()
+		/// <summary>
+		/// The constructor has already navigated to the start page, so this only finishes it as a
+		/// loaded page does: hides the loading screen and completes the navigation. The app calls
+		/// it whenever the start page reports loaded; only the first call acts.
+		/// </summary>
+		public override void RunStartPage()
+		{
+			if (_startPageRan) return;
+			_startPageRan = true;
+			OnPageLoaded(Pages[0], EventArgs.Empty);
+		}
+
+	    public override NavigationControl ActivPage()
 	    {
 		   return Pages.LastOrDefault();
 	    }
 
-		public bool CanGoBack()
+		public override bool CanGoBack()
 		{
 			// Back is possible when there is a page below, or when the start page still has an
 			// open pop-up to close.
 			return CurrentPageIndex > 0 || Pages[CurrentPageIndex].PopUps.Count > 0;
 		}
 
-		public void NavitageTo(PageBase nextPage)
+		public override void NavitageTo(NavigationControl nextPage)
 		{
-			NavitageTo(nextPage, null, ApplicationBase.Current.LoadTypeBase);			
+			NavitageTo(nextPage, null, EntryPointBase.Current.LoadTypeBase);			
 		}
 
-		public void NavitageTo(PageBase nextPage, ApplicationBase.LoadPage loadType)
+		public override void NavitageTo(NavigationControl nextPage, EntryPointBase.LoadPage loadType)
 		{
 			NavitageTo(nextPage, null, loadType);
 		}
 
-		public void NavitageTo(PageBase nextPage, object newPageArgs)
+		public override void NavitageTo(NavigationControl nextPage, object newPageArgs)
 		{
-			NavitageTo(nextPage, newPageArgs, ApplicationBase.Current.LoadTypeBase);
+			NavitageTo(nextPage, newPageArgs, EntryPointBase.Current.LoadTypeBase);
 		}
 
-		public void NavitageTo(PageBase nextPage, object newPageArgs, ApplicationBase.LoadPage loadType)
+		public override void NavitageTo(NavigationControl nextPage, object newPageArgs, EntryPointBase.LoadPage loadType)
 		{
 			// Requests that arrive while a transition runs are dropped, not queued.
 			if (IsNavigationRan) return;
@@ -88,21 +101,21 @@ namespace Assets.CyneTec.Unity3D.Pages
 			{
 				Pages[CurrentPageIndex] = nextPage;
 			}
-			ApplicationBase.NavigateToLoadingType = loadType;
+			EntryPointBase.NavigateToLoadingType = loadType;
 			MakeNavigation(currentPage.gameObject, nextPage.gameObject, NaivgationDirection.Present, newPageArgs, loadType);
 		}
 		
-		public void GoBack()
+		public override void GoBack()
 		{
-			GoBack(null, ApplicationBase.Current.LoadTypeBase);
+			GoBack(null, EntryPointBase.Current.LoadTypeBase);
 		}
 		
-		public void GoBack(ApplicationBase.LoadPage loadType)
+		public override void GoBack(EntryPointBase.LoadPage loadType)
 		{
 			GoBack(null, loadType);
 		}
 
-		public void GoBack(object prevPageArgs, ApplicationBase.LoadPage loadType)
+		public override void GoBack(object prevPageArgs, EntryPointBase.LoadPage loadType)
 		{
 			if (IsNavigationRan) return;
 
@@ -137,7 +150,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 			CurrentPageIndex--;
 		}
 
-		public void GoToStartPage(ApplicationBase.LoadPage loadType)
+		public override void GoToStartPage(EntryPointBase.LoadPage loadType)
 		{
 			if (IsNavigationRan) return;
 
@@ -163,16 +176,16 @@ namespace Assets.CyneTec.Unity3D.Pages
 
 		protected virtual void MakeNavigation(
             GameObject currentPageGameObject, GameObject nextPageGameObject,
-            NaivgationDirection direction, object newPageArgs, ApplicationBase.LoadPage loadType)
+            NaivgationDirection direction, object newPageArgs, EntryPointBase.LoadPage loadType)
 		{
 			// Any other load type starts no transition and leaves both pages as they are.
-			if(loadType == ApplicationBase.LoadPage.Scrolling)
+			if(loadType == EntryPointBase.LoadPage.Scrolling)
 			{
 				Scrolling(currentPageGameObject,
 					nextPageGameObject, direction, newPageArgs);
 			}
 				
-			if(loadType == ApplicationBase.LoadPage.LoadingPage)
+			if(loadType == EntryPointBase.LoadPage.LoadingPage)
 			{
 				LoadingPage(currentPageGameObject,
 					nextPageGameObject, direction, newPageArgs);
@@ -184,8 +197,8 @@ namespace Assets.CyneTec.Unity3D.Pages
 			NaivgationDirection direction, object newPageArgs)
 		{
 			IsNavigationRan = true;
-			_nextPage = nextPageGameObject.GetComponent<PageBase>();
-			_currentPage = currentPageGameObject.GetComponent<PageBase>();
+			_nextPage = nextPageGameObject.GetComponent<NavigationControl>();
+			_currentPage = currentPageGameObject.GetComponent<NavigationControl>();
 
 			// Places the next page one screen width off to the side it slides in from.
 			nextPageGameObject.transform.localPosition =
@@ -240,7 +253,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 			GameObject currentPageGameObject, GameObject nextPageGameObject,
 			NaivgationDirection direction, object newPageArgs)
         {
-            var preloadPage = ApplicationBase.Loading;
+            var preloadPage = EntryPointBase.Loading;
             IsNavigationRan = true;
             // Without a loading screen the lock is set and never cleared, so later navigation
             // calls are ignored.
@@ -249,10 +262,10 @@ namespace Assets.CyneTec.Unity3D.Pages
                 preloadPage.SetActive(true);
                 // The page swap waits until the loading screen has drawn its first frame, so the
                 // switch happens behind it.
-                preloadPage.GetComponent<LoadingPageSplashScreen>().OnRenderFirstly = ()=>
+                preloadPage.GetComponent<LoadingPageSplashScreenBase>().OnRenderFirstly = ()=>
 				{
-					_nextPage = nextPageGameObject.GetComponent<PageBase>();
-            		_currentPage = currentPageGameObject.GetComponent<PageBase>();
+					_nextPage = nextPageGameObject.GetComponent<NavigationControl>();
+            		_currentPage = currentPageGameObject.GetComponent<NavigationControl>();
 					_currentPage.OnNavigatedFrom();
 					currentPageGameObject.SetActive(false);
 					nextPageGameObject.transform.localPosition = Vector3.zero;
@@ -277,11 +290,11 @@ namespace Assets.CyneTec.Unity3D.Pages
 		/// </summary>
 		private void OnPageLoaded(object sender, EventArgs eventArgs)
 		{
-			var page = (PageBase) sender;
+			var page = (NavigationControl) sender;
 			page.OnNavigatedToCompleted();
-			if (ApplicationBase.Loading != null)
+			if (EntryPointBase.Loading != null)
 			{
-				ApplicationBase.Loading.SetActive(false);
+				EntryPointBase.Loading.SetActive(false);
 			}
 			page.OnPageLoaded -= OnPageLoaded;
 			IsNavigationRan = false;

@@ -1,6 +1,6 @@
 using Assets.CyneTec.Unity3D.Application;
 
-namespace Assets.CyneTec.Unity3D.Pages
+namespace Assets.CyneTec.Unity3D.NGUI.Pages
 {
     public class UIButtonGoBack : UIButtonNavigationBase
     {
@@ -13,11 +13,11 @@ namespace Assets.CyneTec.Unity3D.Pages
                     {
 						if (LoadTypyDefault)
 						{
-							ApplicationBase.NavigationController.GoBack(ApplicationBase.Current.LoadTypeBase);
+							EntryPointBase.NavigationController.GoBack(EntryPointBase.Current.LoadTypeBase);
 						}
 						else
 						{
-							ApplicationBase.NavigationController.GoBack(LoadTypy);
+							EntryPointBase.NavigationController.GoBack(LoadTypy);
 						}                        
                     };
         }

@@ -1,6 +1,6 @@
 using Assets.CyneTec.Unity3D.Application;
 
-namespace Assets.CyneTec.Unity3D.Pages
+namespace Assets.CyneTec.Unity3D.NGUI.Pages
 {
     public class UIButtonGoHome : UIButtonNavigationBase
     {
@@ -14,12 +14,12 @@ namespace Assets.CyneTec.Unity3D.Pages
             {
 				if (LoadTypyDefault)
 				{
-					ApplicationBase.NavigationController.GoToStartPage(
-						ApplicationBase.Current.LoadTypeBase);
+					EntryPointBase.NavigationController.GoToStartPage(
+						EntryPointBase.Current.LoadTypeBase);
 				}
 				else
 				{
-					ApplicationBase.NavigationController.GoToStartPage(
+					EntryPointBase.NavigationController.GoToStartPage(
 						LoadTypy);					
 				}
             };

@@ -1,7 +1,8 @@
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.Pages;
 using UnityEngine;
 
-namespace Assets.CyneTec.Unity3D.Pages
+namespace Assets.CyneTec.Unity3D.NGUI.Pages
 {
 	[ExecuteInEditMode]
     public class UIButtonNavigateTo : UIButtonNavigationBase
@@ -10,12 +11,16 @@ namespace Assets.CyneTec.Unity3D.Pages
        /// Must hold a PageBase; otherwise clicks do nothing and an error is logged once at start.
        /// </summary>
        public GameObject TargetPanel;
+       /// <summary>
+       /// Passed to the page's OnNavigatedTo; left empty, the page gets null.
+       /// </summary>
+       public string Argument;
 
-        private PageBase _pageBase;
+        private NavigationControl _pageBase;
 
         protected override void Start()
         {	        
-            _pageBase = TargetPanel.GetComponent<PageBase>();
+            _pageBase = TargetPanel.GetComponent<NavigationControl>();
             if(_pageBase == null)
             {
                 Debug.LogError("Can not find page under this GameObject:" + TargetPanel);
@@ -27,11 +32,11 @@ namespace Assets.CyneTec.Unity3D.Pages
                         {
 							if (LoadTypyDefault)
 							{
-								ApplicationBase.NavigationController.NavitageTo(_pageBase, ApplicationBase.Current.LoadTypeBase);
+								EntryPointBase.NavigationController.NavitageTo(_pageBase, string.IsNullOrEmpty(Argument) ? null : Argument, EntryPointBase.Current.LoadTypeBase);
 							}
 							else
 							{
-								ApplicationBase.NavigationController.NavitageTo(_pageBase, LoadTypy);
+								EntryPointBase.NavigationController.NavitageTo(_pageBase, string.IsNullOrEmpty(Argument) ? null : Argument, LoadTypy);
 							}                        
                         }
                     };
