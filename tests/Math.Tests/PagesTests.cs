@@ -1,0 +1,300 @@
+using System;
+using System.IO;
+using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.ChildLock;
+using Assets.CyneTec.Unity3D.LocalStorage;
+using Assets.CyneTec.Unity3D.NGUI.Application;
+using Assets.CyneTec.Unity3D.NGUI.ChildLock;
+using Assets.CyneTec.Unity3D.NGUI.FullVersionHelper;
+using Assets.CyneTec.Unity3D.NGUI.Loading;
+using Assets.CyneTec.Unity3D.NGUI.Pages;
+using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
+using Assets.CyneTec.Unity3D.Pages;
+using Assets.CyneTec.Unity3D.Popup;
+using NGUI.Scripts.UI;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace Math.Tests
+{
+    public class PagesTests : EngineTest
+    {
+        private class TestApp : ApplicationBase
+        {
+            protected override void Awake()
+            {
+                Current = this;
+                Options = new OptionsProviderBase();
+                base.Awake();
+            }
+        }
+
+        private class ArgPage : PageBase
+        {
+            public object Arg;
+
+            public override void OnNavigatedTo(object arg)
+            {
+                base.OnNavigatedTo(arg);
+                Arg = arg;
+            }
+        }
+
+        /// <summary>A pop-up whose window, its first child, slides in and out.</summary>
+        private class TestPopUp : SimpleImagePopUpBase
+        {
+            protected override Transform ObjectForOpenCloseAnimation
+            {
+                get { return transform.GetChild(0); }
+            }
+
+            protected override void OnTick(object value)
+            {
+            }
+        }
+
+        private TestApp _app;
+        private GameObject _root;
+        private ArgPage _home, _second, _third;
+
+        private static NavigationControllerBase Navigation
+        {
+            get { return EntryPointBase.NavigationController; }
+        }
+
+        /// <summary>The scene, inactive: an app with three pages and a loading page.</summary>
+        private void BuildScene(EntryPointBase.LoadPage loadType)
+        {
+            PlayerPrefs.DeleteAll();
+            EntryPointBase.FullVersionHelper = null;
+            _root = new GameObject("UI Root");
+            _root.SetActive(false);
+            _app = _root.AddComponent<TestApp>();
+            _app.IsFullVersion = true;
+            _app.NewsNotify = false;
+            _app.RateAppNotify = false;
+            _app.CustomAnalyticsId = "01234567890123456789";
+            _app.LoadTypeBase = loadType;
+            _app.LoadingSplashScreenPrefab = EngineHost.CreatePrefab("Loading");
+            _app.LoadingSplashScreenPrefab.AddComponent<UIPanel>();
+            _app.LoadingSplashScreenPrefab.AddComponent<LoadingPageSplashScreen>();
+            _home = Page("Home");
+            _second = Page("Second");
+            _third = Page("Third");
+            _app.StartPage = _home;
+        }
+
+        /// <summary>Starts the app: the loading page covers the start page until it has loaded.</summary>
+        private void Boot()
+        {
+            _root.SetActive(true);
+            EngineHost.Frame();
+            Assert.True(_home.gameObject.activeSelf);
+            Assert.True(EntryPointBase.Loading.activeSelf);
+            EngineHost.Run(1.2f);
+            Assert.False(EntryPointBase.Loading.activeSelf);
+        }
+
+        private ArgPage Page(string name)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = _root.transform;
+            go.AddComponent<UIPanel>();
+            return go.AddComponent<ArgPage>();
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
+        }
+
+        private static T Button<T>(Component parent) where T : Component
+        {
+            var go = Child(parent.gameObject, typeof(T).Name);
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<UISprite>();
+            return go.AddComponent<T>();
+        }
+
+        private static void Back(float seconds = 1.2f)
+        {
+            EngineHost.PressKey(KeyCode.Escape);
+            EngineHost.Run(seconds);
+        }
+
+        [Fact]
+        public void NavigateToButton_SwapsPagesBehindTheLoadingPage_WithItsArgument_AndBackReturns()
+        {
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            var button = Button<UIButtonNavigateTo>(_home);
+            button.TargetPanel = _second.gameObject;
+            button.Argument = "min";
+            Boot();
+
+            Assert.True(UICamera.Tap(button.gameObject));
+            Assert.True(EntryPointBase.Loading.activeSelf);
+            Assert.True(_home.gameObject.activeSelf);
+            // The swap waits for the loading page's first frame; the loading page stays until the page has loaded.
+            EngineHost.Frame();
+            Assert.False(_home.gameObject.activeSelf);
+            Assert.True(_second.gameObject.activeSelf);
+            Assert.Equal("min", _second.Arg);
+            Assert.True(EntryPointBase.Loading.activeSelf);
+            EngineHost.Run(1.2f);
+            Assert.False(EntryPointBase.Loading.activeSelf);
+            Assert.Same(_second, Navigation.ActivPage());
+            Assert.True(Navigation.CanGoBack());
+
+            Back();
+            Assert.True(_home.gameObject.activeSelf);
+            Assert.False(_second.gameObject.activeSelf);
+            Assert.Same(_home, Navigation.ActivPage());
+            Assert.False(Navigation.CanGoBack());
+        }
+
+        [Fact]
+        public void Back_ClosesTheNewestPopUpFirst_ThenLeavesThePage_ThenQuitsAtTheRoot()
+        {
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            Boot();
+            Navigation.NavitageTo(_second);
+            EngineHost.Run(1.2f);
+            var prefab = EngineHost.CreatePrefab("PopUp");
+            Child(prefab, "Window");
+            prefab.AddComponent<TestPopUp>();
+            var older = _second.CreateSimpleImagePopUp(prefab);
+            var newer = _second.CreateSimpleImagePopUp(prefab);
+            EngineHost.Run(1f);
+
+            Back();
+            Assert.True(newer == null);
+            Assert.True(older != null);
+            Assert.Equal(new PopUpBase[] { older }, _second.PopUps);
+            Back();
+            Assert.True(older == null);
+            Assert.Same(_second, Navigation.ActivPage());
+            Back();
+            Assert.Same(_home, Navigation.ActivPage());
+            Assert.False(EngineHost.QuitRequested);
+
+            Back(0.1f);
+            Assert.True(EngineHost.QuitRequested, string.Join("\n", EngineHost.Log) + " pages=" + NavigationControllerBase.Pages.Count + " idx=" + NavigationControllerBase.CurrentPageIndex + " homeActive=" + _home.gameObject.activeSelf + " popups=" + _home.PopUps.Count + " esc=" + _app.BackNavigationByEscape);
+        }
+
+        [Fact]
+        public void BackAtTheRoot_ShowsTheExitPromotion_AndItsLaterButtonQuits()
+        {
+            EngineHost.ResourceFolders.Add(Path.Combine(AppContext.BaseDirectory, "Resources"));
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            _app.BuildName = "googleFull";
+            _app.ShowModularioPromo = true;
+            _app.ModularioPopUpPrefab = EngineHost.CreatePrefab("Modulario");
+            Child(_app.ModularioPopUpPrefab, "Window");
+            var prefab = _app.ModularioPopUpPrefab.AddComponent<TestPopUp>();
+            prefab.YesButton = Button<UIButtonLockable>(prefab);
+            prefab.LaterButton = Button<UIButtonSimple>(prefab);
+            Boot();
+            EntryPointBase.FullVersionHelper = new FullVersionHelperBase();
+
+            Back();
+            var promotion = (TestPopUp) Assert.Single(_home.PopUps);
+            Assert.False(EngineHost.QuitRequested);
+
+            Assert.True(UICamera.Tap(promotion.LaterButton.gameObject));
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void SplashScreen_StartsTheAppWhenItHides_ThenFadesAway()
+        {
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            _app.ShowSplashScreen = true;
+            _app.SplashScreenPrefab = EngineHost.CreatePrefab("Splash");
+            _app.SplashScreenPrefab.AddComponent<UIPanel>();
+            _app.SplashScreenPrefab.AddComponent<SplashScreenPage>().ShowSeconds = 2;
+            var started = 0;
+            _app.AppStarted += () => started++;
+            _root.SetActive(true);
+            var splash = _root.GetComponentInChildren<SplashScreenPage>();
+
+            // The start page has loaded behind it, but the app starts only when the splash hides.
+            EngineHost.Run(1.5f);
+            Assert.Equal(0, started);
+            Assert.True(EntryPointBase.Loading.activeSelf);
+            EngineHost.Run(0.6f);
+            Assert.Equal(1, started);
+            Assert.False(EntryPointBase.Loading.activeSelf);
+            Assert.True(splash != null);
+            EngineHost.Run(0.6f);
+            Assert.True(splash == null);
+        }
+
+        [Fact]
+        public void GoHomeButton_SlidesBackToTheStartPage_AndCutsTheHistory()
+        {
+            BuildScene(EntryPointBase.LoadPage.Scrolling);
+            var button = Button<UIButtonGoHome>(_third);
+            Boot();
+            Navigation.NavitageTo(_second);
+            EngineHost.Run(0.5f);
+            Navigation.NavitageTo(_third);
+            EngineHost.Run(0.5f);
+            Assert.False(_second.gameObject.activeSelf);
+            Assert.Equal(2, NavigationControllerBase.CurrentPageIndex);
+
+            Assert.True(UICamera.Tap(button.gameObject));
+            EngineHost.Frame();
+            // Both pages show while the start page slides in from the left.
+            Assert.True(_third.gameObject.activeSelf);
+            Assert.True(_home.transform.localPosition.x < 0);
+            EngineHost.Run(0.4f);
+            Assert.False(_third.gameObject.activeSelf);
+            Assert.Equal(Vector3.zero, _home.transform.localPosition);
+            Assert.Equal(new NavigationControl[] { _home }, NavigationControllerBase.Pages);
+            Assert.False(Navigation.CanGoBack());
+        }
+
+        [Fact]
+        public void LockableButton_FiresOnlyAfterTheHold_CountingDownOnTheBanner()
+        {
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            var button = Button<UIButtonLockable>(_home);
+            button.UseChildLock = true;
+            _app.ChildLockPrefab = EngineHost.CreatePrefab("Balloon");
+            _app.ChildLockPrefab.AddComponent<UIPanel>();
+            var balloon = _app.ChildLockPrefab.AddComponent<UIChildLockBannerBalloon>();
+            balloon.Background = Child(_app.ChildLockPrefab, "Background").transform;
+            balloon.Text = Child(_app.ChildLockPrefab, "Text").transform;
+            balloon.Seconds = Child(balloon.Text.gameObject, "Seconds").AddComponent<UISprite>();
+            balloon.Suffix = Child(balloon.Text.gameObject, "Suffix").AddComponent<UISprite>();
+            Boot();
+            var clicks = 0;
+            button.Click += (sender, args) => clicks++;
+
+            // A tap, or a hold let go too soon, does nothing; the banner fades away.
+            UICamera.Tap(button.gameObject);
+            UICamera.Press(button.gameObject, true);
+            EngineHost.Run(1.5f);
+            UICamera.Press(button.gameObject, false);
+            EngineHost.Run(3f);
+            Assert.Equal(0, clicks);
+            Assert.Null(button.GetComponentInChildren<UIChildLockBannerBase>());
+
+            UICamera.Press(button.gameObject, true);
+            var banner = button.GetComponentInChildren<UIChildLockBannerBalloon>();
+            Assert.Equal("3", banner.Seconds.spriteName);
+            EngineHost.Run(1.5f);
+            Assert.Equal("1", banner.Seconds.spriteName);
+            Assert.Equal(0, clicks);
+            EngineHost.Run(0.6f);
+            Assert.Equal(1, clicks);
+            Assert.True(banner == null);
+            UICamera.Press(button.gameObject, false);
+            EngineHost.Run(3f);
+            Assert.Equal(1, clicks);
+        }
+    }
+}
