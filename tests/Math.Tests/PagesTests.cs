@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.ChildLock;
+using Assets.CyneTec.Unity3D.FullVersionHelper;
 using Assets.CyneTec.Unity3D.LocalStorage;
 using Assets.CyneTec.Unity3D.NGUI.Application;
 using Assets.CyneTec.Unity3D.NGUI.ChildLock;
-using Assets.CyneTec.Unity3D.NGUI.FullVersionHelper;
 using Assets.CyneTec.Unity3D.NGUI.Loading;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
@@ -51,6 +51,17 @@ namespace Math.Tests
 
             protected override void OnTick(object value)
             {
+            }
+        }
+
+        /// <summary>Keeps the close action of the full version banner instead of showing it.</summary>
+        private class TestFullVersionHelper : FullVersionHelperComponentBase
+        {
+            public Action CloseBanner;
+
+            public override void ShowModularioBanner(Action onClose = null, bool useChildLockOkButton = false)
+            {
+                CloseBanner = onClose;
             }
         }
 
@@ -181,29 +192,27 @@ namespace Math.Tests
             Assert.False(EngineHost.QuitRequested);
 
             Back(0.1f);
-            Assert.True(EngineHost.QuitRequested, string.Join("\n", EngineHost.Log) + " pages=" + NavigationControllerBase.Pages.Count + " idx=" + NavigationControllerBase.CurrentPageIndex + " homeActive=" + _home.gameObject.activeSelf + " popups=" + _home.PopUps.Count + " esc=" + _app.BackNavigationByEscape);
+            Assert.True(EngineHost.QuitRequested);
         }
 
         [Fact]
-        public void BackAtTheRoot_ShowsTheExitPromotion_AndItsLaterButtonQuits()
+        public void BackAtTheRoot_ShowsTheExitPromotion_WhoseCloseQuits()
         {
             EngineHost.ResourceFolders.Add(Path.Combine(AppContext.BaseDirectory, "Resources"));
             BuildScene(EntryPointBase.LoadPage.LoadingPage);
             _app.BuildName = "googleFull";
             _app.ShowModularioPromo = true;
-            _app.ModularioPopUpPrefab = EngineHost.CreatePrefab("Modulario");
-            Child(_app.ModularioPopUpPrefab, "Window");
-            var prefab = _app.ModularioPopUpPrefab.AddComponent<TestPopUp>();
-            prefab.YesButton = Button<UIButtonLockable>(prefab);
-            prefab.LaterButton = Button<UIButtonSimple>(prefab);
             Boot();
-            EntryPointBase.FullVersionHelper = new FullVersionHelperBase();
+            var helper = new TestFullVersionHelper();
+            EntryPointBase.FullVersionHelper = helper;
 
             Back();
-            var promotion = (TestPopUp) Assert.Single(_home.PopUps);
+            Assert.NotNull(helper.CloseBanner);
             Assert.False(EngineHost.QuitRequested);
+            Assert.False(_app.BackNavigationByEscape);
 
-            Assert.True(UICamera.Tap(promotion.LaterButton.gameObject));
+            // The banner's close goes back, which at the root quits.
+            helper.CloseBanner();
             Assert.True(EngineHost.QuitRequested);
         }
 
