@@ -57,14 +57,12 @@ namespace Math.Tests
             return go;
         }
 
-        /// <summary>A tappable button with its caption label under it.</summary>
         private static GameObject Button(GameObject parent, string name, bool simple = true)
         {
             var go = Child(parent, name);
             go.AddComponent<BoxCollider>();
             if (simple)
                 go.AddComponent<UIButtonSimple>();
-            Child(go, "Label").AddComponent<UILabel>();
             return go;
         }
 
@@ -78,8 +76,10 @@ namespace Math.Tests
             popUp.Title = Child(popUp.PopUpLayout, "Title").AddComponent<UILabel>();
             popUp.Message = Child(popUp.PopUpLayout, "Message").AddComponent<UILabel>();
             popUp.OkButton = Button(popUp.PopUpLayout, "Ok");
+            popUp.OkLabel = Child(popUp.OkButton, "Label").AddComponent<UILabel>();
             popUp.LaterButton = Button(popUp.PopUpLayout, "Later");
             popUp.CancelButton = Button(popUp.PopUpLayout, "Cancel");
+            popUp.CancelLabel = Child(popUp.CancelButton, "Label").AddComponent<UILabel>();
             return prefab;
         }
 
@@ -95,8 +95,8 @@ namespace Math.Tests
             var popUp = (TextPopUp)Assert.Single(_home.PopUps);
             Assert.Equal(CheckForFullHelper.TitleText, popUp.Title.text);
             Assert.Equal(CheckForFullHelper.MessageText, popUp.Message.text);
-            Assert.Equal(CheckForFullHelper.OkText, popUp.OkButton.GetComponentInChildren<UILabel>().text);
-            Assert.Equal(CheckForFullHelper.CanselText, popUp.CancelButton.GetComponentInChildren<UILabel>().text);
+            Assert.Equal(CheckForFullHelper.OkText, popUp.OkLabel.text);
+            Assert.Equal(CheckForFullHelper.CanselText, popUp.CancelLabel.text);
             Assert.Equal(40, popUp.Panel.depth);
             // Two buttons: Later hides, and OK takes the right end.
             Assert.False(popUp.LaterButton.activeSelf);
@@ -120,11 +120,12 @@ namespace Math.Tests
             {
                 app.ImagePopUpPrefab = EngineHost.CreatePrefab("ImagePopUp");
                 var prefab = app.ImagePopUpPrefab.AddComponent<ImagePopUp>();
-                prefab.Image = Child(app.ImagePopUpPrefab, "Image").AddComponent<UITexture>();
-                prefab.YesButton = Button(app.ImagePopUpPrefab, "Yes", false);
-                prefab.LaterButton = Button(app.ImagePopUpPrefab, "Later", false);
-                prefab.CancelButton = Button(app.ImagePopUpPrefab, "Cancel", false);
-                prefab.CloseButton = Button(app.ImagePopUpPrefab, "Close", false);
+                prefab.PopUpLayout = Child(app.ImagePopUpPrefab, "Layout");
+                prefab.Image = Child(prefab.PopUpLayout, "Image").AddComponent<UITexture>();
+                prefab.YesButton = Button(prefab.PopUpLayout, "Yes", false);
+                prefab.LaterButton = Button(prefab.PopUpLayout, "Later", false);
+                prefab.CancelButton = Button(prefab.PopUpLayout, "Cancel", false);
+                prefab.CloseButton = Button(prefab.PopUpLayout, "Close", false);
                 prefab.CloseButton.SetActive(false);
             });
             var notification = new ImageNotification(JSONObject.Parse(
@@ -158,8 +159,9 @@ namespace Math.Tests
             {
                 app.ModularioPopUpPrefab = EngineHost.CreatePrefab("Modulario");
                 var prefab = app.ModularioPopUpPrefab.AddComponent<SimpleImagePopUp>();
-                prefab.YesButton = Button(app.ModularioPopUpPrefab, "Yes", false).AddComponent<UIButtonLockable>();
-                prefab.LaterButton = Button(app.ModularioPopUpPrefab, "Later", false).AddComponent<UIButtonSimple>();
+                prefab.PopUpLayout = Child(app.ModularioPopUpPrefab, "Layout");
+                prefab.YesButton = Button(prefab.PopUpLayout, "Yes", false).AddComponent<UIButtonLockable>();
+                prefab.LaterButton = Button(prefab.PopUpLayout, "Later").GetComponent<UIButtonSimple>();
             });
             var helper = new FullVersionHelperBase { NeedToShowModularioBanner = true };
             var closed = 0;

@@ -7,12 +7,23 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
 {
     /// <summary>
     /// NGUI image popup: a picture fitted into the screen less MarginPercent on every side, with a
-    /// row of buttons ButtonsHeightInPercents of the screen high under it.
+    /// row of buttons ButtonsHeightInPercents of the screen high under it. They sit in PopUpLayout,
+    /// which slides in and out; a popup without one opens and closes at once.
     /// </summary>
     public class ImagePopUp : ImagePopUpBase
     {
         public UITexture Image;
         public UIWidget GrayBackground;
+        public GameObject PopUpLayout;
+
+        /// <summary>
+        /// A child: the open animation hides the moved object for a frame, and hiding the popup
+        /// itself would stop that animation.
+        /// </summary>
+        protected override Transform ObjectForOpenCloseAnimation
+        {
+            get { return PopUpLayout != null ? PopUpLayout.transform : null; }
+        }
 
         /// <summary>
         /// One button shows Yes only, two add Cancel, three add Later in the middle.
@@ -27,8 +38,8 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
             // The picture keeps its aspect ratio and sits above the button row.
             float scale = Mathf.Min(areaWidth / texture.width, areaHeight / texture.height);
             Image.mainTexture = texture;
-            Image.width = (int)(texture.width * scale);
-            Image.height = (int)(texture.height * scale);
+            Image.width = (int)System.Math.Round(texture.width * scale);
+            Image.height = (int)System.Math.Round(texture.height * scale);
             Image.transform.localPosition = new Vector3(0, rowHeight / 2);
 
             YesButton.SetActive(buttonCount >= 1);

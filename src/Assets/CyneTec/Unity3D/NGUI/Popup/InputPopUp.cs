@@ -12,7 +12,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
     /// </summary>
     public class InputPopUp : InputPopUpBase
     {
-        public UILabel Title, Message, InputLabel, Placeholder;
+        public UILabel Title, Message, OkLabel, CancelLabel, InputLabel, Placeholder;
         public UIWidget GrayBackground;
         public float ButtonsSpacing = 300;
         private bool _touchesDisabled;
@@ -54,12 +54,12 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
 
         public override void SetOkButtonLable(string text)
         {
-            OkButton.GetComponentInChildren<UILabel>().text = text;
+            OkLabel.text = text;
         }
 
         public override void SetCancelButtonLable(string text)
         {
-            CancelButton.GetComponentInChildren<UILabel>().text = text;
+            CancelLabel.text = text;
         }
 
         protected override void OnTick(object value)

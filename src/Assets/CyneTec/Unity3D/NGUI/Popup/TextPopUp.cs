@@ -7,12 +7,12 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
 {
     /// <summary>
     /// NGUI text popup: a title and a message label, and one to three buttons in a row (OK,
-    /// Later, Cancel) whose captions are the labels under them. A gray widget behind the layout
-    /// fades with the open and close animation.
+    /// Later, Cancel) with caption labels. A gray widget behind the layout fades with the open
+    /// and close animation.
     /// </summary>
     public class TextPopUp : TextPopUpBase
     {
-        public UILabel Title, Message;
+        public UILabel Title, Message, OkLabel, CancelLabel;
         public UIPanel Panel;
         public UIWidget GrayBackground;
         /// <summary>
@@ -86,12 +86,12 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
 
         public override void SetOkButtonLable(string text)
         {
-            OkButton.GetComponentInChildren<UILabel>().text = text;
+            OkLabel.text = text;
         }
 
         public override void SetCancelButtonLable(string text)
         {
-            CancelButton.GetComponentInChildren<UILabel>().text = text;
+            CancelLabel.text = text;
         }
 
         protected override void OnTick(object value)
