@@ -19,6 +19,7 @@ namespace NGUI.Scripts.UI
     public class UITexture : UIWidget
     {
         public Texture mainTexture;
+        public Material material;
 
         /// <summary>Takes the texture's size; without a texture the size stays.</summary>
         public override void MakePixelPerfect()
