@@ -51,26 +51,18 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
         /// </summary>
         public override void SetButtonsCount(int count, bool okButtonLeft)
         {
-            ArrangeButtons(this, count, okButtonLeft, ButtonsSpacing);
-        }
+            LaterButton.SetActive(count >= 3);
+            CancelButton.SetActive(count >= 2);
 
-        /// <summary>
-        /// Shared with InputPopUp, whose base is not this class.
-        /// </summary>
-        internal static void ArrangeButtons(TextPopUpBase popUp, int count, bool okButtonLeft, float spacing)
-        {
-            popUp.LaterButton.SetActive(count >= 3);
-            popUp.CancelButton.SetActive(count >= 2);
-
-            var row = count >= 3 ? new[] { popUp.OkButton, popUp.LaterButton, popUp.CancelButton }
-                : count == 2 ? new[] { popUp.OkButton, popUp.CancelButton } : new[] { popUp.OkButton };
+            var row = count >= 3 ? new[] { OkButton, LaterButton, CancelButton }
+                : count == 2 ? new[] { OkButton, CancelButton } : new[] { OkButton };
             if (!okButtonLeft)
                 System.Array.Reverse(row);
 
             for (var i = 0; i < row.Length; i++)
             {
                 var position = row[i].transform.localPosition;
-                row[i].transform.localPosition = new Vector3((i - (row.Length - 1) / 2.0f) * spacing, position.y, position.z);
+                row[i].transform.localPosition = new Vector3((i - (row.Length - 1) / 2.0f) * ButtonsSpacing, position.y, position.z);
             }
         }
 
@@ -105,12 +97,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
         /// </summary>
         protected override void DisableTouches()
         {
-            DisableButtons(this);
-        }
-
-        internal static void DisableButtons(TextPopUpBase popUp)
-        {
-            foreach (var button in new[] { popUp.OkButton, popUp.LaterButton, popUp.CancelButton, popUp.CrossCancel })
+            foreach (var button in new[] { OkButton, LaterButton, CancelButton, CrossCancel })
             {
                 var boxCollider = button != null ? button.GetComponent<BoxCollider>() : null;
                 if (boxCollider != null)
