@@ -166,6 +166,9 @@ namespace math.Scripts.Pages.Settings
             // A new handler is attached to this storyboard on every call.
             _storyBoard.Completed += (sender, args) =>
                                         {
+                                            // A second close during the slide (the buy-full
+                                            // button both goes back and closes) tore it down.
+                                            if (SettingsHelper == null) return;
                                             // After the slide the list is laid out again and every
                                             // widget redrawn, because positions changed while
                                             // moving.

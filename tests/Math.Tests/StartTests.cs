@@ -1,0 +1,209 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.MoreGames;
+using Example;
+using math.Scripts.Pages.FindMax;
+using math.Scripts.Pages.Settings;
+using math.Scripts.TasksManagers;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+using Application = math.Scripts.Application;
+
+namespace Math.Tests
+{
+    /// <summary>The jobs played on the start's scene through its commands, as a person would.</summary>
+    public class StartTests : EngineTest, IDisposable
+    {
+        private Player _player;
+
+        public StartTests()
+        {
+            ForgetAppsData();
+        }
+
+        public void Dispose()
+        {
+            ForgetAppsData();
+        }
+
+        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
+        private static void ForgetAppsData()
+        {
+            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            BuildsRelation.AllBuilds.Clear();
+        }
+
+        private Scene Start(params string[] options)
+        {
+            _player = new Player(Options.Parse(options));
+            return _player.Scene;
+        }
+
+        private string Run(string command)
+        {
+            return _player.Run(command);
+        }
+
+        private static Component Page
+        {
+            get { return EntryPointBase.NavigationController.ActivPage(); }
+        }
+
+        /// <summary>Answers the rounds right; the last one wins.</summary>
+        private void Win(int rounds)
+        {
+            for (var i = 0; i < rounds; i++)
+            {
+                Run("tap " + MathGameTasksManager.CorrectAnswer);
+                Run("wait 1.5");
+            }
+        }
+
+        [Fact]
+        public void Boot_ShowsTheMainMenu_WithTheShippedAnalyticsKey_AndTheFreeBuildChecksForTheFullOne()
+        {
+            var scene = Start();
+            Assert.Same(scene.Menu, Page);
+            Assert.False(EntryPointBase.Loading.activeSelf);
+            Assert.Contains("Analytics: start session MAFULL00000000000001", EngineHost.Log);
+            Assert.False(scene.Menu.ButtonBuyFullVersion.activeSelf);
+
+            scene = Start("--free");
+            Assert.Same(scene.Menu, Page);
+            Assert.Contains("Analytics: start session MAFREE00000000000001", EngineHost.Log);
+            Assert.Contains(EngineHost.Log, l => l.EndsWith("isInstalled(com.example.math.full)"));
+            Assert.True(scene.Menu.ButtonBuyFullVersion.activeSelf);
+            Assert.False(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void GameMenu_OpensFromPlay_AndHomeGoesBack()
+        {
+            var scene = Start();
+            Run("tap Play");
+            Assert.Same(scene.GameMenu, Page);
+            Run("tap Home");
+            Assert.Same(scene.Menu, Page);
+        }
+
+        [Fact]
+        public void Addition_TheTreeDropsItsApples_AndFiveRightAnswersWin()
+        {
+            var scene = Start();
+            Run("tap Play");
+            Run("tap Addition");
+            Assert.Contains("Sound: addapples", EngineHost.Log);
+            var apples = scene.Addition.Items.Take(scene.Addition.MathGameTasksManager.FormulaPart1).ToList();
+            Assert.All(apples, a => Assert.True(a.GetComponent<Rigidbody2D>().isKinematic));
+            Run("tap AppleTree");
+            Assert.All(apples, a => Assert.False(a.GetComponent<Rigidbody2D>().isKinematic));
+
+            Win(5);
+            Assert.Equal("0;0;", Application.AppOptions.CurrentRewardIndex);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void Subtraction_BitesTheTakenApples_AWrongAnswerKeepsTheRound_AndFiveRightAnswersWin()
+        {
+            var scene = Start();
+            Run("tap Play");
+            Run("tap Subtraction");
+            var page = scene.Subtraction;
+            Assert.Equal(page.MathGameTasksManager.FormulaPart2, page.ItemsSprites.Count(s => s.spriteName == "Apple_iEated"));
+            Run("tap " + page.AnswerSet.Answers.First(a => a.Text.text != MathGameTasksManager.CorrectAnswer.ToString()).Text.text);
+            Assert.Contains("Sound: incorrect1", EngineHost.Log);
+
+            Win(5);
+            Assert.Equal("0;4;", Application.AppOptions.CurrentRewardIndex);
+        }
+
+        [Fact]
+        public void Counting_AFlowerSaysItsNumber_AndFiveRightAnswersWin()
+        {
+            var scene = Start();
+            Run("tap Play");
+            Run("tap Counting");
+            Assert.Equal(MathGameTasksManager.CorrectAnswer, scene.Counting.Items.Count);
+            Run("tap Flower");
+            Assert.Contains("Sound: en_" + scene.Counting.Items.Count, EngineHost.Log);
+
+            Win(5);
+            Assert.Equal("0;3;", Application.AppOptions.CurrentRewardIndex);
+        }
+
+        [Fact]
+        public void FindLargestAndSmallest_FourRightBalloonsAfterTheAssignmentWin()
+        {
+            foreach (var game in new[] { "Largest", "Smallest" })
+            {
+                var scene = Start();
+                Run("tap Play");
+                Run("tap " + game);
+                Run("wait 3");
+                for (var round = 0; round < 4; round++)
+                {
+                    var numbers = scene.FindMaxMin.BalloonsContainer.GetComponentsInChildren<Balloon>().Select(b => int.Parse(b.Label.text)).ToList();
+                    Run("tap " + (game == "Largest" ? numbers.Max() : numbers.Min()));
+                }
+                Assert.Equal(game == "Largest" ? "0;1;" : "0;2;", Application.AppOptions.CurrentRewardIndex);
+                Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Sound: incorrect"));
+            }
+        }
+
+        [Fact]
+        public void Settings_OfEachGame_StoreTheChoiceOnDone()
+        {
+            var scene = Start();
+            Run("tap Play");
+            foreach (var choice in new[] { "Addition:0 - 5", "Subtraction:0 - 20", "Counting:5 - 10", "Largest:1 - 99" })
+            {
+                Run("tap " + choice.Split(':')[0]);
+                Run("hold Settings");
+                Run("tap " + choice.Split(':')[1]);
+                if (choice.StartsWith("Largest"))
+                    Run("tap 4");
+                Run("tap DoneButton");
+                Run("back");
+            }
+            Assert.Same(scene.GameMenu, Page);
+            Assert.Equal(EnumAdditionRange.From0To5, Application.AppOptions.AdditionRange);
+            Assert.Equal(EnumSubtractionRange.From0To20, Application.AppOptions.SubtractionRange);
+            Assert.Equal(EnumCountingRange.From5To10, Application.AppOptions.CountningRange);
+            Assert.Equal(EnumCompareRange.From1To99, Application.AppOptions.CompareRange);
+            Assert.Equal(EnumCountBalloons.Balloons4, Application.AppOptions.CountBalloons);
+
+            // The title closes the panel without storing.
+            Run("tap Counting");
+            Run("hold Settings");
+            Run("tap 1 - 5");
+            Run("tap Numbers");
+            Assert.Empty(scene.Counting.PopUps);
+            Assert.Equal(EnumCountingRange.From5To10, Application.AppOptions.CountningRange);
+        }
+
+        [Fact]
+        public void Settings_OfTheFreeBuild_OfferTheFullVersion_AndDoneStoresNothing()
+        {
+            var scene = Start("--free");
+            Run("tap Play");
+            Run("tap Addition");
+            Run("hold Settings");
+            Assert.NotNull(scene.Addition.GetComponentInChildren<BuyFullPopUp>());
+            Run("tap 0 - 10");
+            Run("tap DoneButton");
+            Assert.Single(scene.Addition.PopUps);
+            Assert.Equal(EnumAdditionRange.From0To5, Application.AppOptions.AdditionRange);
+
+            Run("hold BuyFull");
+            Assert.Contains(EngineHost.Log, l => l.EndsWith("openAppInGooglePlay(com.example.math.full)"));
+            Assert.Empty(scene.Addition.PopUps);
+            Assert.Null(scene.Addition.GetComponentInChildren<BuyFullPopUp>());
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
