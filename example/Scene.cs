@@ -57,6 +57,7 @@ namespace Example
             BuildFindMaxMin();
             BuildRewards();
             BuildFindMatch();
+            BuildLanguage();
         }
 
         /// <summary>The puzzle and gallery pages, and their links from the menus and the games.</summary>

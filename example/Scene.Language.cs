@@ -1,0 +1,53 @@
+using System.Linq;
+using Assets.CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+using Assets.CyneTec.Unity3D.NGUI.Pages;
+using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
+using math.Scripts.Localizer;
+using math.Scripts.Pages;
+using math.Scripts.Pages.Menu;
+using NGUI.Scripts.UI;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Example
+{
+    /// <summary>
+    /// Language selection: the main menu's title sprite, localized per language, and its languages
+    /// button, wired in the scene (no code opens the pop-up) to create the languages pop-up: a
+    /// flag per supported language, a light on the chosen one, and a close cross that goes back.
+    /// </summary>
+    public partial class Scene
+    {
+        public GameObject LanguagesPopUpPrefab;
+
+        private void BuildLanguage()
+        {
+            var title = Sprite(Menu.gameObject, "Title", "title");
+            var lockalizer = title.gameObject.AddComponent<MonoBehaviourLockalizer>();
+            lockalizer.TargetMonoBehaviour = title.gameObject.AddComponent<UISpriteLocalizationAdapter>();
+            lockalizer.TargetField = "SpriteName";
+            lockalizer.DefaultValue = new SerializableValue { Type = SerializeType.String, StringValue = "title" };
+            lockalizer.LanguageObjectPair = App.AppLocalizer.SupportedLanguages.ToList();
+            lockalizer.LocalizationValues = lockalizer.LanguageObjectPair
+                .Select(l => new SerializableValue { Type = SerializeType.String, StringValue = "title_" + l.ToString().ToLowerInvariant() }).ToList();
+
+            LanguagesPopUpPrefab = EngineHost.CreatePrefab("Languages");
+            LanguagesPopUpPrefab.AddComponent<UIPanel>();
+            var popUp = LanguagesPopUpPrefab.AddComponent<LanguagesPopUp>();
+            popUp.HoverSprite = Sprite(LanguagesPopUpPrefab, "Gray", "gray");
+            popUp.AnimatedBackground = Sprite(LanguagesPopUpPrefab, "Layout", "languages_window").transform;
+            popUp.ButtonLight = Sprite(popUp.AnimatedBackground.gameObject, "Light", "flag_light").transform;
+            popUp.FlagButtons = App.AppLocalizer.SupportedLanguages.Select(l =>
+            {
+                var flag = Button<FlagButtonSimple>(popUp.AnimatedBackground.gameObject, l.ToString(), "flag_" + l.ToString().ToLowerInvariant());
+                flag.CountryPrefix = l.ToString();
+                flag.Shadow = Sprite(flag.gameObject, "Shadow", "flag_shadow");
+                return flag;
+            }).ToArray();
+            popUp.CancelCrossButton = Button<UIButtonGoBack>(popUp.AnimatedBackground.gameObject, "Close", "close");
+
+            // The scene's click event: the framework's pop-up factory on the main menu page.
+            Button<UIButtonSimple>(Menu, "Languages", "languages").Click += (sender, args) => Menu.CreateSimpleImagePopUp(LanguagesPopUpPrefab);
+        }
+    }
+}

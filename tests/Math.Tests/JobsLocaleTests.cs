@@ -1,0 +1,99 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.MoreGames;
+using Assets.CyneTec.Unity3D.NGUI.ChildLock;
+using Example;
+using math.Scripts.TasksManagers;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+using Application = math.Scripts.Application;
+
+namespace Math.Tests
+{
+    /// <summary>Language, child lock, voice-overs and hand hints, played on the start's scene.</summary>
+    public class JobsLocaleTests : EngineTest, IDisposable
+    {
+        private Player _player;
+
+        public JobsLocaleTests()
+        {
+            ForgetAppsData();
+        }
+
+        public void Dispose()
+        {
+            ForgetAppsData();
+        }
+
+        private static void ForgetAppsData()
+        {
+            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            BuildsRelation.AllBuilds.Clear();
+        }
+
+        private Scene Start(params string[] options)
+        {
+            _player = new Player(Options.Parse(options));
+            return _player.Scene;
+        }
+
+        private string Run(params string[] commands)
+        {
+            return string.Join("", commands.Select(c => _player.Run(c)));
+        }
+
+        [Fact]
+        public void Language_TheFirstRunTakesTheSystemLanguage_AFlagSwitchesTheLocalizers_AndTheSettingsTitlesFollow()
+        {
+            var scene = Start("--lang", "German");
+            Assert.Equal("German", Application.AppOptions.AppLanguage);
+            Assert.Contains("title_german", Run("screen"));
+            Start("--lang", "Thai");
+            Assert.Equal("English", Application.AppOptions.AppLanguage);
+
+            scene = Start();
+            var screen = Run("tap Languages", "tap French", "tap Close", "tap Play", "tap Counting", "hold Settings");
+            Assert.Equal("French", scene.App.AppLocalizer.SelectedLanguage);
+            Assert.Equal("French", Application.AppOptions.AppLanguage);
+            Assert.Contains("title_french", screen);
+            Assert.Contains("\"Nombres\"", screen);
+            // The voice-overs are reloaded from the inspector's folder, which no localizer changes.
+            Assert.Equal("Default", Application.AppOptions.NumbersLanguage);
+            Assert.Contains("Sound: countflowers", EngineHost.Log);
+        }
+
+        [Fact]
+        public void ChildLock_ATapShowsTheBalloon_OnlyAFullHoldFires()
+        {
+            var scene = Start();
+            Run("tap MoreGames");
+            Assert.NotNull(scene.Menu.ButtonMoreGames.GetComponentInChildren<UIChildLockBannerBalloon>());
+            Assert.Empty(EngineHost.OpenedUrls);
+            Run("wait 3");
+            Assert.Null(scene.Menu.ButtonMoreGames.GetComponentInChildren<UIChildLockBannerBalloon>());
+            Run("hold MoreGames 1.5");
+            Assert.Empty(EngineHost.OpenedUrls);
+            Run("hold MoreGames");
+            Assert.Single(EngineHost.OpenedUrls);
+        }
+
+        [Fact]
+        public void VoiceOvers_EachGameRequestsItsShippedClips()
+        {
+            Start();
+            Run("tap Play");
+            foreach (var game in new[] { "Addition", "Counting", "Largest", "Smallest", "Subtraction" })
+                Run("tap " + game, "wait 3", "back");
+            Run("tap Subtraction", "wait 3");
+            for (var i = 0; i < 5; i++)
+                Run("tap " + MathGameTasksManager.CorrectAnswer, "wait 1.5");
+            var sounds = EngineHost.Log.Where(l => l.StartsWith("Sound: ")).Select(l => l.Substring(7)).ToHashSet();
+            Assert.Superset(new[] { "addapples", "countflowers", "findlargest", "findsmallest", "findsolution", "bite_into_apple",
+                "correct1", "correct5" }.ToHashSet(), sounds);
+        }
+    }
+}
