@@ -117,7 +117,7 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void TheLastRoundWinsRecordsTheActivityReportsTheModuleAndGoesBack()
+        public void TheLastRoundWinsRecordsTheActivityAndReportsTheModule()
         {
             var tasks = ScriptableObject.CreateInstance<ModularioCountingTaskManager>();
             tasks.name = "Counting exercise";
@@ -134,9 +134,6 @@ namespace Math.Tests
 
             Assert.Equal("0;3;", Application.AppOptions.CurrentRewardIndex);
             Assert.Contains("Modulario: CompleteExercise Counting exercise", EngineHost.Log);
-            EngineHost.Run(1.5f);
-            Assert.True(_menu.gameObject.activeSelf);
-            Assert.False(_counting.gameObject.activeSelf);
             Assert.Empty(EngineHost.Errors);
         }
     }

@@ -4,6 +4,8 @@ namespace math.Scripts.Pages
 
     using Assets.CyneTec.Unity3D.Application;
     using Assets.CyneTec.Unity3D.NGUI.Pages;
+    using Assets.CyneTec.Unity3D.Pages;
+    using math.Scripts.Pages.Rewards;
     using math.Scripts.Pages.Settings;
     using math.Scripts.TasksManagers;
 
@@ -20,6 +22,16 @@ namespace math.Scripts.Pages
         /// The delay for reward.
         /// </summary>
         private const float DelayForReward = 1f;
+
+        /// <summary>
+        /// The puzzle assembly page.
+        /// </summary>
+        public PuzzleAssemblyPage PuzzleAssemblyPage;
+
+        /// <summary>
+        /// The puzzle selection page.
+        /// </summary>
+        public PuzzleSelectionPage PuzzleSelectionPage;
 
         /// <summary>
         /// The activity index.
@@ -77,12 +89,22 @@ namespace math.Scripts.Pages
         private IEnumerator DelayedAction()
         {
             yield return new WaitForSeconds(DelayForReward);
-            // The puzzle pages plug in here once they are joined: the reward then leads to the
-            // assembly page (or, when the puzzle is finished, to the selection page). Until then
-            // the game goes back to the game menu, which shows the new check mark.
-            if (EntryPointBase.NavigationController.CanGoBack())
+            // A true result means the puzzle is finished, so the selection page is shown with an
+            // action that leads on to the assembly page.
+            var isComplete = this.PuzzleAssemblyPage.LoadCurrentRewardProgress(0);
+            if (isComplete)
             {
-                EntryPointBase.NavigationController.GoBack();
+                System.Action newAction = () => EntryPointBase.NavigationController.NavitageTo(this.PuzzleAssemblyPage);
+
+                EntryPointBase.NavigationController.NavitageTo(this.PuzzleSelectionPage, newAction);
+                // Takes the page just before the selection page out of the back stack and shifts
+                // the current index down by one to keep it pointing at the selection page.
+                NavigationControllerBase.Pages.RemoveAt(NavigationControllerBase.CurrentPageIndex - 1);
+                --NavigationControllerBase.CurrentPageIndex;
+            }
+            else
+            {
+                EntryPointBase.NavigationController.NavitageTo(this.PuzzleAssemblyPage);
             }
         }
     }

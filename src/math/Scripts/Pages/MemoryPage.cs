@@ -1,17 +1,19 @@
 using System;
 using System.Collections.Generic;
+using Assets.CyneTec.Unity3D.Analytics;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.NGUI.Pages;
+using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.ProgressTools;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
-using Assets.Scripts.NavigationArguments;
-using Assets.Scripts.Pages.FindMatch;
-using Assets.Scripts.Pages.Settings;
+using math.Scripts.Pages.FindMatch;
+using math.Scripts.Pages.Settings;
 using UnityEngine;
 using Random = System.Random;
 
-namespace Assets.Scripts.Pages
+namespace math.Scripts.Pages
 {
 	/// <summary>
 	/// Found match game page controller

@@ -109,8 +109,7 @@ namespace math.Scripts.Pages
 			// that then goes to the game menu.
 			var raward = OptionsProvider.GetCurrentRewardActivity();
 
-			// Until the puzzle pages are joined the scene has none, and Play goes to the game menu.
-			var is_playing = raward[0] > 0 || PuzzleSelectionPage == null;
+			var is_playing = raward[0] > 0;
 
 			if (is_playing)
 			{

@@ -2,9 +2,10 @@ using System;
 using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.ResourcesHelpers;
+using NGUI.Scripts.UI;
 using UnityEngine;
 
-namespace Assets.Scripts.Pages.Rewards
+namespace math.Scripts.Pages.Rewards
 {
     public class DragAndDropObject : DraggableObject
     {
@@ -96,7 +97,7 @@ namespace Assets.Scripts.Pages.Rewards
             
             _attached = false;
 
-            collider.enabled = true;
+            GetComponent<Collider>().enabled = true;
 
             widget.mainTexture = image;
             gameObject.SetActive(true);
@@ -200,7 +201,7 @@ namespace Assets.Scripts.Pages.Rewards
 		protected virtual void AttachToDestination()
 		{
 			// With the collider off, an attached piece can no longer be pressed or dragged.
-			collider.enabled = false;
+			GetComponent<Collider>().enabled = false;
 
 			CashedTransform.position = DestinationPointPosition.position;
 

@@ -1,9 +1,10 @@
 using System;
 using Assets.CyneTec.Unity3D;
+using NGUI.Scripts.Internal;
 using UnityEngine;
 using Screen = UnityEngine.Screen;
 
-namespace Assets.Scripts.Pages.Rewards
+namespace math.Scripts.Pages.Rewards
 {
 	public class DraggableObject : MonoBehaviour
 	{

@@ -6,16 +6,17 @@ using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
+using NGUI.Scripts.UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-namespace Assets.Scripts.Pages.Rewards
+namespace math.Scripts.Pages.Rewards
 {
     /// <summary>
     /// Shows the earned puzzle piece for the current theme, lets the player drag it onto the board,
     /// saves it as placed and then points the player to the next button.
     /// </summary>
-    public class PuzzleAssemblyPage : Assets.CyneTec.Unity3D.Pages.PageBase
+    public class PuzzleAssemblyPage : Assets.CyneTec.Unity3D.NGUI.Pages.PageBase
     {
         private const int IdleTimeMax = 5;
 
@@ -29,12 +30,12 @@ namespace Assets.Scripts.Pages.Rewards
         public GameObject GridType3;
         public Transform InitPoint;
 
-        public Assets.CyneTec.Unity3D.Pages.UIButtonSimple ButtonNext;
+        public Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonSimple ButtonNext;
         public UITexture BoardFrame;
 
-        public Assets.CyneTec.Unity3D.Pages.PageBase PuzzleSelectionPage;
+        public Assets.CyneTec.Unity3D.NGUI.Pages.PageBase PuzzleSelectionPage;
 
-        public Assets.CyneTec.Unity3D.Pages.PageBase GameMenu;
+        public Assets.CyneTec.Unity3D.NGUI.Pages.PageBase GameMenu;
         public TapHandHint TapHandHintController;
         public Transform HintTargetPosition;
         public UISprite ButtonNextSprite;
@@ -116,8 +117,8 @@ namespace Assets.Scripts.Pages.Rewards
         {
             base.OnNavigatedToCompleted();
             // Drops the page below this one from the navigation stack, so going back skips it.
-            Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 1);
-            Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex--;
+            Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
+            Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
             Application.AppMediaPlayer.PlaySoundEffect("PuzzleAppear", true);
             AnimateObject(PuzzleObject.CashedTransform);
         }
@@ -148,25 +149,25 @@ namespace Assets.Scripts.Pages.Rewards
             if (!isComplete)
             {
                 // navigate to the game menu
-                Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.NavitageTo(GameMenu, true);
-                Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 1);
-                if (Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.Count > 2)
+                Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.NavitageTo(GameMenu, true);
+                Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
+                if (Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.Count > 2)
                 {
                     // Removes one more earlier page when the stack is deep enough, keeping the
                     // current index in step with both removals.
-                    Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 2);
-                    Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex -= 2;
+                    Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 2);
+                    Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex -= 2;
                 }
                 else
                 {
-                    Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex--;
+                    Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
                 }
             }
             else
             {
-                Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.NavitageTo(PuzzleSelectionPage);
-                Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 1);
-                Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex--;
+                Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.NavitageTo(PuzzleSelectionPage);
+                Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
+                Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
             }
         }
 

@@ -8,22 +8,23 @@ using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.Layout;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Strip;
+using NGUI.Scripts.Internal;
 using UnityEngine;
 
-namespace Assets.Scripts.Pages.Rewards
+namespace math.Scripts.Pages.Rewards
 {
     /// <summary>
     /// Scrollable strip of 8 reward themes. It animates the theme just completed, hints at the next
     /// unfinished one and routes locked themes to the purchase page.
     /// </summary>
-    public class PuzzleSelectionPage : Assets.CyneTec.Unity3D.Pages.PageBase
+    public class PuzzleSelectionPage : Assets.CyneTec.Unity3D.NGUI.Pages.PageBase
     {
         public GameObject StripItemPrefab;
         public StripManager StripManager;
         public Transform PageScaler;
         public PuzzleAssemblyPage PuzzleAssemblyPage;
-        public Assets.CyneTec.Unity3D.Pages.PageBase BuyFullPage;
-        public Assets.CyneTec.Unity3D.Pages.PageBase GameMenu;
+        public Assets.CyneTec.Unity3D.NGUI.Pages.PageBase BuyFullPage;
+        public Assets.CyneTec.Unity3D.NGUI.Pages.PageBase GameMenu;
         public GameObject ResetButtonObject;
         public GameObject ResetPopUpPrefab;
 
@@ -33,7 +34,7 @@ namespace Assets.Scripts.Pages.Rewards
 
         private TapHandHint _currentTapHintController;
         private GameObject _currentTapHint;
-        private Assets.CyneTec.Unity3D.Pages.UIButtonSimple _resetButton;
+        private Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonSimple _resetButton;
         private Action _finishAction;
         private readonly List<GameObject> _stripObjects = new List<GameObject>();
         private bool _wasClicked;
@@ -56,7 +57,7 @@ namespace Assets.Scripts.Pages.Rewards
             // from PageScaler.
             StripManager.ScaleCoeffForDrag = BackgroundScaler.transform.localScale.x;
             StripManager.Redraw();
-            _resetButton = ResetButtonObject.GetComponent<Assets.CyneTec.Unity3D.Pages.UIButtonSimple>();
+            _resetButton = ResetButtonObject.GetComponent<Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonSimple>();
             _resetButton.Click += OnResetButtonClick;
         }
 
@@ -89,6 +90,8 @@ namespace Assets.Scripts.Pages.Rewards
                 return;
             }
             ResetPopUpController controller = popUp.GetComponent<ResetPopUpController>();
+            // Closed through GoBack, as every pop-up of the page.
+            PopUps.Add(controller);
             controller.ButtonYes.Click += (o, eventArgsYes) =>
             {
                 // Clears all saved reward data and rebuilds the strip, so every theme returns to
@@ -96,11 +99,11 @@ namespace Assets.Scripts.Pages.Rewards
                 Application.AppOptions.ClearRewardsData();
                 ClearItems();
                 LoadItems();
-                controller.ClosePopUp();
+                Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.GoBack();
             };
             controller.ButtonNo.Click += (o, eventArgsNo) =>
             {
-                controller.ClosePopUp();
+                Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.GoBack();
             };
         }
 
@@ -113,7 +116,7 @@ namespace Assets.Scripts.Pages.Rewards
 
             // The reset button stays hidden in the free version or while any open theme is still
             // unfinished (see InitThemeItem).
-            _needToHideReset = !Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion;
+            _needToHideReset = !Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.Current.IsFullVersion;
             var currentRewardType = Settings.OptionsProvider.GetCurrentRewardActivity()[0];
             int itemToAnimateIndex = -1;
             _nextDisabledItem = -1; 
@@ -221,7 +224,7 @@ namespace Assets.Scripts.Pages.Rewards
             {
                 _nextDisabledItem = index;
             }
-            if (!Assets.CyneTec.Unity3D.Application.ApplicationBase.Current.IsFullVersion && index > LiteOpenPuzzlesCount)
+            if (!Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.Current.IsFullVersion && index > LiteOpenPuzzlesCount)
             {
                 resourcePath += "_locked";
                 themeItem.LockedObject.SetActive(true);
@@ -233,11 +236,11 @@ namespace Assets.Scripts.Pages.Rewards
                     if (IsItemOnFocus(themeItem.transform) && !_wasClicked)
                     {
                         _wasClicked = true;
-                        Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.NavitageTo(BuyFullPage);
+                        Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.NavitageTo(BuyFullPage);
                         // Removes this page from the stack so that going back from the purchase
                         // page skips it.
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.Remove(this);
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex--;
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.Remove(this);
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
                     }
                 };
             }
@@ -266,15 +269,15 @@ namespace Assets.Scripts.Pages.Rewards
                     if (_finishAction != null)
                     {
                         _finishAction();
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 1);
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex--;
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
                     }
                     else
                     {
-                        Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.NavitageTo(GameMenu);
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 1);
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex - 2);
-                        Assets.CyneTec.Unity3D.Pages.NavigationController.CurrentPageIndex -= 2;
+                        Assets.CyneTec.Unity3D.NGUI.Application.ApplicationBase.NavigationController.NavitageTo(GameMenu);
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 2);
+                        Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex -= 2;
                     }
                 };
             }
