@@ -1,18 +1,14 @@
+using System;
+using System.Collections;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-using Assets.CyneTec.Unity3D.HandHint.Tap;
-using Assets.CyneTec.Unity3D.Layout;
-using Assets.CyneTec.Unity3D.NGUI.Pages;
-using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
+using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.Pages;
-using Assets.CyneTec.Unity3D.Strip;
-using math.Pages;
-using math.Scripts.Pages;
+using Example;
 using math.Scripts.Pages.FindMatch;
 using math.Scripts.Pages.Rewards;
-using math.Scripts.TasksManagers;
-using NGUI.Scripts.UI;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -20,367 +16,174 @@ using Application = math.Scripts.Application;
 
 namespace Math.Tests
 {
-    /// <summary>Find match and the reward puzzle on math's application, the scene built in code.</summary>
-    public class RewardsTests : EngineTest
+    /// <summary>Find match and the reward puzzle, played on the start's scene through its commands.</summary>
+    public class RewardsTests : EngineTest, IDisposable
     {
-        private GameObject _root;
-        private PageBase _menu, _buy;
-        private GameMenuPage _gameMenu;
-        private MemoryPage _memory;
-        private PuzzleAssemblyPage _assembly;
-        private PuzzleSelectionPage _selection;
-        private RewardsGalleryPage _gallery;
+        private Player _player;
+        private Scene _scene;
 
-        private static NavigationControllerBase Navigation
+        public void Dispose()
         {
-            get { return EntryPointBase.NavigationController; }
+            ForgetAppsData();
         }
 
-        /// <summary>Boots to a menu page, with the current theme and its saved pieces.</summary>
-        private void Boot(bool full, string rewardIndex, string theme1 = null)
+        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
+        private static void ForgetAppsData()
         {
-            PlayerPrefs.DeleteAll();
-            foreach (var sound in new[] { "PuzzleAppear", "PuzzleSnap", "PuzzleCollected", "AchievementCompleted" })
-                EngineHost.RegisteredResources["Sounds/Effects/" + sound] = new AudioClip { name = sound };
-            for (var n = 1; n <= 8; n++)
-                foreach (var image in new[] { "Thumb", "Thumb_locked", "puzzle_1", "puzzle_2", "puzzle_3", "puzzle_4", "puzzle_5", "puzzle_6" })
-                    EngineHost.RegisteredResources["Graphics/Rewards/" + n + "/" + image] = new Texture2D(100, 100) { name = image };
-            new GameObject("Camera").AddComponent<Camera>();
-            _root = new GameObject("UI Root");
-            _root.SetActive(false);
-            var app = _root.AddComponent<Application>();
-            app.AppLocalizer = _root.AddComponent<AppLocalizer>();
-            app.IsFullVersion = full;
-            // The free build looks for its full version in the apps' data.
-            app.BuildName = "googleFree";
-            EngineHost.ResourceFolders.Add(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources"));
-            app.NewsNotify = false;
-            app.RateAppNotify = false;
-            app.CustomAnalyticsId = "01234567890123456789";
-            app.LoadTypeBase = EntryPointBase.LoadPage.Scrolling;
-            app.StartPage = _menu = Page<PageBase>("Menu");
-            _buy = Page<PageBase>("Buy");
-            _gameMenu = Page<GameMenuPage>("GameMenu");
-            _gameMenu.MaxButton = Child(_gameMenu, "Max").AddComponent<UIButtonSimple>();
-            _gameMenu.MinButton = Child(_gameMenu, "Min").AddComponent<UIButtonSimple>();
-            _gameMenu.HomeButton = Child(_gameMenu, "Home");
-            _gameMenu.CheckMarks = Enumerable.Range(0, 6).Select(i => Child(_gameMenu, "Check" + i)).ToArray();
-            BuildMemory();
-            BuildAssembly();
-            BuildSelection();
-            BuildGallery();
-            // The UI root shows the screen's height as two world units, as the camera sees it.
-            _root.transform.localScale = Vector3.one * (2f / Screen.height);
-            _root.SetActive(true);
-            EngineHost.Run(1.2f);
-            Application.AppOptions.CurrentRewardIndex = rewardIndex;
-            if (theme1 != null)
-                Application.AppOptions.SetRewardProgres(1, theme1, true);
+            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            BuildsRelation.AllBuilds.Clear();
         }
 
-        private void BuildMemory()
+        /// <summary>Boots; with a theme, as if it was chosen earlier with these pieces placed.</summary>
+        private void Start(string option = "--full", int theme = 0, string pieces = "6;")
         {
-            _memory = Page<MemoryPage>("Memory");
-            _memory.MathGameTasksManager = ScriptableObject.CreateInstance<MathGameTasksManager>();
-            _memory.ActivityIndex = 5;
-            _memory.PuzzleAssemblyPage = _assembly = Page<PuzzleAssemblyPage>("Assembly");
-            _memory.PuzzleSelectionPage = _selection = Page<PuzzleSelectionPage>("Selection");
-            _memory.CloudsContainer = Child(_memory, "Clouds").transform;
-            _memory.ButtonBack = Child(_memory, "Back");
-            _memory.SunsContainer = Child(_memory, "Suns");
-            _memory.ButtonSettings = Button<UIButtonLockable>(_memory, "Settings");
-            var cloud = EngineHost.CreatePrefab("Cloud");
-            _memory.CloudPrefab = cloud.AddComponent<Cloud>();
-            _memory.CloudPrefab.BoxCollider = cloud.AddComponent<BoxCollider>();
-            _memory.CloudPrefab.Sprite = cloud.AddComponent<UISprite>();
-            _memory.CloudPrefab.Label = Child(cloud, "Number").AddComponent<UILabel>();
-            _memory.ProgressBar = Child(_memory, "Progress").AddComponent<ProgressBar>();
-            var star = EngineHost.CreatePrefab("Star");
-            _memory.ProgressBar.ProgressItemPrefab = star.AddComponent<ProgressItem>();
-            ((ProgressItem)_memory.ProgressBar.ProgressItemPrefab).Sprite = star.AddComponent<UISprite>();
-            var segment = EngineHost.CreatePrefab("Segment");
-            var progressSegment = segment.AddComponent<ProgressSegment>();
-            progressSegment.Empty = segment.AddComponent<UISprite>();
-            progressSegment.Fill = Child(segment, "Fill").AddComponent<UISprite>();
-            _memory.ProgressBar.ProgressSegmentPrefab = progressSegment;
-        }
-
-        private void BuildAssembly()
-        {
-            var page = _assembly.gameObject;
-            _assembly.PuzzleObject = Button<DragAndDropObject>(page, "Piece");
-            _assembly.PuzzleObject.gameObject.AddComponent<UITexture>();
-            _assembly.Background = Child(page, "Background").transform;
-            var grids = Enumerable.Range(1, 3).Select(g =>
+            ForgetAppsData();
+            _player = new Player(Options.Parse(option));
+            _scene = _player.Scene;
+            if (theme > 0)
             {
-                var grid = Child(page, "Grid" + g);
-                for (var i = 0; i < 6; i++)
-                    Child(grid, "Slot" + i).AddComponent<UITexture>().transform.localPosition = new Vector3(100 * (i % 3), 100 * (i / 3));
-                return grid;
-            }).ToArray();
-            _assembly.GridType1 = grids[0];
-            _assembly.GridType2 = grids[1];
-            _assembly.GridType3 = grids[2];
-            _assembly.InitPoint = Child(page, "Start").transform;
-            _assembly.InitPoint.localPosition = new Vector3(-400, -200);
-            _assembly.ButtonNext = Button<UIButtonSimple>(page, "Next");
-            _assembly.BoardFrame = Child(page, "Frame").AddComponent<UITexture>();
-            _assembly.PuzzleSelectionPage = _selection;
-            _assembly.GameMenu = _gameMenu;
-            _assembly.TapHandHintController = Hand(Child(page, "Hint"));
-            _assembly.HintTargetPosition = _assembly.ButtonNext.transform;
+                Application.AppOptions.CurrentRewardIndex = theme + ";";
+                Application.AppOptions.SetRewardProgres(theme, pieces, true);
+            }
         }
 
-        private void BuildSelection()
+        private void Run(params string[] commands)
         {
-            var scaler = Child(_selection, "Scaler");
-            _selection.BackgroundScaler = scaler.AddComponent<Scaler>();
-            _selection.PageScaler = scaler.transform;
-            var strip = Child(scaler, "StripManager");
-            _selection.StripManager = strip.AddComponent<StripManager>();
-            _selection.StripManager.Strip = Child(strip, "Strip");
-            _selection.StripManager.Strip.AddComponent<Rigidbody2D>();
-            // The springs stand at the centre, on the side they pull back from.
-            _selection.StripManager.LeftSpring = Child(strip, "Left").AddComponent<SpringJoint2D>();
-            _selection.StripManager.LeftSpring.transform.localPosition = new Vector3(1, 0);
-            _selection.StripManager.RightSpring = Child(strip, "Right").AddComponent<SpringJoint2D>();
-            _selection.StripManager.RightSpring.transform.localPosition = new Vector3(-1, 0);
-            _selection.StripManager.AutoCorrectingPoint = _selection.AutoCorrectingPoint = Child(strip, "Centre").transform;
-            _selection.ResetButtonObject = Button<UIButtonSimple>(scaler, "Reset").gameObject;
-            _selection.PuzzleAssemblyPage = _assembly;
-            _selection.BuyFullPage = _buy;
-            _selection.GameMenu = _gameMenu;
-            var item = EngineHost.CreatePrefab("Theme");
-            item.AddComponent<BoxCollider>();
-            var theme = item.AddComponent<RewardThemeItemController>();
-            theme.ButtonSimple = item.AddComponent<UIButtonSimple>();
-            theme.MainBackground = Child(item, "Picture").AddComponent<UITexture>();
-            theme.MainBackground.width = 400;
-            theme.FakeBackground = Child(item, "Fake").AddComponent<UITexture>();
-            theme.FakeBackground.gameObject.SetActive(false);
-            theme.LockedObject = Child(item, "Lock");
-            item.AddComponent<StripItem>().Widget = theme.MainBackground;
-            _selection.StripItemPrefab = item;
-            _selection.TapHandHintPrefab = EngineHost.CreatePrefab("TapHint");
-            Hand(_selection.TapHandHintPrefab);
+            foreach (var command in commands)
+                _player.Run(command);
         }
 
-        private void BuildGallery()
+        private static NavigationControl Page
         {
-            _gallery = Page<RewardsGalleryPage>("Gallery");
-            _gallery.RewardsItems = Enumerable.Range(1, 8).Select(n =>
-            {
-                var item = Button<GalleryRewardItem>(_gallery, "Reward" + n);
-                item.Thumb = item.gameObject.AddComponent<UITexture>();
-                item.LockedObject = Child(item, "Lock");
-                return item;
-            }).ToArray();
-            _gallery.GrayScaleMaterial = new Material { name = "Gray" };
-            _gallery.ImagePreviewUITexture = Child(_gallery, "Preview").AddComponent<UITexture>();
-            _gallery.ImagePreviewHoverButton = Button<UIButtonSimple>(_gallery.ImagePreviewUITexture, "Hover");
-            _gallery.BuyFullVersionPage = _buy;
-            _gallery.Background = Child(_gallery, "Background");
-            _gallery.ResetButton = Button<UIButtonLockable>(_gallery, "Reset");
-            _gallery.MainMenuPage = _menu;
-            var popUp = EngineHost.CreatePrefab("ResetPopUp");
-            _gallery.ResetPopUpPrefab = popUp.AddComponent<ResetPopUpController>();
-            _gallery.ResetPopUpPrefab.BackgroundTransform = Child(popUp, "Window").transform;
-            _gallery.ResetPopUpPrefab.ButtonYes = Button<UIButtonSimple>(_gallery.ResetPopUpPrefab.BackgroundTransform, "Yes");
-            _gallery.ResetPopUpPrefab.ButtonNo = Button<UIButtonSimple>(_gallery.ResetPopUpPrefab.BackgroundTransform, "No");
+            get { return EntryPointBase.NavigationController.ActivPage(); }
         }
 
-        private T Page<T>(string name) where T : PageBase
+        private Cloud[] Clouds
         {
-            var go = Child(_root, name);
-            go.SetActive(false);
-            go.AddComponent<UIPanel>();
-            return go.AddComponent<T>();
-        }
-
-        private static GameObject Child(Object parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.parent = parent is GameObject ? ((GameObject)parent).transform : ((Component)parent).transform;
-            go.transform.localPosition = Vector3.zero;
-            return go;
-        }
-
-        private static T Button<T>(Object parent, string name) where T : Component
-        {
-            var go = Child(parent, name);
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<UISprite>();
-            return go.AddComponent<T>();
-        }
-
-        private static TapHandHint Hand(GameObject parent)
-        {
-            var hand = Child(parent, "Hand");
-            hand.AddComponent<Animator>();
-            return hand.AddComponent<TapHandHint>();
-        }
-
-        private static void Open(NavigationControl page, object arg = null)
-        {
-            Navigation.NavitageTo(page, arg);
-            EngineHost.Run(0.5f);
-        }
-
-        private static void Tap(Component button, float seconds = 0.5f)
-        {
-            Assert.True(UICamera.Tap(button.gameObject));
-            EngineHost.Run(seconds);
-        }
-
-        /// <summary>Drags the piece onto its slot, in screen pixels, and lets go.</summary>
-        private void PlaceThePiece()
-        {
-            var piece = _assembly.PuzzleObject;
-            var delta = (piece.DestinationPointPosition.position - piece.transform.position) * (Screen.height / 2f);
-            UICamera.Press(piece.gameObject, true);
-            UICamera.Drag(piece.gameObject, delta);
-            EngineHost.Frame();
-            UICamera.Press(piece.gameObject, false);
-            EngineHost.Run(0.5f);
-        }
-
-        /// <summary>Slides the strip slowly by a number of themes (to the left for the next), then lets go.</summary>
-        private void SlideThemes(int count)
-        {
-            var item = _selection.StripManager.Items[0].gameObject;
-            UICamera.Press(item, true);
-            var pixels = count * 400 * _selection.PageScaler.localScale.x;
-            for (var moved = 0f; moved < pixels; moved += 4)
-                UICamera.Drag(item, new Vector2(-4, 0));
-            UICamera.Press(item, false);
-            EngineHost.Run(0.5f);
+            get { return _scene.FindMatch.CloudsContainer.GetComponentsInChildren<Cloud>(); }
         }
 
         private RewardThemeItemController Theme(int n)
         {
-            return _selection.StripManager.Items[n - 1].GetComponent<RewardThemeItemController>();
+            return _scene.Selection.StripManager.Items[n - 1].GetComponent<RewardThemeItemController>();
+        }
+
+        /// <summary>Opens find match from the game menu and taps each pair.</summary>
+        private void WinFindMatch()
+        {
+            Run("tap FindMatch");
+            foreach (var cloud in Clouds.Where(c => !c.Completed))
+                Run("tap " + cloud.name, "tap " + cloud.Pair.name);
+            Run("wait 1");
+        }
+
+        /// <summary>Drags the piece from where it waits onto its place on the board, in screen pixels.</summary>
+        private void PlaceThePiece()
+        {
+            var piece = _scene.Assembly.PuzzleObject;
+            var delta = (piece.DestinationPointPosition.position - piece.transform.position) * (Screen.height / 2f);
+            Run(string.Format(CultureInfo.InvariantCulture, "drag Piece {0} {1}", delta.x, delta.y));
         }
 
         [Fact]
-        public void FindMatch_KeepsAMismatchOpen_ClearsAPair_AndTheWinGivesAPieceThatLeadsToTheCheckMark()
+        public void FindMatch_KeepsAMismatchOpenUntilTheNextTap_ClearsAPair_AndAllPairsWin()
         {
-            Boot(true, "1;");
-            Open(_memory);
-            var clouds = _memory.CloudsContainer.GetComponentsInChildren<Cloud>().ToList();
-            Assert.Equal(6, clouds.Count);
-            Assert.Equal(3, clouds.Select(c => c.Label.text).Distinct().Count());
-            Assert.All(clouds, c => Assert.Same(c, c.Pair.Pair));
+            Start();
+            Run("tap Play", "wait 2", "tap Theme1", "tap FindMatch");
+            Assert.Equal(6, Clouds.Length);
+            Assert.Equal(3, Clouds.Select(c => c.Label.text).Distinct().Count());
+            var first = Clouds[0];
+            var other = Clouds.First(c => c != first && c != first.Pair);
 
-            var first = clouds[0];
-            var other = clouds.First(c => c != first && c != first.Pair);
-            Tap(first, 0);
-            Tap(other, 0);
+            Run("tap " + first.name, "tap " + other.name);
             Assert.True(first.Label.gameObject.activeSelf && other.Label.gameObject.activeSelf);
-            Tap(first.Pair, 0);
+            Run("tap " + first.Pair.name);
             Assert.False(first.Label.gameObject.activeSelf || other.Label.gameObject.activeSelf);
-            Tap(first, 2.5f);
+            Run("tap " + first.name, "wait 1");
             Assert.True(first == null);
-            Assert.Equal(4, _memory.CloudsContainer.GetComponentsInChildren<Cloud>().Length);
+            Assert.Equal(4, Clouds.Length);
+            Assert.Equal("Sound: lightning_bolt", EngineHost.Log.Last(l => l.StartsWith("Sound")));
 
-            Tap(other, 0);
-            Tap(other.Pair, 0);
-            var last = clouds.First(c => c != null && !c.Completed);
-            Tap(last, 0);
-            Tap(last.Pair, 0);
+            var last = Clouds.First(c => c != other && c != other.Pair);
+            Run("tap " + other.name, "tap " + other.Pair.name, "tap " + last.name, "tap " + last.Pair.name);
             Assert.Equal("1;5;", Application.AppOptions.CurrentRewardIndex);
-            EngineHost.Run(1.5f);
-            Assert.Same(_assembly, Navigation.ActivPage());
+            Run("wait 1");
+            Assert.Same(_scene.Assembly, Page);
+        }
+
+        [Fact]
+        public void AWin_GivesAPieceToPlace_ThenNextHintedShowsTheGamesCheckMark()
+        {
+            Start();
+            Run("tap Play", "wait 2", "tap Theme1");
+            WinFindMatch();
             Assert.Contains("Sound: PuzzleAppear", EngineHost.Log);
 
             PlaceThePiece();
-            var piece = _assembly.CurrentPuzzleIndex;
-            Assert.Equal("6;" + piece + ";", Application.AppOptions.GetRewardProgres(1));
-            Assert.True(_assembly.GridType1.transform.GetChild(piece).gameObject.activeSelf);
+            Assert.Equal("6;" + _scene.Assembly.CurrentPuzzleIndex + ";", Application.AppOptions.GetRewardProgres(1));
             Assert.Contains("Sound: PuzzleSnap", EngineHost.Log);
-            Tap(_assembly.ButtonNext);
-            Assert.Same(_gameMenu, Navigation.ActivPage());
-            Assert.True(_gameMenu.CheckMarks[5].activeSelf);
-            Assert.Equal(new NavigationControl[] { _menu, _gameMenu }, NavigationControllerBase.Pages);
+            Assert.Equal("hand_Appears", _scene.Assembly.TapHandHintController.GetComponent<Animator>().State);
+            Run("tap Next");
+            Assert.Same(_scene.GameMenu, Page);
+            Assert.True(_scene.GameMenu.CheckMarks[5].activeSelf);
+            Assert.Contains("Sound: AchievementCompleted", EngineHost.Log);
             Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]
-        public void TheLastPieceCompletesTheTheme_TheSelectionPopsIt_AndAnotherThemeStartsAfresh()
+        public void TheLastPieceCompletesTheTheme_ThenTheNextThemeIsHinted_AndChosenAfresh()
         {
-            Boot(true, "1;5;", "6;0;1;2;3;4;");
-            Application.AppOptions.SetRewardProgres(2, "6;0;", true);
-            Open(_gameMenu);
-            Open(_memory);
-            Open(_assembly);
-            Assert.Equal(5, _assembly.CurrentPuzzleIndex);
+            Start(theme: 1, pieces: "6;0;1;2;3;4;");
+            Run("tap Play");
+            WinFindMatch();
             PlaceThePiece();
-            Assert.True(Application.AppOptions.GetCompletedList()[0]);
-            EngineHost.Run(0.5f);
+            Assert.Equal(new[] { true, false }, Application.AppOptions.GetCompletedList().Take(2));
             Assert.Contains("Sound: PuzzleCollected", EngineHost.Log);
 
-            Tap(_assembly.ButtonNext, 0.1f);
-            Assert.Same(_selection, Navigation.ActivPage());
-            Assert.True(Theme(1).FakeBackground.gameObject.activeSelf);
-            EngineHost.Run(3f);
-            Assert.False(Theme(1).FakeBackground.gameObject.activeSelf);
-            Assert.False(_selection.ResetButtonObject.activeSelf);
-            // The strip has moved on to the first unfinished theme, the second.
-            Tap(Theme(2), 1f);
+            Run("tap Next");
+            Assert.Same(_scene.Selection, Page);
+            Run("wait 4");
+            Assert.Equal(new[] { "Thumb", "Thumb_locked" }, new[] { Theme(1), Theme(2) }.Select(t => t.MainBackground.mainTexture.name));
+            Assert.True(Theme(1).MainBackground.enabled);
+            Assert.NotNull(Theme(2).GetComponentInChildren<Assets.CyneTec.Unity3D.HandHint.Tap.TapHandHint>());
+            Run("tap Theme2");
+            Assert.Same(_scene.GameMenu, Page);
             Assert.Equal("2;", Application.AppOptions.CurrentRewardIndex);
             Assert.Equal("6;", Application.AppOptions.GetRewardProgres(2));
-            Assert.Same(_gameMenu, Navigation.ActivPage());
-            Assert.Equal(new NavigationControl[] { _menu, _gameMenu }, NavigationControllerBase.Pages);
             Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]
-        public void ThemeSelection_TakesOnlyTheCentredTheme_AndTheFreeBuildSendsLockedOnesToTheBuyPage()
+        public void TheFreeBuildsLockedThemes_LeadToTheBuyPage_OnlyWhenCentred()
         {
-            Boot(false, "0;");
-            // As the menu's Play does on the first run.
-            System.Action toGameMenu = () => Navigation.NavitageTo(_gameMenu);
-            Open(_selection, toGameMenu);
-            EngineHost.Run(1.5f);
-            Assert.True(Theme(3).LockedObject.activeSelf);
+            Start("--free");
+            Run("tap Play", "wait 2");
             Assert.False(Theme(2).LockedObject.activeSelf);
+            Assert.True(Theme(3).LockedObject.activeSelf);
+            Run("tap Theme3");
+            Assert.Same(_scene.Selection, Page);
 
-            Tap(Theme(2));
-            Assert.Same(_selection, Navigation.ActivPage());
-            SlideThemes(2);
-            Tap(Theme(3));
-            Assert.Same(_buy, Navigation.ActivPage());
-            Assert.Equal(new NavigationControl[] { _menu, _buy }, NavigationControllerBase.Pages);
+            Run("drag Theme1 -300 0", "drag Theme1 -300 0", "tap Theme3");
+            Assert.Same(_scene.BuyFull, Page);
             Assert.Equal("0;", Application.AppOptions.CurrentRewardIndex);
-
-            Navigation.GoBack();
-            EngineHost.Run(0.5f);
-            Open(_selection, toGameMenu);
-            EngineHost.Run(1.5f);
-            SlideThemes(1);
-            Tap(Theme(2));
-            Assert.Same(_gameMenu, Navigation.ActivPage());
-            Assert.Equal(new NavigationControl[] { _menu, _gameMenu }, NavigationControllerBase.Pages);
-            Assert.Equal("2;", Application.AppOptions.CurrentRewardIndex);
-            Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]
-        public void TheGalleryShowsTheCompletedTheme_AndResetClearsEveryTheme()
+        public void TheGalleryOpensTheFinishedTheme_AndItsResetClearsEveryTheme()
         {
-            Boot(true, "1;5;", "6;0;1;2;3;4;5;");
-            Open(_gallery);
-            Assert.NotSame(_gallery.GrayScaleMaterial, _gallery.RewardsItems[0].Thumb.material);
-            Assert.Same(_gallery.GrayScaleMaterial, _gallery.RewardsItems[1].Thumb.material);
+            Start(theme: 2, pieces: "6;0;");
+            Application.AppOptions.SetRewardProgres(1, "6;0;1;2;3;4;5;", true);
+            Run("tap Rewards", "tap Bug");
+            Assert.False(_scene.Gallery.ImagePreviewUITexture.gameObject.activeSelf);
+            Run("tap Worm");
+            Assert.True(_scene.Gallery.ImagePreviewUITexture.gameObject.activeSelf);
 
-            Tap(_gallery.ResetButton, 1f);
-            Tap(_gallery.GetComponentInChildren<ResetPopUpController>().ButtonYes, 1f);
-            Assert.Same(_menu, Navigation.ActivPage());
-            Assert.Equal(new NavigationControl[] { _menu }, NavigationControllerBase.Pages);
+            Run("tap ClosePreview", "hold Reset", "tap Yes");
+            Assert.Same(_scene.Menu, Page);
             Assert.Equal("", Application.AppOptions.CurrentRewardIndex);
             Assert.All(Enumerable.Range(1, 8), n => Assert.Equal("6;", Application.AppOptions.GetRewardProgres(n)));
-            Open(_gallery);
-            Assert.Same(_gallery.GrayScaleMaterial, _gallery.RewardsItems[0].Thumb.material);
-            Assert.Empty(EngineHost.Errors);
+            Run("tap Play");
+            Assert.Same(_scene.Selection, Page);
         }
     }
 }

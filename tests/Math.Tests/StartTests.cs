@@ -53,6 +53,14 @@ namespace Math.Tests
             get { return EntryPointBase.NavigationController.ActivPage(); }
         }
 
+        /// <summary>Play; a fresh install first chooses the puzzle theme, the first one, centred.</summary>
+        private void Play()
+        {
+            Run("tap Play");
+            Run("wait 2");
+            Run("tap Theme1");
+        }
+
         /// <summary>Answers the rounds right; the last one wins.</summary>
         private void Win(int rounds)
         {
@@ -84,7 +92,7 @@ namespace Math.Tests
         public void GameMenu_OpensFromPlay_AndHomeGoesBack()
         {
             var scene = Start();
-            Run("tap Play");
+            Play();
             Assert.Same(scene.GameMenu, Page);
             Run("tap Home");
             Assert.Same(scene.Menu, Page);
@@ -94,7 +102,7 @@ namespace Math.Tests
         public void Addition_TheTreeDropsItsApples_AndFiveRightAnswersWin()
         {
             var scene = Start();
-            Run("tap Play");
+            Play();
             Run("tap Addition");
             Assert.Contains("Sound: addapples", EngineHost.Log);
             var apples = scene.Addition.Items.Take(scene.Addition.MathGameTasksManager.FormulaPart1).ToList();
@@ -103,7 +111,7 @@ namespace Math.Tests
             Assert.All(apples, a => Assert.False(a.GetComponent<Rigidbody2D>().isKinematic));
 
             Win(5);
-            Assert.Equal("0;0;", Application.AppOptions.CurrentRewardIndex);
+            Assert.Equal("1;0;", Application.AppOptions.CurrentRewardIndex);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -111,7 +119,7 @@ namespace Math.Tests
         public void Subtraction_BitesTheTakenApples_AWrongAnswerKeepsTheRound_AndFiveRightAnswersWin()
         {
             var scene = Start();
-            Run("tap Play");
+            Play();
             Run("tap Subtraction");
             var page = scene.Subtraction;
             Assert.Equal(page.MathGameTasksManager.FormulaPart2, page.ItemsSprites.Count(s => s.spriteName == "Apple_iEated"));
@@ -119,21 +127,21 @@ namespace Math.Tests
             Assert.Contains("Sound: incorrect1", EngineHost.Log);
 
             Win(5);
-            Assert.Equal("0;4;", Application.AppOptions.CurrentRewardIndex);
+            Assert.Equal("1;4;", Application.AppOptions.CurrentRewardIndex);
         }
 
         [Fact]
         public void Counting_AFlowerSaysItsNumber_AndFiveRightAnswersWin()
         {
             var scene = Start();
-            Run("tap Play");
+            Play();
             Run("tap Counting");
             Assert.Equal(MathGameTasksManager.CorrectAnswer, scene.Counting.Items.Count);
             Run("tap Flower");
             Assert.Contains("Sound: en_" + scene.Counting.Items.Count, EngineHost.Log);
 
             Win(5);
-            Assert.Equal("0;3;", Application.AppOptions.CurrentRewardIndex);
+            Assert.Equal("1;3;", Application.AppOptions.CurrentRewardIndex);
         }
 
         [Fact]
@@ -142,7 +150,7 @@ namespace Math.Tests
             foreach (var game in new[] { "Largest", "Smallest" })
             {
                 var scene = Start();
-                Run("tap Play");
+                Play();
                 Run("tap " + game);
                 Run("wait 3");
                 for (var round = 0; round < 4; round++)
@@ -150,7 +158,7 @@ namespace Math.Tests
                     var numbers = scene.FindMaxMin.BalloonsContainer.GetComponentsInChildren<Balloon>().Select(b => int.Parse(b.Label.text)).ToList();
                     Run("tap " + (game == "Largest" ? numbers.Max() : numbers.Min()));
                 }
-                Assert.Equal(game == "Largest" ? "0;1;" : "0;2;", Application.AppOptions.CurrentRewardIndex);
+                Assert.Equal(game == "Largest" ? "1;1;" : "1;2;", Application.AppOptions.CurrentRewardIndex);
                 Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Sound: incorrect"));
             }
         }
@@ -159,7 +167,7 @@ namespace Math.Tests
         public void Settings_OfEachGame_StoreTheChoiceOnDone()
         {
             var scene = Start();
-            Run("tap Play");
+            Play();
             foreach (var choice in new[] { "Addition:0 - 5", "Subtraction:0 - 20", "Counting:5 - 10", "Largest:1 - 99" })
             {
                 Run("tap " + choice.Split(':')[0]);
@@ -190,7 +198,7 @@ namespace Math.Tests
         public void Settings_OfTheFreeBuild_OfferTheFullVersion_AndDoneStoresNothing()
         {
             var scene = Start("--free");
-            Run("tap Play");
+            Play();
             Run("tap Addition");
             Run("hold Settings");
             Assert.NotNull(scene.Addition.GetComponentInChildren<BuyFullPopUp>());
