@@ -273,6 +273,10 @@ namespace Example
                 return toggle != null && toggle.value ? entry + " (on)" : entry;
             }).GroupBy(e => e).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
             text.Append("tap: ").AppendLine(string.Join(", ", taps));
+            // The clips the animators play, e.g. a hand hint appearing.
+            var clips = shown.SelectMany(go => go.GetComponents<Animator>()).Where(a => a.State != null).Select(a => Clean(a.name) + " " + a.State).ToList();
+            if (clips.Count > 0)
+                text.Append("animations: ").AppendLine(string.Join(", ", clips));
             return text.ToString();
         }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.ChildLock;
 using Example;
@@ -56,7 +57,7 @@ namespace Math.Tests
             Assert.Equal("English", Application.AppOptions.AppLanguage);
 
             scene = Start();
-            var screen = Run("tap Languages", "tap French", "tap Close", "tap Play", "tap Counting", "hold Settings");
+            var screen = Run("tap Languages", "tap French", "tap Close", "tap Play", "wait 2", "tap Theme1", "tap Counting", "hold Settings");
             Assert.Equal("French", scene.App.AppLocalizer.SelectedLanguage);
             Assert.Equal("French", Application.AppOptions.AppLanguage);
             Assert.Contains("title_french", screen);
@@ -82,18 +83,28 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void VoiceOvers_EachGameRequestsItsShippedClips()
+        public void VoiceOvers_EachGameAsksForItsClips_AndThePraiseCycles()
         {
             Start();
-            Run("tap Play");
-            foreach (var game in new[] { "Addition", "Counting", "Largest", "Smallest", "Subtraction" })
+            Run("tap Play", "wait 2", "tap Theme1");
+            foreach (var game in new[] { "Addition", "Counting", "Largest", "Smallest", "Subtraction", "FindMatch" })
                 Run("tap " + game, "wait 3", "back");
-            Run("tap Subtraction", "wait 3");
-            for (var i = 0; i < 5; i++)
+            Run("tap FindMatch", "tap Cloud1", "back", "tap Counting");
+            for (var i = 0; i < 2; i++)
                 Run("tap " + MathGameTasksManager.CorrectAnswer, "wait 1.5");
-            var sounds = EngineHost.Log.Where(l => l.StartsWith("Sound: ")).Select(l => l.Substring(7)).ToHashSet();
-            Assert.Superset(new[] { "addapples", "countflowers", "findlargest", "findsmallest", "findsolution", "bite_into_apple",
-                "correct1", "correct5" }.ToHashSet(), sounds);
+            Assert.Equal(new[] { "addapples", "countflowers", "findlargest", "findsmallest", "bite_into_apple", "findsolution", "findmatch",
+                "findmatch", "drip", "countflowers", "correct1", "correct2" }, EngineHost.Log.Where(l => l.StartsWith("Sound: ")).Select(l => l.Substring(7)));
+        }
+
+        [Fact]
+        public void HandHints_OnFirstPlayTheFirstThemeIsHinted_TwoSecondsAfterTheStripSettles()
+        {
+            var scene = Start();
+            Assert.DoesNotContain("animations:", Run("tap Play"));
+            Assert.Contains("animations: Hand hand_Appears", Run("wait 2"));
+            Assert.NotNull(scene.Selection.StripManager.Items[0].GetComponentInChildren<TapHandHint>());
+            Run("tap Theme1");
+            Assert.Same(scene.GameMenu, EntryPointBase.NavigationController.ActivPage());
         }
     }
 }
