@@ -25,6 +25,8 @@ namespace Example
         /// <summary>The news address; none leaves the news off.</summary>
         public string News;
         public int Seed;
+        /// <summary>UseActivationCode, ShowPromotion and ShowModularioPromo of the application object.</summary>
+        public bool Activation, Promotion, ModularioPromo;
         public readonly List<string> Commands = new List<string>();
 
         public string BuildName
@@ -46,6 +48,9 @@ namespace Example
                     case "--data": options.Data = args[++i]; break;
                     case "--news": options.News = args[++i]; break;
                     case "--seed": options.Seed = int.Parse(args[++i]); break;
+                    case "--activation": options.Activation = true; break;
+                    case "--promotion": options.Promotion = true; break;
+                    case "--modulario-promo": options.ModularioPromo = true; break;
                     default:
                         if (args[i].StartsWith("--")) throw new ArgumentException("unknown option " + args[i]);
                         options.Commands.Add(args[i]);
@@ -124,10 +129,13 @@ namespace Example
                 case "back":
                     EngineHost.PressKey(KeyCode.Escape);
                     break;
+                case "away":
+                    Away();
+                    break;
                 case "screen":
                     break;
                 default:
-                    return "commands: tap <name>, hold <name> [seconds], drag <name> <dx> <dy>, wait <seconds>, back, screen" + Environment.NewLine;
+                    return "commands: tap <name>, hold <name> [seconds], drag <name> <dx> <dy>, wait <seconds>, back, away, screen" + Environment.NewLine;
             }
             if (error != null)
                 return error;
@@ -169,6 +177,20 @@ namespace Example
             }
             EngineHost.MouseHeld = false;
             UICamera.Press(go, false);
+        }
+
+        /// <summary>
+        /// The player leaves the game (e.g. for the store it opened) and comes back: focus and
+        /// pause messages to every running script, as the engine sends them.
+        /// </summary>
+        private static void Away()
+        {
+            var scripts = Shown().SelectMany(go => go.GetComponents<MonoBehaviour>()).Where(m => m.enabled).ToList();
+            Action<string, bool> send = (message, value) => scripts.ForEach(m => EngineHost.SendMessageTo(m, message, value));
+            send("OnApplicationFocus", false);
+            send("OnApplicationPause", true);
+            send("OnApplicationPause", false);
+            send("OnApplicationFocus", true);
         }
 
         private static bool IsNumber(string word)
@@ -301,7 +323,7 @@ namespace Example
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.Message);
-                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [commands...]");
+                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [--activation] [--promotion] [--modulario-promo] [commands...]");
                 return 2;
             }
             var player = new Player(options);

@@ -50,6 +50,11 @@ namespace Example
             App.BuildName = options.BuildName;
             App.NewsNotify = options.News != null;
             App.NewsUrl = options.News;
+            App.UseActivationCode = options.Activation;
+            App.ShowPromotion = options.Promotion;
+            App.ShowModularioPromo = options.ModularioPromo;
+            // The apps the exit promotion offers (AppsData holds their ids, Resources/Promotion their pictures).
+            App.Promos = new List<string> { "ab" };
             BuildPrefabs();
             BuildMenus();
             BuildSettingsPrefabs();
