@@ -9,6 +9,7 @@ using Assets.CyneTec.Unity3D.NGUI.Popup;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;
 using Example;
+using math.Scripts.Pages.Rewards;
 using UnityEngine.Hosting;
 using Xunit;
 
@@ -55,16 +56,29 @@ namespace Math.Tests
             get { return EntryPointBase.NavigationController.ActivPage(); }
         }
 
+        /// <summary>Play; a fresh install first chooses the puzzle theme, the first one, centred.</summary>
+        private void Play()
+        {
+            Run("tap Play");
+            if (Page is PuzzleSelectionPage)
+            {
+                Run("wait 2");
+                Run("tap Theme1");
+            }
+        }
+
         private static bool Logged(string end)
         {
             return EngineHost.Log.Any(l => l.EndsWith(end));
         }
 
         [Fact]
-        public void BuyFull_OpensTheFullAppsStorePage_AndOnReturnTheModularioBanner()
+        public void BuyFull_FromALockedGalleryItem_OpensTheFullAppsStorePage_AndOnReturnTheModularioBanner()
         {
             var scene = Start("--free");
-            Run("hold BuyFull");
+            Run("tap Rewards");
+            Run("tap Mosquito");
+            Assert.Same(scene.BuyFull, Page);
             Run("hold Buy");
             Assert.True(Logged("openAppInGooglePlay(com.example.math.full)"));
             Assert.Empty(scene.BuyFull.PopUps);
@@ -98,7 +112,7 @@ namespace Math.Tests
             {
                 Start(options);
                 Assert.Empty(Page.PopUps);
-                Run("tap Play");
+                Play();
                 if (launch == 1)
                 {
                     Assert.Equal("New game", ((TextPopUp)Page.PopUps.Single()).Message.text);
@@ -118,7 +132,7 @@ namespace Math.Tests
         public void Back_ClosesThePopUpThenThePages_AndAtTheRootShowsAnExitPromotion_ElseQuits()
         {
             var scene = Start("--promotion");
-            Run("tap Play");
+            Play();
             Run("tap Counting");
             Run("hold Settings");
             Run("back");
