@@ -25,6 +25,9 @@ namespace Example
         /// <summary>The news address; none leaves the news off.</summary>
         public string News;
         public int Seed;
+        /// <summary>The game the Modulario host runs as a module (--module); none runs the app.</summary>
+        public string Module;
+        public EntryPointBase.ResourcesLoadType Load;
         public readonly List<string> Commands = new List<string>();
 
         public string BuildName
@@ -46,6 +49,8 @@ namespace Example
                     case "--data": options.Data = args[++i]; break;
                     case "--news": options.News = args[++i]; break;
                     case "--seed": options.Seed = int.Parse(args[++i]); break;
+                    case "--module": options.Module = args[++i]; break;
+                    case "--load": options.Load = (EntryPointBase.ResourcesLoadType)Enum.Parse(typeof(EntryPointBase.ResourcesLoadType), args[++i], true); break;
                     default:
                         if (args[i].StartsWith("--")) throw new ArgumentException("unknown option " + args[i]);
                         options.Commands.Add(args[i]);
@@ -301,7 +306,7 @@ namespace Example
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.Message);
-                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [commands...]");
+                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [--module <game>] [--load Default|Bytes|StreamingAssets] [commands...]");
                 return 2;
             }
             var player = new Player(options);

@@ -57,6 +57,8 @@ namespace Example
             BuildFindMaxMin();
             BuildRewards();
             BuildFindMatch();
+            BuildLoadModes();
+            BuildModule();
         }
 
         /// <summary>The puzzle and gallery pages, and their links from the menus and the games.</summary>
