@@ -24,10 +24,10 @@ namespace Example
         public string Data;
         /// <summary>The news address; none leaves the news off.</summary>
         public string News;
-        public int Seed;
         /// <summary>The game the Modulario host runs as a module (--module); none runs the app.</summary>
         public string Module;
         public EntryPointBase.ResourcesLoadType Load;
+        public int Seed;
         public readonly List<string> Commands = new List<string>();
 
         public string BuildName
@@ -48,9 +48,9 @@ namespace Example
                     case "--lang": options.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true); break;
                     case "--data": options.Data = args[++i]; break;
                     case "--news": options.News = args[++i]; break;
-                    case "--seed": options.Seed = int.Parse(args[++i]); break;
                     case "--module": options.Module = args[++i]; break;
                     case "--load": options.Load = (EntryPointBase.ResourcesLoadType)Enum.Parse(typeof(EntryPointBase.ResourcesLoadType), args[++i], true); break;
+                    case "--seed": options.Seed = int.Parse(args[++i]); break;
                     default:
                         if (args[i].StartsWith("--")) throw new ArgumentException("unknown option " + args[i]);
                         options.Commands.Add(args[i]);

@@ -55,10 +55,10 @@ namespace Example
             BuildSettingsPrefabs();
             BuildFindSolution();
             BuildFindMaxMin();
-            BuildRewards();
-            BuildFindMatch();
             BuildLoadModes();
             BuildModule();
+            BuildRewards();
+            BuildFindMatch();
         }
 
         /// <summary>The puzzle and gallery pages, and their links from the menus and the games.</summary>
