@@ -306,7 +306,7 @@ namespace Example
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.Message);
-                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [--module <game>] [--load Default|Bytes|StreamingAssets] [commands...]");
+                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [commands...]");
                 return 2;
             }
             var player = new Player(options);
