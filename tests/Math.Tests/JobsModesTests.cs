@@ -54,6 +54,14 @@ namespace Math.Tests
             get { return EntryPointBase.NavigationController.ActivPage(); }
         }
 
+        /// <summary>Play; where a fresh install first chooses a puzzle theme, the first one.</summary>
+        private void Play(Scene scene)
+        {
+            Run("tap Play");
+            if (Page != scene.GameMenu)
+                Run("wait 2", "tap Theme1");
+        }
+
         [Fact]
         public void Module_StartsOnItsGame_WithOnlyHomeAndRepeat_AndReportsTheWinToTheHost()
         {
@@ -73,13 +81,13 @@ namespace Math.Tests
         [Fact]
         public void SavedOptions_SettingsCheckMarksAndLanguage_SurviveARestartWithTheSameData()
         {
-            Start("--data", _data, "--lang", "French");
-            Run("tap Play", "tap Counting", "hold Settings", "tap 1 - 10", "tap DoneButton");
+            Play(Start("--data", _data, "--lang", "French"));
+            Run("tap Counting", "hold Settings", "tap 1 - 10", "tap DoneButton");
             for (var i = 0; i < 5; i++)
                 Run("tap " + MathGameTasksManager.CorrectAnswer, "wait 1.5");
 
             var scene = Start("--data", _data);
-            Run("tap Play");
+            Play(scene);
             Assert.True(scene.GameMenu.CheckMarks[3].activeSelf);
             Assert.Equal(EnumCountingRange.From1To10, Application.AppOptions.CountningRange);
             Assert.Equal("French", scene.App.AppLocalizer.SelectedLanguage);
@@ -94,7 +102,7 @@ namespace Math.Tests
                 Assert.Equal(8, EntryPointBase.Loading.GetComponentsInChildren<UITexture>(true)[0].mainTexture.width);
                 if (mode == "Bytes")
                     Assert.Equal(new[] { 16, 32 }, new[] { scene.App.ButtonsMaterial, scene.App.RewardsMaterial }.Select(m => m.mainTexture.width));
-                Run("tap Play");
+                Play(scene);
                 Assert.Same(scene.GameMenu, Page);
                 Assert.Empty(EngineHost.Errors);
             }
