@@ -90,8 +90,9 @@ namespace math.Scripts.Pages
         {
             yield return new WaitForSeconds(DelayForReward);
             // A true result means the puzzle is finished, so the selection page is shown with an
-            // action that leads on to the assembly page.
-            var isComplete = this.PuzzleAssemblyPage.LoadCurrentRewardProgress(0);
+            // action that leads on to the assembly page. So it is while no theme is chosen yet
+            // (theme 0: the LeapFrog builds and modules start past the menu's theme choice).
+            var isComplete = OptionsProvider.GetCurrentRewardActivity()[0] == 0 || this.PuzzleAssemblyPage.LoadCurrentRewardProgress(0);
             if (isComplete)
             {
                 System.Action newAction = () => EntryPointBase.NavigationController.NavitageTo(this.PuzzleAssemblyPage);
