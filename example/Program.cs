@@ -24,6 +24,9 @@ namespace Example
         public string Data;
         /// <summary>The news address; none leaves the news off.</summary>
         public string News;
+        /// <summary>The game the Modulario host runs as a module (--module); none runs the app.</summary>
+        public string Module;
+        public EntryPointBase.ResourcesLoadType Load;
         public int Seed;
         /// <summary>UseActivationCode, ShowPromotion and ShowModularioPromo of the application object.</summary>
         public bool Activation, Promotion, ModularioPromo;
@@ -47,6 +50,8 @@ namespace Example
                     case "--lang": options.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true); break;
                     case "--data": options.Data = args[++i]; break;
                     case "--news": options.News = args[++i]; break;
+                    case "--module": options.Module = args[++i]; break;
+                    case "--load": options.Load = (EntryPointBase.ResourcesLoadType)Enum.Parse(typeof(EntryPointBase.ResourcesLoadType), args[++i], true); break;
                     case "--seed": options.Seed = int.Parse(args[++i]); break;
                     case "--activation": options.Activation = true; break;
                     case "--promotion": options.Promotion = true; break;

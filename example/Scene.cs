@@ -60,6 +60,8 @@ namespace Example
             BuildSettingsPrefabs();
             BuildFindSolution();
             BuildFindMaxMin();
+            BuildLoadModes();
+            BuildModule();
             BuildRewards();
             BuildFindMatch();
         }
