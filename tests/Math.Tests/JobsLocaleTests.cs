@@ -1,14 +1,7 @@
-using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
-using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.ChildLock;
-using Example;
-using math.Scripts.TasksManagers;
-using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 using Application = math.Scripts.Application;
@@ -16,37 +9,8 @@ using Application = math.Scripts.Application;
 namespace Math.Tests
 {
     /// <summary>Language, child lock, voice-overs and hand hints, played on the start's scene.</summary>
-    public class JobsLocaleTests : EngineTest, IDisposable
+    public class JobsLocaleTests : StartTest
     {
-        private Player _player;
-
-        public JobsLocaleTests()
-        {
-            ForgetAppsData();
-        }
-
-        public void Dispose()
-        {
-            ForgetAppsData();
-        }
-
-        private static void ForgetAppsData()
-        {
-            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            BuildsRelation.AllBuilds.Clear();
-        }
-
-        private Scene Start(params string[] options)
-        {
-            _player = new Player(Options.Parse(options));
-            return _player.Scene;
-        }
-
-        private string Run(params string[] commands)
-        {
-            return string.Join("", commands.Select(c => _player.Run(c)));
-        }
-
         [Fact]
         public void Language_TheFirstRunTakesTheSystemLanguage_AFlagSwitchesTheLocalizers_AndTheSettingsTitlesFollow()
         {
@@ -90,8 +54,7 @@ namespace Math.Tests
             foreach (var game in new[] { "Addition", "Counting", "Largest", "Smallest", "Subtraction", "FindMatch" })
                 Run("tap " + game, "wait 3", "back");
             Run("tap FindMatch", "tap Cloud1", "back", "tap Counting");
-            for (var i = 0; i < 2; i++)
-                Run("tap " + MathGameTasksManager.CorrectAnswer, "wait 1.5");
+            Win(2);
             Assert.Equal(new[] { "addapples", "countflowers", "findlargest", "findsmallest", "bite_into_apple", "findsolution", "findmatch",
                 "findmatch", "drip", "countflowers", "correct1", "correct2" }, EngineHost.Log.Where(l => l.StartsWith("Sound: ")).Select(l => l.Substring(7)));
         }

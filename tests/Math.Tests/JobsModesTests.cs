@@ -1,16 +1,10 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.MoreGames;
-using Example;
 using math.Scripts.Pages.FindMax;
 using math.Scripts.Pages.Settings;
-using math.Scripts.TasksManagers;
 using NGUI.Scripts.UI;
-using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 using Application = math.Scripts.Application;
@@ -18,48 +12,15 @@ using Application = math.Scripts.Application;
 namespace Math.Tests
 {
     /// <summary>The module mode, saved options, resource loading modes and the LeapFrog build, played from the start.</summary>
-    public class JobsModesTests : EngineTest, IDisposable
+    public class JobsModesTests : StartTest
     {
         private readonly string _data = Path.Combine(Path.GetTempPath(), "math-modes-" + Guid.NewGuid());
-        private Player _player;
 
-        public JobsModesTests()
+        public override void Dispose()
         {
-            Dispose();
-        }
-
-        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
-        public void Dispose()
-        {
-            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            BuildsRelation.AllBuilds.Clear();
+            base.Dispose();
             if (Directory.Exists(_data))
                 Directory.Delete(_data, true);
-        }
-
-        private Scene Start(params string[] options)
-        {
-            _player = new Player(Options.Parse(options));
-            return _player.Scene;
-        }
-
-        private void Run(params string[] commands)
-        {
-            foreach (var command in commands)
-                _player.Run(command);
-        }
-
-        private static Component Page
-        {
-            get { return EntryPointBase.NavigationController.ActivPage(); }
-        }
-
-        /// <summary>Play; where a fresh install first chooses a puzzle theme, the first one.</summary>
-        private void Play(Scene scene)
-        {
-            Run("tap Play");
-            if (Page != scene.GameMenu)
-                Run("wait 2", "tap Theme1");
         }
 
         [Fact]
@@ -81,13 +42,13 @@ namespace Math.Tests
         [Fact]
         public void SavedOptions_SettingsCheckMarksAndLanguage_SurviveARestartWithTheSameData()
         {
-            Play(Start("--data", _data, "--lang", "French"));
+            Start("--data", _data, "--lang", "French");
+            Play();
             Run("tap Counting", "hold Settings", "tap 1 - 10", "tap DoneButton");
-            for (var i = 0; i < 5; i++)
-                Run("tap " + MathGameTasksManager.CorrectAnswer, "wait 1.5");
+            Win(5);
 
             var scene = Start("--data", _data);
-            Play(scene);
+            Play();
             Assert.True(scene.GameMenu.CheckMarks[3].activeSelf);
             Assert.Equal(EnumCountingRange.From1To10, Application.AppOptions.CountningRange);
             Assert.Equal("French", scene.App.AppLocalizer.SelectedLanguage);
@@ -102,7 +63,7 @@ namespace Math.Tests
                 Assert.Equal(8, EntryPointBase.Loading.GetComponentsInChildren<UITexture>(true)[0].mainTexture.width);
                 if (mode == "Bytes")
                     Assert.Equal(new[] { 16, 32 }, new[] { scene.App.ButtonsMaterial, scene.App.RewardsMaterial }.Select(m => m.mainTexture.width));
-                Play(scene);
+                Play();
                 Assert.Same(scene.GameMenu, Page);
                 Assert.Empty(EngineHost.Errors);
             }

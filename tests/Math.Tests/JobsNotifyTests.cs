@@ -1,13 +1,8 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
-using Assets.CyneTec.Unity3D.Pages;
-using Assets.CyneTec.Unity3D.Popup;
 using Example;
 using math.Scripts.Pages.Rewards;
 using UnityEngine.Hosting;
@@ -16,62 +11,8 @@ using Xunit;
 namespace Math.Tests
 {
     /// <summary>Buying the full version, the start-up and promo notifications, and back and exit, played on the start.</summary>
-    public class JobsNotifyTests : EngineTest, IDisposable
+    public class JobsNotifyTests : StartTest
     {
-        private Player _player;
-
-        public JobsNotifyTests()
-        {
-            ForgetAppsData();
-        }
-
-        public void Dispose()
-        {
-            ForgetAppsData();
-        }
-
-        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
-        private static void ForgetAppsData()
-        {
-            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            BuildsRelation.AllBuilds.Clear();
-        }
-
-        /// <summary>A launch of the game: a new process, so the news helper starts afresh too.</summary>
-        private Scene Start(params string[] options)
-        {
-            NewsHelper.Instance.IsFetched = NewsHelper.Instance.IsShowed = false;
-            NewsHelper.Instance.Notification = null;
-            _player = new Player(Options.Parse(options));
-            return _player.Scene;
-        }
-
-        private void Run(string command)
-        {
-            _player.Run(command);
-        }
-
-        private static NavigationControl Page
-        {
-            get { return EntryPointBase.NavigationController.ActivPage(); }
-        }
-
-        /// <summary>Play; a fresh install first chooses the puzzle theme, the first one, centred.</summary>
-        private void Play()
-        {
-            Run("tap Play");
-            if (Page is PuzzleSelectionPage)
-            {
-                Run("wait 2");
-                Run("tap Theme1");
-            }
-        }
-
-        private static bool Logged(string end)
-        {
-            return EngineHost.Log.Any(l => l.EndsWith(end));
-        }
-
         [Fact]
         public void BuyFull_FromALockedGalleryItem_OpensTheFullAppsStorePage_AndOnReturnTheModularioBanner()
         {

@@ -1,4 +1,3 @@
-using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.CheckForFull;
 using Assets.CyneTec.Unity3D.LocalStorage;
 using Assets.CyneTec.Unity3D.NGUI.Application;

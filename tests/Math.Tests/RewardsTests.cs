@@ -1,9 +1,6 @@
 using System;
-using System.Collections;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
-using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.Pages;
 using Example;
@@ -17,45 +14,19 @@ using Application = math.Scripts.Application;
 namespace Math.Tests
 {
     /// <summary>Find match and the reward puzzle, played on the start's scene through its commands.</summary>
-    public class RewardsTests : EngineTest, IDisposable
+    public class RewardsTests : StartTest
     {
-        private Player _player;
         private Scene _scene;
-
-        public void Dispose()
-        {
-            ForgetAppsData();
-        }
-
-        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
-        private static void ForgetAppsData()
-        {
-            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            BuildsRelation.AllBuilds.Clear();
-        }
 
         /// <summary>Boots; with a theme, as if it was chosen earlier with these pieces placed.</summary>
         private void Start(string option = "--full", int theme = 0, string pieces = "6;")
         {
-            ForgetAppsData();
-            _player = new Player(Options.Parse(option));
-            _scene = _player.Scene;
+            _scene = Start(new[] { option });
             if (theme > 0)
             {
                 Application.AppOptions.CurrentRewardIndex = theme + ";";
                 Application.AppOptions.SetRewardProgres(theme, pieces, true);
             }
-        }
-
-        private void Run(params string[] commands)
-        {
-            foreach (var command in commands)
-                _player.Run(command);
-        }
-
-        private static NavigationControl Page
-        {
-            get { return EntryPointBase.NavigationController.ActivPage(); }
         }
 
         private Cloud[] Clouds

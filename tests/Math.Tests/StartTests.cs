@@ -1,10 +1,6 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.MoreGames;
-using Example;
 using math.Scripts.Pages.FindMax;
 using math.Scripts.Pages.Settings;
 using math.Scripts.TasksManagers;
@@ -16,61 +12,8 @@ using Application = math.Scripts.Application;
 namespace Math.Tests
 {
     /// <summary>The jobs played on the start's scene through its commands, as a person would.</summary>
-    public class StartTests : EngineTest, IDisposable
+    public class StartTests : StartTest
     {
-        private Player _player;
-
-        public StartTests()
-        {
-            ForgetAppsData();
-        }
-
-        public void Dispose()
-        {
-            ForgetAppsData();
-        }
-
-        /// <summary>The apps data is read once per process; the start ships its own and the other tests theirs.</summary>
-        private static void ForgetAppsData()
-        {
-            ((IList)typeof(AppData).GetField("AllAppsData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            BuildsRelation.AllBuilds.Clear();
-        }
-
-        private Scene Start(params string[] options)
-        {
-            _player = new Player(Options.Parse(options));
-            return _player.Scene;
-        }
-
-        private string Run(string command)
-        {
-            return _player.Run(command);
-        }
-
-        private static Component Page
-        {
-            get { return EntryPointBase.NavigationController.ActivPage(); }
-        }
-
-        /// <summary>Play; a fresh install first chooses the puzzle theme, the first one, centred.</summary>
-        private void Play()
-        {
-            Run("tap Play");
-            Run("wait 2");
-            Run("tap Theme1");
-        }
-
-        /// <summary>Answers the rounds right; the last one wins.</summary>
-        private void Win(int rounds)
-        {
-            for (var i = 0; i < rounds; i++)
-            {
-                Run("tap " + MathGameTasksManager.CorrectAnswer);
-                Run("wait 1.5");
-            }
-        }
-
         [Fact]
         public void Boot_ShowsTheMainMenu_WithTheShippedAnalyticsKey_AndTheFreeBuildChecksForTheFullOne()
         {
