@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
-using Example;
 using math.Scripts.Pages.Rewards;
 using UnityEngine.Hosting;
 using Xunit;
