@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
-using math.Scripts.Pages.Rewards;
 using UnityEngine.Hosting;
 using Xunit;
 

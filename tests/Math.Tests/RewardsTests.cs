@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Assets.CyneTec.Unity3D.Pages;
 using Example;
 using math.Scripts.Pages.FindMatch;
 using math.Scripts.Pages.Rewards;
