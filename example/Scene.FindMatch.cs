@@ -36,20 +36,7 @@ namespace Example
             FindMatch.SunsContainer = Sprite(FindMatch.gameObject, "Suns", "suns").gameObject;
             FindMatch.SunsContainer.SetActive(false);
 
-            var bar = Child(FindMatch.gameObject, "Progress").AddComponent<ProgressBar>();
-            var star = EngineHost.CreatePrefab("Star");
-            var item = star.AddComponent<ProgressItem>();
-            item.Sprite = star.AddComponent<UISprite>();
-            item.EmptySpriteName = "star_empty";
-            item.FilledSpriteName = "star";
-            var segmentPrefab = EngineHost.CreatePrefab("Segment");
-            var segment = segmentPrefab.AddComponent<ProgressSegment>();
-            segment.Empty = segmentPrefab.AddComponent<UISprite>();
-            segment.Empty.spriteName = "segment_empty";
-            segment.Fill = Sprite(segmentPrefab, "Fill", "segment");
-            bar.ProgressItemPrefab = item;
-            bar.ProgressSegmentPrefab = segment;
-            FindMatch.ProgressBar = bar;
+            FindMatch.ProgressBar = ProgressBar(FindMatch);
 
             FindMatch.ButtonBack = Button<UIButtonGoBack>(FindMatch, "Back", "back").gameObject;
             FindMatch.ButtonSettings = Button<UIButtonLockable>(FindMatch, "Settings", "settings");

@@ -31,7 +31,22 @@ namespace Example
             FindMaxMin.BalloonPrefab.Sprite = Sprite(balloon, "Sprite", "balloon_1");
             FindMaxMin.BalloonPrefab.Label = Label(balloon, "Label", "");
 
-            var bar = Child(FindMaxMin.gameObject, "Progress").AddComponent<ProgressBar>();
+            FindMaxMin.ProgressBarController = ProgressBar(FindMaxMin);
+
+            var back = Button<UIButtonGoBack>(FindMaxMin, "Back", "back");
+            FindMaxMin.ButtonSettings = Button<UIButtonLockable>(FindMaxMin, "Settings", "settings");
+            FindMaxMin.ButtonSettings.UseChildLock = true;
+            FindMaxMin.NavigationButtons = new[] { back.gameObject, FindMaxMin.ButtonSettings.gameObject };
+            FindMaxMin.FindMaxMinSettings = SettingsBar<FindMaxMinSettings>(FindMaxMin);
+            FindMaxMin.FindMaxMinSettings.TripleButtonSimplePrefab = TripleButtonPrefab();
+
+            GameMenu.MinMaxPage = FindMaxMin;
+        }
+
+        /// <summary>A progress bar of stars joined by segments that fill as the rounds are won.</summary>
+        private static ProgressBar ProgressBar(Component page)
+        {
+            var bar = Child(page.gameObject, "Progress").AddComponent<ProgressBar>();
             var star = EngineHost.CreatePrefab("Star");
             var item = star.AddComponent<ProgressItem>();
             item.Sprite = star.AddComponent<UISprite>();
@@ -44,16 +59,7 @@ namespace Example
             segment.Fill = Sprite(segmentPrefab, "Fill", "segment");
             bar.ProgressItemPrefab = item;
             bar.ProgressSegmentPrefab = segment;
-            FindMaxMin.ProgressBarController = bar;
-
-            var back = Button<UIButtonGoBack>(FindMaxMin, "Back", "back");
-            FindMaxMin.ButtonSettings = Button<UIButtonLockable>(FindMaxMin, "Settings", "settings");
-            FindMaxMin.ButtonSettings.UseChildLock = true;
-            FindMaxMin.NavigationButtons = new[] { back.gameObject, FindMaxMin.ButtonSettings.gameObject };
-            FindMaxMin.FindMaxMinSettings = SettingsBar<FindMaxMinSettings>(FindMaxMin);
-            FindMaxMin.FindMaxMinSettings.TripleButtonSimplePrefab = TripleButtonPrefab();
-
-            GameMenu.MinMaxPage = FindMaxMin;
+            return bar;
         }
 
         /// <summary>Three buttons choosing 2, 3 or 4 balloons; the chosen one shows its pressed sprite.</summary>
