@@ -117,12 +117,10 @@ namespace UnityEngine
         private double _endsAt = -1;
 
         public AudioClip clip { get; set; }
-        public bool loop { get; set; }
-        public float volume { get; set; } = 1;
 
         public bool isPlaying
         {
-            get { return clip != null && _endsAt >= 0 && (loop || EngineHost.Now < _endsAt); }
+            get { return clip != null && _endsAt >= 0 && EngineHost.Now < _endsAt; }
         }
 
         public void Play()

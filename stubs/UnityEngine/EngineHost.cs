@@ -41,7 +41,6 @@ namespace UnityEngine.Hosting
         /// <summary>Input.GetMouseButton(0): held while the host drags.</summary>
         public static bool MouseHeld;
         internal static HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        internal static int QualityLevel;
 
         /// <summary>Destroys every object without messages and starts time, logs and state afresh.</summary>
         public static void Reset()

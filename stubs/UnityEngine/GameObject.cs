@@ -108,15 +108,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in Components)
-            {
-                if (!c.IsDestroyed && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var found = new List<T>();
@@ -248,11 +239,6 @@ namespace UnityEngine
                 if (value) EngineHost.Enable(mono);
                 else EngineHost.Disable(mono);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return EnabledValue && gameObject != null && gameObject.activeInHierarchy; }
         }
     }
 

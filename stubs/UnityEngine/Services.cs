@@ -14,15 +14,12 @@ namespace UnityEngine
         public static void LogWarning(object message) { EngineHost.Write("Warning: " + message); }
         public static void LogError(object message) { EngineHost.Write("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { EngineHost.Fail(exception); }
     }
 
     public static class Time
     {
         /// <summary>Seconds of the last frame: the host's fixed step, never the wall clock.</summary>
         public static float deltaTime { get { return EngineHost.FrameStep; } }
-        public static float time { get { return (float)EngineHost.Now; } }
-        public static int frameCount { get { return EngineHost.FrameCount; } }
     }
 
     public static class Screen
@@ -52,7 +49,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static void DecreaseLevel() { EngineHost.QualityLevel--; }
+        public static void DecreaseLevel() { }
     }
 
     public static class TouchScreenKeyboard
@@ -92,7 +89,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Ints, floats and strings kept in a JSON file under persistentDataPath.</summary>
+    /// <summary>Ints and strings kept in a JSON file under persistentDataPath.</summary>
     public static class PlayerPrefs
     {
         private static Dictionary<string, JsonElement> _values;
@@ -117,17 +114,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
