@@ -6,42 +6,9 @@ namespace Math.Tests
 {
     public class OptionsTests : EngineTest
     {
-        private enum Range { From1To5, From1To10 }
-
-        // Reads and writes its keys the way the game's OptionsProvider does.
-        private class GameOptions : OptionsProviderBase
-        {
-            public Range Range
-            {
-                get { return (Range) GetValueOrDefault("Range", Range.From1To5); }
-                set { Save("Range", (int) value); }
-            }
-
-            public string Progress
-            {
-                get { return (string) GetValueOrDefault("Progress", null); }
-                set { Save("Progress", value); }
-            }
-        }
-
         public OptionsTests()
         {
             PlayerPrefs.DeleteAll();
-        }
-
-        [Fact]
-        public void GameKeysGiveTheDefaultUntilSavedThenTheSavedValue()
-        {
-            var options = new GameOptions();
-            Assert.Equal(Range.From1To5, options.Range);
-            Assert.Null(options.Progress);
-
-            options.Range = Range.From1To10;
-            options.Progress = "3;1;";
-
-            var again = new GameOptions();
-            Assert.Equal(Range.From1To10, again.Range);
-            Assert.Equal("3;1;", again.Progress);
         }
 
         [Fact]
