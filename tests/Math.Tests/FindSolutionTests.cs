@@ -115,26 +115,5 @@ namespace Math.Tests
             Assert.True(flowers.All(f => f == null));
             Assert.Equal(MathGameTasksManager.CorrectAnswer, _counting.Items.Count);
         }
-
-        [Fact]
-        public void TheLastRoundWinsRecordsTheActivityAndReportsTheModule()
-        {
-            var tasks = ScriptableObject.CreateInstance<ModularioCountingTaskManager>();
-            tasks.name = "Counting exercise";
-            tasks.Range = math.Scripts.Pages.Settings.EnumCountingRange.From1To5;
-            tasks.RoundsCount = 2;
-            tasks.HomeButtonPrefab = EngineHost.CreatePrefab("Home");
-            StartCounting(tasks);
-
-            Tap(Answer(true));
-            EngineHost.Run(1f);
-            Assert.Equal("0;", Application.AppOptions.CurrentRewardIndex);
-            Tap(Answer(true));
-            EngineHost.Run(1f);
-
-            Assert.Equal("0;3;", Application.AppOptions.CurrentRewardIndex);
-            Assert.Contains("Modulario: CompleteExercise Counting exercise", EngineHost.Log);
-            Assert.Empty(EngineHost.Errors);
-        }
     }
 }

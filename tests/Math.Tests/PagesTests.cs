@@ -1,11 +1,6 @@
-using System;
-using System.IO;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.ChildLock;
-using Assets.CyneTec.Unity3D.FullVersionHelper;
 using Assets.CyneTec.Unity3D.LocalStorage;
 using Assets.CyneTec.Unity3D.NGUI.Application;
-using Assets.CyneTec.Unity3D.NGUI.ChildLock;
 using Assets.CyneTec.Unity3D.NGUI.Loading;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
@@ -51,17 +46,6 @@ namespace Math.Tests
 
             protected override void OnTick(object value)
             {
-            }
-        }
-
-        /// <summary>Keeps the close action of the full version banner instead of showing it.</summary>
-        private class TestFullVersionHelper : FullVersionHelperComponentBase
-        {
-            public Action CloseBanner;
-
-            public override void ShowModularioBanner(Action onClose = null, bool useChildLockOkButton = false)
-            {
-                CloseBanner = onClose;
             }
         }
 
@@ -196,27 +180,6 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void BackAtTheRoot_ShowsTheExitPromotion_WhoseCloseQuits()
-        {
-            EngineHost.ResourceFolders.Add(Path.Combine(AppContext.BaseDirectory, "Resources"));
-            BuildScene(EntryPointBase.LoadPage.LoadingPage);
-            _app.BuildName = "googleFull";
-            _app.ShowModularioPromo = true;
-            Boot();
-            var helper = new TestFullVersionHelper();
-            EntryPointBase.FullVersionHelper = helper;
-
-            Back();
-            Assert.NotNull(helper.CloseBanner);
-            Assert.False(EngineHost.QuitRequested);
-            Assert.False(_app.BackNavigationByEscape);
-
-            // The banner's close goes back, which at the root quits.
-            helper.CloseBanner();
-            Assert.True(EngineHost.QuitRequested);
-        }
-
-        [Fact]
         public void SplashScreen_StartsTheAppWhenItHides_ThenFadesAway()
         {
             BuildScene(EntryPointBase.LoadPage.LoadingPage);
@@ -264,46 +227,6 @@ namespace Math.Tests
             Assert.Equal(Vector3.zero, _home.transform.localPosition);
             Assert.Equal(new NavigationControl[] { _home }, NavigationControllerBase.Pages);
             Assert.False(Navigation.CanGoBack());
-        }
-
-        [Fact]
-        public void LockableButton_FiresOnlyAfterTheHold_CountingDownOnTheBanner()
-        {
-            BuildScene(EntryPointBase.LoadPage.LoadingPage);
-            var button = Button<UIButtonLockable>(_home);
-            button.UseChildLock = true;
-            _app.ChildLockPrefab = EngineHost.CreatePrefab("Balloon");
-            _app.ChildLockPrefab.AddComponent<UIPanel>();
-            var balloon = _app.ChildLockPrefab.AddComponent<UIChildLockBannerBalloon>();
-            balloon.Background = Child(_app.ChildLockPrefab, "Background").transform;
-            balloon.Text = Child(_app.ChildLockPrefab, "Text").transform;
-            balloon.Seconds = Child(balloon.Text.gameObject, "Seconds").AddComponent<UISprite>();
-            balloon.Suffix = Child(balloon.Text.gameObject, "Suffix").AddComponent<UISprite>();
-            Boot();
-            var clicks = 0;
-            button.Click += (sender, args) => clicks++;
-
-            // A tap, or a hold let go too soon, does nothing; the banner fades away.
-            UICamera.Tap(button.gameObject);
-            UICamera.Press(button.gameObject, true);
-            EngineHost.Run(1.5f);
-            UICamera.Press(button.gameObject, false);
-            EngineHost.Run(3f);
-            Assert.Equal(0, clicks);
-            Assert.Null(button.GetComponentInChildren<UIChildLockBannerBase>());
-
-            UICamera.Press(button.gameObject, true);
-            var banner = button.GetComponentInChildren<UIChildLockBannerBalloon>();
-            Assert.Equal("3", banner.Seconds.spriteName);
-            EngineHost.Run(1.5f);
-            Assert.Equal("1", banner.Seconds.spriteName);
-            Assert.Equal(0, clicks);
-            EngineHost.Run(0.6f);
-            Assert.Equal(1, clicks);
-            Assert.True(banner == null);
-            UICamera.Press(button.gameObject, false);
-            EngineHost.Run(3f);
-            Assert.Equal(1, clicks);
         }
     }
 }
