@@ -1,6 +1,4 @@
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.LocalStorage;
-using Assets.CyneTec.Unity3D.NGUI.Application;
 using Assets.CyneTec.Unity3D.NGUI.Loading;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
@@ -15,16 +13,6 @@ namespace Math.Tests
 {
     public class PagesTests : EngineTest
     {
-        private class TestApp : ApplicationBase
-        {
-            protected override void Awake()
-            {
-                Current = this;
-                Options = new OptionsProviderBase();
-                base.Awake();
-            }
-        }
-
         private class ArgPage : PageBase
         {
             public object Arg;

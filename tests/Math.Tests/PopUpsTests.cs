@@ -1,6 +1,4 @@
 using Assets.CyneTec.Unity3D.CheckForFull;
-using Assets.CyneTec.Unity3D.LocalStorage;
-using Assets.CyneTec.Unity3D.NGUI.Application;
 using Assets.CyneTec.Unity3D.NGUI.FullVersionHelper;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
@@ -15,16 +13,6 @@ namespace Math.Tests
 {
     public class PopUpsTests : EngineTest
     {
-        private class TestApp : ApplicationBase
-        {
-            protected override void Awake()
-            {
-                Current = this;
-                Options = new OptionsProviderBase();
-                base.Awake();
-            }
-        }
-
         private TestApp _app;
         private PageBase _home;
 

@@ -1,3 +1,5 @@
+using Assets.CyneTec.Unity3D.LocalStorage;
+using Assets.CyneTec.Unity3D.NGUI.Application;
 using UnityEngine.Hosting;
 using Xunit;
 
@@ -12,6 +14,17 @@ namespace Math.Tests
         protected EngineTest()
         {
             EngineHost.Reset();
+        }
+    }
+
+    /// <summary>The framework's NGUI application on its own base options, for scenes without the game.</summary>
+    public class TestApp : ApplicationBase
+    {
+        protected override void Awake()
+        {
+            Current = this;
+            Options = new OptionsProviderBase();
+            base.Awake();
         }
     }
 }
