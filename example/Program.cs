@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.SplashScreen;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
@@ -30,6 +31,8 @@ namespace Example
         public int Seed;
         /// <summary>UseActivationCode, ShowPromotion and ShowModularioPromo of the application object.</summary>
         public bool Activation, Promotion, ModularioPromo;
+        /// <summary>ShowSplashScreen of the application object, with a splash prefab.</summary>
+        public bool Splash;
         public readonly List<string> Commands = new List<string>();
 
         public string BuildName
@@ -50,12 +53,17 @@ namespace Example
                     case "--lang": options.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true); break;
                     case "--data": options.Data = args[++i]; break;
                     case "--news": options.News = args[++i]; break;
-                    case "--module": options.Module = args[++i]; break;
+                    case "--module":
+                        options.Module = args[++i];
+                        if (!new[] { "addition", "subtraction", "counting", "largest", "smallest" }.Contains(options.Module.ToLowerInvariant()))
+                            throw new ArgumentException("unknown module " + options.Module);
+                        break;
                     case "--load": options.Load = (EntryPointBase.ResourcesLoadType)Enum.Parse(typeof(EntryPointBase.ResourcesLoadType), args[++i], true); break;
                     case "--seed": options.Seed = int.Parse(args[++i]); break;
                     case "--activation": options.Activation = true; break;
                     case "--promotion": options.Promotion = true; break;
                     case "--modulario-promo": options.ModularioPromo = true; break;
+                    case "--splash": options.Splash = true; break;
                     default:
                         if (args[i].StartsWith("--")) throw new ArgumentException("unknown option " + args[i]);
                         options.Commands.Add(args[i]);
@@ -82,7 +90,8 @@ namespace Example
         {
             EngineHost.Reset();
             EngineHost.ResourceFolders.Add(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"));
-            EngineHost.PersistentDataPath = options.Data ?? Path.Combine(Path.GetTempPath(), "math-start");
+            // Without --data each process (run) has a folder of its own, emptied at the start.
+            EngineHost.PersistentDataPath = options.Data ?? Path.Combine(Path.GetTempPath(), "math-start-" + Environment.ProcessId);
             if (options.Data == null)
                 PlayerPrefs.DeleteAll();
             EngineHost.SystemLanguage = options.Language;
@@ -151,12 +160,12 @@ namespace Example
 
         /// <summary>
         /// Runs a frame (a pressed key acts in it), frames while the loading page shows (a page is
-        /// loading), then the settle time.
+        /// loading) with no splash screen over it, then the settle time.
         /// </summary>
         private static void Settle()
         {
             EngineHost.Frame();
-            for (var i = 0; i < 600 && EntryPointBase.Loading != null && EntryPointBase.Loading.activeSelf; i++)
+            for (var i = 0; i < 600 && EntryPointBase.Loading != null && EntryPointBase.Loading.activeSelf && UnityEngine.Object.FindObjectOfType<SplashScreenPageBase>() == null; i++)
                 EngineHost.Frame();
             EngineHost.Run(SettleSeconds);
         }
@@ -332,7 +341,7 @@ namespace Example
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.Message);
-                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--seed <n>] [--activation] [--promotion] [--modulario-promo] [commands...]");
+                Console.Error.WriteLine("usage: Example [--free|--full] [--build <name>] [--lang <SystemLanguage>] [--data <folder>] [--news <url>] [--module <game>] [--load <Default|Bytes|StreamingAssets>] [--seed <n>] [--activation] [--promotion] [--modulario-promo] [--splash] [commands...]");
                 return 2;
             }
             var player = new Player(options);
@@ -348,6 +357,8 @@ namespace Example
                 if (EngineHost.QuitRequested)
                     break;
             }
+            if (options.Data == null)
+                Directory.Delete(EngineHost.PersistentDataPath, true);
             return 0;
         }
 

@@ -39,6 +39,7 @@ namespace Example
             Counting = FindSolutionPage<CountingPage, CountingTaskManager>("Counting", 3);
             Counting.FlowerPrefab = EngineHost.CreatePrefab("Flower");
             Counting.FlowerPrefab.AddComponent<BoxCollider>();
+            Counting.FlowerPrefab.AddComponent<NamedByPlace>().Prefix = "Flower";
             Counting.FlowerPrefab.AddComponent<FlowerController>().FlowerSprite = Counting.FlowerPrefab.AddComponent<UISprite>();
             Counting.CountingSettings = SettingsBar<math.Scripts.Pages.Settings.CountingSettings>(Counting);
 

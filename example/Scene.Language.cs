@@ -12,9 +12,10 @@ using UnityEngine.Hosting;
 namespace Example
 {
     /// <summary>
-    /// Language selection: the main menu's title sprite, localized per language, and its languages
-    /// button, wired in the scene (no code opens the pop-up) to create the languages pop-up: a
-    /// flag per supported language, a light on the chosen one, and a close cross that goes back.
+    /// Language selection: the main menu's title sprite and the child lock banner's text, localized
+    /// per language, and the main menu's languages button, wired in the scene (no code opens the
+    /// pop-up) to create the languages pop-up: a flag per supported language, a light on the chosen
+    /// one, and a close cross that goes back.
     /// </summary>
     public partial class Scene
     {
@@ -23,13 +24,9 @@ namespace Example
         private void BuildLanguage()
         {
             var title = Sprite(Menu.gameObject, "Title", "title");
-            var lockalizer = title.gameObject.AddComponent<MonoBehaviourLockalizer>();
-            lockalizer.TargetMonoBehaviour = title.gameObject.AddComponent<UISpriteLocalizationAdapter>();
-            lockalizer.TargetField = "SpriteName";
-            lockalizer.DefaultValue = new SerializableValue { Type = SerializeType.String, StringValue = "title" };
-            lockalizer.LanguageObjectPair = App.AppLocalizer.SupportedLanguages.ToList();
-            lockalizer.LocalizationValues = lockalizer.LanguageObjectPair
-                .Select(l => new SerializableValue { Type = SerializeType.String, StringValue = "title_" + l.ToString().ToLowerInvariant() }).ToList();
+            Lockalizer(title.gameObject.AddComponent<UISpriteLocalizationAdapter>(), "SpriteName", "title");
+            // The child lock banner's text sprite, which ChildlockLocalizer reads from the application.
+            Lockalizer(App, "ChildlockLanguage", "child_lock");
 
             LanguagesPopUpPrefab = EngineHost.CreatePrefab("Languages");
             LanguagesPopUpPrefab.AddComponent<UIPanel>();
@@ -48,6 +45,18 @@ namespace Example
 
             // The scene's click event: the framework's pop-up factory on the main menu page.
             Button<UIButtonSimple>(Menu, "Languages", "languages").Click += (sender, args) => Menu.CreateSimpleImagePopUp(LanguagesPopUpPrefab);
+        }
+
+        /// <summary>Localizes a string field of the target: a sprite name per supported language, e.g. "title_french".</summary>
+        private void Lockalizer(MonoBehaviour target, string field, string sprite)
+        {
+            var lockalizer = target.gameObject.AddComponent<MonoBehaviourLockalizer>();
+            lockalizer.TargetMonoBehaviour = target;
+            lockalizer.TargetField = field;
+            lockalizer.DefaultValue = new SerializableValue { Type = SerializeType.String, StringValue = sprite };
+            lockalizer.LanguageObjectPair = App.AppLocalizer.SupportedLanguages.ToList();
+            lockalizer.LocalizationValues = lockalizer.LanguageObjectPair
+                .Select(l => new SerializableValue { Type = SerializeType.String, StringValue = sprite + "_" + l.ToString().ToLowerInvariant() }).ToList();
         }
     }
 }

@@ -4,6 +4,7 @@ using Assets.CyneTec.Unity3D.NGUI.ChildLock;
 using Assets.CyneTec.Unity3D.NGUI.Loading;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
+using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
 using math.Scripts;
 using math.Scripts.Localizer;
 using math.Scripts.Pages;
@@ -79,6 +80,16 @@ namespace Example
             App.LoadingSplashScreenPrefab.AddComponent<UIPanel>();
             App.LoadingSplashScreenPrefab.AddComponent<LoadingPageSplashScreen>();
             Sprite(App.LoadingSplashScreenPrefab, "Background", "loading");
+
+            // The logo shown at launch (--splash); it fades out as the start page comes up.
+            if (Options.Splash)
+            {
+                App.ShowSplashScreen = true;
+                App.SplashScreenPrefab = EngineHost.CreatePrefab("Splash");
+                App.SplashScreenPrefab.AddComponent<UIPanel>();
+                App.SplashScreenPrefab.AddComponent<SplashScreenPage>().ShowSeconds = 3;
+                Sprite(App.SplashScreenPrefab, "Logo", "splash");
+            }
 
             var popUp = EngineHost.CreatePrefab("TextPopUp");
             var text = popUp.AddComponent<TextPopUp>();

@@ -21,7 +21,8 @@ namespace Math.Tests
             Assert.Equal("English", Application.AppOptions.AppLanguage);
 
             scene = Start();
-            var screen = Run("tap Languages", "tap French", "tap Close", "tap Play", "wait 2", "tap Theme1", "tap Counting", "hold Settings");
+            Assert.Contains("child_lock_french", Run("tap Languages", "tap French", "tap Close", "hold MoreGames 1"));
+            var screen = Run("wait 3", "tap Play", "wait 2", "tap Theme1", "tap Counting", "hold Settings");
             Assert.Equal("French", scene.App.AppLocalizer.SelectedLanguage);
             Assert.Equal("French", Application.AppOptions.AppLanguage);
             Assert.Contains("title_french", screen);

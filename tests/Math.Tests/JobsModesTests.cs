@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
+using Example;
 using math.Scripts.Pages.FindMax;
 using math.Scripts.Pages.Settings;
 using NGUI.Scripts.UI;
@@ -40,6 +41,15 @@ namespace Math.Tests
         }
 
         [Fact]
+        public void Module_TheFindSolutionGamesRepeatTheirAssignment_AndAnUnknownGameGetsTheUsage()
+        {
+            Start("--module", "counting");
+            Run("tap Repeat");
+            Assert.Equal(2, EngineHost.Log.Count(l => l == "Sound: countflowers"));
+            Assert.Equal(2, Program.Main(new[] { "--module", "chess" }));
+        }
+
+        [Fact]
         public void SavedOptions_SettingsCheckMarksAndLanguage_SurviveARestartWithTheSameData()
         {
             Start("--data", _data, "--lang", "French");
@@ -59,12 +69,17 @@ namespace Math.Tests
         {
             foreach (var mode in new[] { "Default", "Bytes", "StreamingAssets" })
             {
-                var scene = Start("--load", mode);
+                var scene = Start("--load", mode, "--promotion");
                 Assert.Equal(8, EntryPointBase.Loading.GetComponentsInChildren<UITexture>(true)[0].mainTexture.width);
                 if (mode == "Bytes")
                     Assert.Equal(new[] { 16, 32 }, new[] { scene.App.ButtonsMaterial, scene.App.RewardsMaterial }.Select(m => m.mainTexture.width));
                 Play();
                 Assert.Same(scene.GameMenu, Page);
+                Application.AppOptions.SetRewardProgres(1, "6;0;1;2;3;4;5;", true);
+                Run("tap Home", "tap Rewards", "tap Worm");
+                Assert.NotNull(scene.Gallery.ImagePreviewUITexture.mainTexture);
+                Run("back", "back", "tap Later");
+                Assert.True(EngineHost.QuitRequested);
                 Assert.Empty(EngineHost.Errors);
             }
         }

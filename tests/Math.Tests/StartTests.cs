@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
+using Assets.CyneTec.Unity3D.NGUI.SplashScreen;
 using math.Scripts.Pages.FindMax;
 using math.Scripts.Pages.Settings;
 using math.Scripts.TasksManagers;
@@ -80,7 +81,7 @@ namespace Math.Tests
             Play();
             Run("tap Counting");
             Assert.Equal(MathGameTasksManager.CorrectAnswer, scene.Counting.Items.Count);
-            Run("tap Flower");
+            Run("tap Flower" + scene.Counting.Items.Count);
             Assert.Contains("Sound: en_" + scene.Counting.Items.Count, EngineHost.Log);
 
             Win(5);
@@ -104,6 +105,30 @@ namespace Math.Tests
                 Assert.Equal(game == "Largest" ? "1;1;" : "1;2;", Application.AppOptions.CurrentRewardIndex);
                 Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Sound: incorrect"));
             }
+        }
+
+        [Fact]
+        public void Balloons_ASettingsChangeRestartsTheScore_AndEmptiesTheProgressBar()
+        {
+            var scene = Start();
+            Play();
+            Run("tap Largest", "wait 3");
+            for (var round = 0; round < 2; round++)
+                Run("tap " + scene.FindMaxMin.BalloonsContainer.GetComponentsInChildren<Balloon>().Max(b => int.Parse(b.Label.text)));
+            Assert.Contains("star x3", Run("screen"));
+            Assert.Contains("star_empty x5", Run("hold Settings", "tap 4", "tap DoneButton", "wait 1"));
+        }
+
+        [Fact]
+        public void Splash_ShowsOverTheLoadingPage_ThenTheMainMenu()
+        {
+            var scene = Start("--splash");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<SplashScreenPage>());
+            Assert.True(EntryPointBase.Loading.activeSelf);
+            Run("wait 3");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<SplashScreenPage>());
+            Assert.False(EntryPointBase.Loading.activeSelf);
+            Assert.Same(scene.Menu, Page);
         }
 
         [Fact]

@@ -88,6 +88,11 @@ namespace math.Scripts.Pages
             Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.AddApples, IntroDelayVo);
         }
 
+        protected override string AssignmentSound
+        {
+            get { return MediaPlayer.AddApples; }
+        }
+
         protected override void InitGame()
         {
             // Generates a new task and then places the fruit. The grounded flags are reset last so

@@ -46,6 +46,11 @@ namespace math.Scripts.Pages
             InitGame();
         }
 
+        protected override string AssignmentSound
+        {
+            get { return MediaPlayer.CountFlowers; }
+        }
+
         protected override void InitGame()
         {
             GenerateCountingAnswer(_countingTaskManager.GetRange());

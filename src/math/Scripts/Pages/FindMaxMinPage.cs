@@ -142,7 +142,7 @@ namespace math.Scripts.Pages
             FindMaxMinSettings.OpenSettings(_findMaxMinType, () =>
             {
                 // Every rise takes 800 ms, so the last one started finishes last. Its callback
-                // rebuilds the balloons and restarts the score at zero.
+                // rebuilds the balloons, restarts the score at zero and empties the progress bar.
                 for (var i = 0; i < _balloonsCount; i++)
                 {
                     var balloon = _balloonsList[i];
@@ -152,6 +152,7 @@ namespace math.Scripts.Pages
                         {
                             Finish();
                             Init();
+                            ProgressBarController.DrawProgressItems();
                         });
                         continue;
                     }

@@ -57,6 +57,11 @@ namespace math.Scripts.Pages
             Application.AppMediaPlayer.PlayLocalizedSound("findsolution", IntroDelayVo);
         }
 
+        protected override string AssignmentSound
+        {
+            get { return "findsolution"; }
+        }
+
         protected override void InitGame()
         {
             // The formula is generated first, because the apple layout reads its operands.

@@ -47,6 +47,18 @@ namespace math.Scripts.Pages.FindSolution
         /// </summary>
         protected abstract void InitGame();
 
+        /// <summary>
+        /// The page's spoken assignment, which the repeat-assignment button replays.
+        /// </summary>
+        protected abstract string AssignmentSound { get; }
+
+        public override void OnNavigatedTo(object arg)
+        {
+            base.OnNavigatedTo(arg);
+            // The repeat replays the assignment without the intro delay.
+            MathGameTasksManager.SetRepeatAssignmentButton(null, () => Application.AppMediaPlayer.PlayLocalizedSound(AssignmentSound, 0), gameObject.scene, Position.LeftBottom);
+        }
+
         protected override void Start()
         {
             base.Start();
