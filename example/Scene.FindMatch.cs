@@ -44,7 +44,7 @@ namespace Example
             FindMatch.NavigationButtons = new[] { FindMatch.ButtonBack, FindMatch.ButtonSettings.gameObject };
             FindMatch.MemorySettings = SettingsBar<FindMatchSettings>(FindMatch);
             ToRewards(FindMatch);
-            NavigateTo(GameMenu, "FindMatch", "find_match", FindMatch, null);
+            NavigateTo(GameMenu, "FindMatch", "find_match", FindMatch);
         }
     }
 }

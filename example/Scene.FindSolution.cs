@@ -43,9 +43,9 @@ namespace Example
             Counting.FlowerPrefab.AddComponent<FlowerController>().FlowerSprite = Counting.FlowerPrefab.AddComponent<UISprite>();
             Counting.CountingSettings = SettingsBar<math.Scripts.Pages.Settings.CountingSettings>(Counting);
 
-            NavigateTo(GameMenu, "Addition", "addition", Addition, null);
-            NavigateTo(GameMenu, "Subtraction", "subtraction", Subtraction, null);
-            NavigateTo(GameMenu, "Counting", "counting", Counting, null);
+            NavigateTo(GameMenu, "Addition", "addition", Addition);
+            NavigateTo(GameMenu, "Subtraction", "subtraction", Subtraction);
+            NavigateTo(GameMenu, "Counting", "counting", Counting);
         }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace Example
             Gallery.ResetPopUpPrefab = _resetPopUpPrefab.GetComponent<ResetPopUpController>();
             Gallery.BuyFullVersionPage = BuyFull;
             Gallery.MainMenuPage = Menu;
-            NavigateTo(Menu, "Rewards", "rewards", Gallery, null);
+            NavigateTo(Menu, "Rewards", "rewards", Gallery);
         }
 
         private static GameObject ResetPopUpPrefab()

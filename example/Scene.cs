@@ -175,7 +175,7 @@ namespace Example
             BuyFull.BuyFullButton = Button<UIButtonLockable>(BuyFull, "Buy", "buy_full_version");
             BuyFull.BuyFullButton.UseChildLock = true;
             Button<UIButtonGoBack>(BuyFull, "Back", "back");
-            var buy = NavigateTo(Menu, "BuyFull", "buy_full", BuyFull, null);
+            var buy = NavigateTo(Menu, "BuyFull", "buy_full", BuyFull);
             buy.UseChildLock = true;
             Menu.ButtonBuyFullVersion = buy.gameObject;
             Menu.ButtonBuyFullVersionSprite = buy.GetComponent<UISprite>();
@@ -190,11 +190,10 @@ namespace Example
             return go.AddComponent<T>();
         }
 
-        private static UIButtonNavigateTo NavigateTo(Component parent, string name, string sprite, Component page, string argument)
+        private static UIButtonNavigateTo NavigateTo(Component parent, string name, string sprite, Component page)
         {
             var button = Button<UIButtonNavigateTo>(parent, name, sprite);
             button.TargetPanel = page.gameObject;
-            button.Argument = argument;
             return button;
         }
 

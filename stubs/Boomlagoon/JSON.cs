@@ -100,20 +100,10 @@ namespace Boomlagoon.JSON
             }
         }
 
-        // Each accessor answers its own kind only: null, 0 or false for a value of another kind.
+        // Each accessor answers its own kind only: null for a value of another kind.
         public string Str
         {
             get { return Type == JSONValueType.String ? _element.GetString() : null; }
-        }
-
-        public double Number
-        {
-            get { return Type == JSONValueType.Number ? _element.GetDouble() : 0; }
-        }
-
-        public bool Boolean
-        {
-            get { return _element.ValueKind == JsonValueKind.True; }
         }
 
         public JSONObject Obj

@@ -127,11 +127,6 @@ namespace NGUI.Scripts.Internal
             return go;
         }
 
-        public static void SetActive(GameObject go, bool state)
-        {
-            go.SetActive(state);
-        }
-
         /// <summary>The topmost ancestor.</summary>
         public static GameObject GetRoot(GameObject go)
         {

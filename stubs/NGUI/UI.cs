@@ -20,15 +20,6 @@ namespace NGUI.Scripts.UI
     {
         public Texture mainTexture;
         public Material material;
-
-        /// <summary>Takes the texture's size; without a texture the size stays.</summary>
-        public override void MakePixelPerfect()
-        {
-            if (mainTexture == null)
-                return;
-            width = mainTexture.width;
-            height = mainTexture.height;
-        }
     }
 
     public class UIFont : MonoBehaviour
@@ -112,11 +103,6 @@ namespace NGUI.Scripts.UI
         public static bool Drag(GameObject go, Vector2 delta)
         {
             return Notify(go, "OnDrag", delta);
-        }
-
-        public static bool DragOut(GameObject go)
-        {
-            return Notify(go, "OnDragOut", null);
         }
     }
 }

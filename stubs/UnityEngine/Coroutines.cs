@@ -52,7 +52,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             responseHeaders = new Dictionary<string, string>();
             try
             {
@@ -82,11 +81,9 @@ namespace UnityEngine
             Debug.Log("WWW: " + url + (error == null ? "" : " failed: " + error));
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return true; } }
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; private set; }
-        public byte[] bytes { get { return _bytes; } }
         public string text { get { return Encoding.UTF8.GetString(_bytes); } }
 
         public Texture2D texture

@@ -79,11 +79,6 @@ namespace UnityEngine.Hosting
             _pendingKeys.Add(key);
         }
 
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count; i++) Frame();
-        }
-
         public static void Run(float seconds)
         {
             var end = Now + seconds - 1e-6;

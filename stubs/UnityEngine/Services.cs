@@ -65,8 +65,6 @@ namespace UnityEngine
 
         /// <summary>The maximum is exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
-
-        public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
     }
 
     public static class Application

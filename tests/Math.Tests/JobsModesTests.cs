@@ -89,7 +89,7 @@ namespace Math.Tests
         {
             foreach (var build in new[] { "leapfrogFull", "leapfrogFree" })
             {
-                var scene = Start("--build", build);
+                var scene = Start("--build", build, build == "leapfrogFree" ? "--free" : "--full");
                 Assert.Same(scene.GameMenu, Page);
                 Assert.False(scene.GameMenu.HomeButton.activeSelf);
                 Assert.Contains(EngineHost.Log, l => l.StartsWith("Analytics: start session MALF"));

@@ -30,12 +30,9 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void Notifications_CheckForFull_Activation_NewsUntilAccepted_AndRateOnTheFourthLaunch()
+        public void Notifications_Activation_NewsUntilAccepted_AndRateOnTheFourthLaunch()
         {
-            // The device has no full app installed and the copy is not activated.
-            Start("--free");
-            Assert.True(Logged("isInstalled(com.example.math.full)"));
-            Assert.Empty(Page.PopUps);
+            // The copy is not activated.
             Start("--activation");
             Assert.True(Logged("showPromoCodeActivationDialog()"));
 

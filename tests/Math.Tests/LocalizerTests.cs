@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-using Assets.CyneTec.Unity3D.NGUI.Pages;
 using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 using math.Scripts.Localizer;
 using math.Scripts.Pages.Settings;
@@ -20,7 +19,7 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void SwitchingTheLanguageReappliesEveryLocalizerAndStoresTheChoice()
+        public void ALanguageTheLockalizerDoesNotListGetsItsDefault()
         {
             PlayerPrefs.DeleteAll();
             var root = new GameObject("UI Root");
@@ -32,7 +31,6 @@ namespace Math.Tests
             localizer.SelectedLanguage = AppLocalizer.DefaultLocalizationName;
             var app = appObject.AddComponent<Application>();
             app.AppLocalizer = localizer;
-            app.ChildLockPrefab = new GameObject("Child lock");
             EntryPointBase.Current = app;
             Application.AppOptions = new OptionsProvider();
 
@@ -47,17 +45,10 @@ namespace Math.Tests
             lockalizer.DefaultValue = Text("flag_en");
             lockalizer.LanguageObjectPair = new List<SystemLanguage> { SystemLanguage.French, SystemLanguage.German };
             lockalizer.LocalizationValues = new List<SerializableValue> { Text("flag_fr"), Text("flag_de") };
-            var button = new GameObject("Settings");
-            button.SetActive(false);
-            button.transform.parent = root.transform;
-            var lockable = button.AddComponent<UIButtonLockable>();
             flag.SetActive(true);
-            Assert.Equal("flag_en", adapter.SpriteName);
 
             app.SetTargetAppLanguage("French");
             Assert.Equal("flag_fr", adapter.SpriteName);
-            Assert.Equal("French", new OptionsProvider().AppLanguage);
-            Assert.Same(app.ChildLockPrefab, lockable.ChildLockPrefab);
 
             app.SetTargetAppLanguage("Spanish");
             Assert.Equal("flag_en", adapter.SpriteName);

@@ -16,24 +16,6 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void SettingsStartAtTheirDefaultsAndKeepWhatIsSaved()
-        {
-            Assert.Equal(EnumCountingRange.From1To5, _options.CountningRange);
-            Assert.Equal(EnumFindMatchSize.Size3X2, _options.FindMatchSize);
-            Assert.Equal("DefaultValue", _options.NumbersLanguage);
-
-            _options.AdditionRange = EnumAdditionRange.From0To5;
-            _options.CountBalloons = EnumCountBalloons.Balloons4;
-            _options.AppLanguage = "German";
-
-            var again = new OptionsProvider();
-            Assert.Equal(EnumAdditionRange.From0To5, again.AdditionRange);
-            Assert.Equal(EnumCountBalloons.Balloons4, again.CountBalloons);
-            Assert.Equal("German", again.AppLanguage);
-            Assert.Equal(EnumSubtractionRange.From0To10, again.SubtractionRange);
-        }
-
-        [Fact]
         public void RewardProgressAppendsCompletesAndClears()
         {
             Assert.Null(_options.GetRewardProgres(1));

@@ -13,17 +13,6 @@ namespace Math.Tests
 {
     public class PagesTests : EngineTest
     {
-        private class ArgPage : PageBase
-        {
-            public object Arg;
-
-            public override void OnNavigatedTo(object arg)
-            {
-                base.OnNavigatedTo(arg);
-                Arg = arg;
-            }
-        }
-
         /// <summary>A pop-up whose window, its first child, slides in and out.</summary>
         private class TestPopUp : SimpleImagePopUpBase
         {
@@ -39,7 +28,7 @@ namespace Math.Tests
 
         private TestApp _app;
         private GameObject _root;
-        private ArgPage _home, _second, _third;
+        private PageBase _home, _second, _third;
 
         private static NavigationControllerBase Navigation
         {
@@ -79,12 +68,12 @@ namespace Math.Tests
             Assert.False(EntryPointBase.Loading.activeSelf);
         }
 
-        private ArgPage Page(string name)
+        private PageBase Page(string name)
         {
             var go = new GameObject(name);
             go.transform.parent = _root.transform;
             go.AddComponent<UIPanel>();
-            return go.AddComponent<ArgPage>();
+            return go.AddComponent<PageBase>();
         }
 
         private static GameObject Child(GameObject parent, string name)
@@ -109,12 +98,11 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void NavigateToButton_SwapsPagesBehindTheLoadingPage_WithItsArgument_AndBackReturns()
+        public void NavigateToButton_SwapsPagesBehindTheLoadingPage_AndBackReturns()
         {
             BuildScene(EntryPointBase.LoadPage.LoadingPage);
             var button = Button<UIButtonNavigateTo>(_home);
             button.TargetPanel = _second.gameObject;
-            button.Argument = "min";
             Boot();
 
             Assert.True(UICamera.Tap(button.gameObject));
@@ -124,7 +112,6 @@ namespace Math.Tests
             EngineHost.Frame();
             Assert.False(_home.gameObject.activeSelf);
             Assert.True(_second.gameObject.activeSelf);
-            Assert.Equal("min", _second.Arg);
             Assert.True(EntryPointBase.Loading.activeSelf);
             EngineHost.Run(1.2f);
             Assert.False(EntryPointBase.Loading.activeSelf);

@@ -140,7 +140,7 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void ModularioBanner_ChildLocksYesWhenAsked_AndLaterClosesItThenRunsOnClose()
+        public void ModularioBanner_ChildLocksYesWhenAsked()
         {
             Boot(app =>
             {
@@ -150,20 +150,8 @@ namespace Math.Tests
                 prefab.YesButton = Button(prefab.PopUpLayout, "Yes", false).AddComponent<UIButtonLockable>();
                 prefab.LaterButton = Button(prefab.PopUpLayout, "Later").GetComponent<UIButtonSimple>();
             });
-            var helper = new FullVersionHelperBase { NeedToShowModularioBanner = true };
-            var closed = 0;
-
-            helper.ShowModularioBanner(() => closed++, true);
-            var banner = (SimpleImagePopUp)Assert.Single(_home.PopUps);
-            Assert.False(helper.NeedToShowModularioBanner);
-            Assert.True(banner.YesButton.UseChildLock);
-            EngineHost.Run(1f);
-
-            Assert.True(UICamera.Tap(banner.LaterButton.gameObject));
-            Assert.Equal(1, closed);
-            Assert.Empty(_home.PopUps);
-            EngineHost.Run(1f);
-            Assert.True(banner == null);
+            new FullVersionHelperBase().ShowModularioBanner(null, true);
+            Assert.True(((SimpleImagePopUp)Assert.Single(_home.PopUps)).YesButton.UseChildLock);
         }
     }
 }

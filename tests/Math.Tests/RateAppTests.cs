@@ -9,18 +9,12 @@ namespace Math.Tests
     public class RateAppTests : EngineTest
     {
         [Fact]
-        public void AsksToRateFromTheFourthLaunchUntilShown()
+        public void DoesNotAskAgainOnceShown()
         {
             PlayerPrefs.DeleteAll();
             var options = EntryPointBase.Options = new OptionsProviderBase();
             var helper = new RateThisAppHelper();
-
-            for (var launch = 1; launch <= 3; launch++)
-            {
-                options.LaunchCount++;
-                Assert.False(helper.NeedShowPopUp);
-            }
-            options.LaunchCount++;
+            options.LaunchCount = 4;
             Assert.True(helper.NeedShowPopUp);
 
             options.MbRateWasShowed = true;

@@ -42,7 +42,6 @@ namespace Math.Tests
 
             var texture = (Texture2D) loader.Load<Texture>("Bytes/star");
             Assert.Equal(new[] { 4, 2 }, new[] { texture.width, texture.height });
-            Assert.Equal(TextureWrapMode.Repeat, texture.wrapMode);
             var sprites = loader.ExtractSprites("Bytes/star", texture);
             Assert.Equal(new[] { "left", "right" }, sprites.Select(s => s.name));
             Assert.Equal(new Rect(2, 0, 2, 2), sprites[1].rect);

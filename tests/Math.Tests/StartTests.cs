@@ -28,6 +28,8 @@ namespace Math.Tests
             Assert.Same(scene.Menu, Page);
             Assert.Contains("Analytics: start session MAFREE00000000000001", EngineHost.Log);
             Assert.Contains(EngineHost.Log, l => l.EndsWith("isInstalled(com.example.math.full)"));
+            // The device has no full app installed: no check-for-full pop-up.
+            Assert.Empty(Page.PopUps);
             Assert.True(scene.Menu.ButtonBuyFullVersion.activeSelf);
             Assert.False(EngineHost.QuitRequested);
         }
@@ -81,6 +83,10 @@ namespace Math.Tests
             Play();
             Run("tap Counting");
             Assert.Equal(MathGameTasksManager.CorrectAnswer, scene.Counting.Items.Count);
+            // Distinct answers, none below zero, the right one among them.
+            var answers = scene.Counting.AnswerSet.Answers.Select(a => int.Parse(a.Text.text)).ToList();
+            Assert.Equal(3, answers.Distinct().Count(n => n >= 0));
+            Assert.Contains(MathGameTasksManager.CorrectAnswer, answers);
             Run("tap Flower" + scene.Counting.Items.Count);
             Assert.Contains("Sound: en_" + scene.Counting.Items.Count, EngineHost.Log);
 

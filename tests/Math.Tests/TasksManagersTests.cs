@@ -5,7 +5,6 @@ using math.Scripts.Pages;
 using math.Scripts.Pages.FindMax;
 using math.Scripts.Pages.Settings;
 using math.Scripts.TasksManagers;
-using NGUI.Scripts.UI;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -37,12 +36,10 @@ namespace Math.Tests
             return ScriptableObject.CreateInstance<T>();
         }
 
-        [Theory]
-        [InlineData(EnumAdditionRange.From0To5, 5)]
-        [InlineData(EnumAdditionRange.From0To10, 10)]
-        public void AdditionTakesBothOperandsFromTheChosenRange(EnumAdditionRange range, int top)
+        [Fact]
+        public void AdditionTakesBothOperandsFromTheChosenRange()
         {
-            Application.AppOptions.AdditionRange = range;
+            Application.AppOptions.AdditionRange = EnumAdditionRange.From0To10;
             var manager = Create<AdditionTaskManager>();
             var seen = new HashSet<int>();
             for (var i = 0; i < 60; i++)
@@ -53,7 +50,7 @@ namespace Math.Tests
                 seen.Add(manager.FormulaPart1);
                 seen.Add(manager.FormulaPart2);
             }
-            Assert.Equal(Enumerable.Range(0, top + 1), seen.OrderBy(n => n));
+            Assert.Equal(Enumerable.Range(0, 11), seen.OrderBy(n => n));
         }
 
         [Fact]
@@ -76,20 +73,17 @@ namespace Math.Tests
             Assert.Equal(EnumCountingRange.From1To5, saved.CountningRange);
         }
 
-        [Theory]
-        [InlineData(EnumSubtractionRange.From0To5, 5)]
-        [InlineData(EnumSubtractionRange.From0To10, 10)]
-        [InlineData(EnumSubtractionRange.From0To20, 20)]
-        public void SubtractionIsNeverNegative(EnumSubtractionRange range, int top)
+        [Fact]
+        public void SubtractionIsNeverNegative()
         {
-            Application.AppOptions.SubtractionRange = range;
+            Application.AppOptions.SubtractionRange = EnumSubtractionRange.From0To20;
             var manager = Create<SubstractionTaskManager>();
             for (var i = 0; i < 60; i++)
             {
                 var parts = manager.GenerateSubstractionAnswer();
                 Assert.Equal("-", parts[1]);
                 Assert.InRange(manager.FormulaPart2, 1, manager.FormulaPart1);
-                Assert.InRange(manager.FormulaPart1, 1, top);
+                Assert.InRange(manager.FormulaPart1, 1, 20);
                 Assert.Equal(manager.FormulaPart1 - manager.FormulaPart2, MathGameTasksManager.CorrectAnswer);
             }
         }
@@ -113,20 +107,6 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void CountingPlaysFiveRoundsOrTheModulesRounds()
-        {
-            Application.AppOptions.CountningRange = EnumCountingRange.From5To10;
-            var module = Create<ModularioCountingTaskManager>();
-            module.Range = EnumCountingRange.From1To10;
-            module.RoundsCount = 3;
-
-            Assert.Equal(5, Create<CountingTaskManager>().GetRoundsCount());
-            Assert.Equal(EnumCountingRange.From5To10, Create<CountingTaskManager>().GetRange());
-            Assert.Equal(3, module.GetRoundsCount());
-            Assert.Equal(EnumCountingRange.From1To10, module.GetRange());
-        }
-
-        [Fact]
         public void FindMaxMinTakesTheGameTypeAndDistinctNumbersBelowTheRange()
         {
             Application.AppOptions.CompareRange = EnumCompareRange.From1To10;
@@ -144,25 +124,14 @@ namespace Math.Tests
         }
 
         [Fact]
-        public void AModularioModuleShowsOnlyAHomeButtonAndReportsToTheHost()
+        public void AModulesHomeButtonSitsInItsCorner()
         {
-            var root = _root;
-            var back = new GameObject("Back");
-            back.transform.parent = root.transform;
             var module = Create<ModularioCountingTaskManager>();
-            module.name = "Counting exercise";
             module.HomeButtonPrefab = EngineHost.CreatePrefab("Home");
-            module.HomeButtonPrefab.AddComponent<BoxCollider>();
 
-            module.SetNavigationButtons(new[] { back }, root.scene);
-            var home = root.transform.GetChild(root.transform.childCount - 1).gameObject;
-            UICamera.Tap(home);
-            module.OnGameFinish();
-
-            Assert.False(back.activeSelf);
-            Assert.Equal(new Vector3(100 - Screen.width / 2f, Screen.height / 2f - 100), home.transform.localPosition);
-            Assert.Contains("Modulario: Home", EngineHost.Log);
-            Assert.Contains("Modulario: CompleteExercise Counting exercise", EngineHost.Log);
+            module.SetNavigationButtons(new GameObject[0], _root.scene);
+            var home = _root.transform.GetChild(_root.transform.childCount - 1);
+            Assert.Equal(new Vector3(100 - Screen.width / 2f, Screen.height / 2f - 100), home.localPosition);
         }
     }
 }

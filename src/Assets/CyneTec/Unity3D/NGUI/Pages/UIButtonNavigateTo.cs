@@ -11,10 +11,6 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
        /// Must hold a PageBase; otherwise clicks do nothing and an error is logged once at start.
        /// </summary>
        public GameObject TargetPanel;
-       /// <summary>
-       /// Passed to the page's OnNavigatedTo; left empty, the page gets null.
-       /// </summary>
-       public string Argument;
 
         private NavigationControl _pageBase;
 
@@ -32,11 +28,11 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
                         {
 							if (LoadTypyDefault)
 							{
-								EntryPointBase.NavigationController.NavitageTo(_pageBase, string.IsNullOrEmpty(Argument) ? null : Argument, EntryPointBase.Current.LoadTypeBase);
+								EntryPointBase.NavigationController.NavitageTo(_pageBase, EntryPointBase.Current.LoadTypeBase);
 							}
 							else
 							{
-								EntryPointBase.NavigationController.NavitageTo(_pageBase, string.IsNullOrEmpty(Argument) ? null : Argument, LoadTypy);
+								EntryPointBase.NavigationController.NavitageTo(_pageBase, LoadTypy);
 							}                        
                         }
                     };
