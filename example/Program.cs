@@ -27,6 +27,8 @@ namespace Example
         public string News;
         /// <summary>The game the Modulario host runs as a module (--module); none runs the app.</summary>
         public string Module;
+        /// <summary>The games the Modulario host can run as a module.</summary>
+        public static readonly string[] Modules = { "addition", "subtraction", "counting", "largest", "smallest" };
         public EntryPointBase.ResourcesLoadType Load;
         public int Seed;
         /// <summary>UseActivationCode, ShowPromotion and ShowModularioPromo of the application object.</summary>
@@ -55,7 +57,7 @@ namespace Example
                     case "--news": options.News = args[++i]; break;
                     case "--module":
                         options.Module = args[++i];
-                        if (!new[] { "addition", "subtraction", "counting", "largest", "smallest" }.Contains(options.Module.ToLowerInvariant()))
+                        if (!Modules.Contains(options.Module.ToLowerInvariant()))
                             throw new ArgumentException("unknown module " + options.Module);
                         break;
                     case "--load": options.Load = (EntryPointBase.ResourcesLoadType)Enum.Parse(typeof(EntryPointBase.ResourcesLoadType), args[++i], true); break;

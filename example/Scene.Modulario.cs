@@ -56,7 +56,7 @@ namespace Example
                     tasks = balloons;
                     break;
                 default:
-                    throw new System.ArgumentException("unknown module " + Options.Module + " (addition, subtraction, counting, largest, smallest)");
+                    throw new System.ArgumentException("unknown module " + Options.Module + " (" + string.Join(", ", Options.Modules) + ")");
             }
             tasks.HomeButtonPrefab = ModuleButton("Home", "home");
             tasks.RepeatAssignmentButtonPrefab = ModuleButton("Repeat", "repeat_assignment");

@@ -85,7 +85,7 @@ namespace math.Scripts.Pages
         public override void OnNavigatedToCompleted()
         {
             base.OnNavigatedToCompleted();
-            Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.AddApples, IntroDelayVo);
+            Application.AppMediaPlayer.PlayLocalizedSound(AssignmentSound, IntroDelayVo);
         }
 
         protected override string AssignmentSound

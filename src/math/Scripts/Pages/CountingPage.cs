@@ -32,7 +32,7 @@ namespace math.Scripts.Pages
             base.OnNavigatedToCompleted();
 
             SetNumbersEvents();
-            Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.CountFlowers, IntroDelayVo);
+            Application.AppMediaPlayer.PlayLocalizedSound(AssignmentSound, IntroDelayVo);
         }
 
         public override void OnNavigatedTo(object arg)

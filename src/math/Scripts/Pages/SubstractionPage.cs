@@ -54,7 +54,7 @@ namespace math.Scripts.Pages
         public override void OnNavigatedToCompleted()
         {
             base.OnNavigatedToCompleted();
-            Application.AppMediaPlayer.PlayLocalizedSound("findsolution", IntroDelayVo);
+            Application.AppMediaPlayer.PlayLocalizedSound(AssignmentSound, IntroDelayVo);
         }
 
         protected override string AssignmentSound

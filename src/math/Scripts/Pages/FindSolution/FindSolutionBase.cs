@@ -48,7 +48,8 @@ namespace math.Scripts.Pages.FindSolution
         protected abstract void InitGame();
 
         /// <summary>
-        /// The page's spoken assignment, which the repeat-assignment button replays.
+        /// The page's spoken assignment, played after the intro delay and again by the
+        /// repeat-assignment button.
         /// </summary>
         protected abstract string AssignmentSound { get; }
 
