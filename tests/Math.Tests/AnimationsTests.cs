@@ -43,6 +43,8 @@ namespace Math.Tests
             Assert.True(ys.Max() > 0);
             Assert.Equal(-Screen.height, popUp.Panel.localPosition.y, 3);
             Assert.Equal(0f, alphas.Last());
+            popUp.gameObject.SetActive(false);
+            Assert.Equal(1, completed);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.CyneTec.Unity3D.MoreGames;
@@ -40,6 +41,10 @@ namespace Math.Tests
             Assert.Contains("Error: Can not find app: zz", EngineHost.Log);
             // The amazon build has no free edition and ab has no amazon entry: no id, so ab is hidden.
             Assert.Empty(AppData.GetApps("ma", "amazonFull", a => a.RelatedApps));
+            // cd lists no apps; an app without an icon or a name for the store is hidden too.
+            Assert.Empty(AppData.GetApps("cd", "googleFull", a => a.RelatedApps));
+            Assert.Empty(AppData.GetApps("ma", "amazonFull", a => new List<string> { "cd" }));
+            Assert.Empty(AppData.GetApps("ma", "googleFull", a => new List<string> { "ef" }));
         }
     }
 }

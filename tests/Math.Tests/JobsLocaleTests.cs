@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.NGUI.ChildLock;
+using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 using Application = math.Scripts.Application;
@@ -36,11 +37,14 @@ namespace Math.Tests
         public void ChildLock_ATapShowsTheBalloon_OnlyAFullHoldFires()
         {
             var scene = Start();
+            scene.Menu.ButtonMoreGames.transform.localScale = Vector3.one * 0.8f;
             Run("tap MoreGames");
             Assert.NotNull(scene.Menu.ButtonMoreGames.GetComponentInChildren<UIChildLockBannerBalloon>());
             Assert.Empty(EngineHost.OpenedUrls);
-            Run("wait 3");
+            // Tapped again while the balloon shows: it zooms again, and when it hides the button has its own scale.
+            Run("tap MoreGames", "wait 3");
             Assert.Null(scene.Menu.ButtonMoreGames.GetComponentInChildren<UIChildLockBannerBalloon>());
+            Assert.Equal(0.8f, scene.Menu.ButtonMoreGames.transform.localScale.x);
             Run("hold MoreGames 1.5");
             Assert.Empty(EngineHost.OpenedUrls);
             Run("hold MoreGames");

@@ -84,6 +84,12 @@ namespace Math.Tests
             Run("away");
             Assert.True(EngineHost.QuitRequested);
 
+            // A promoted app without a picture: the back action goes on and quits.
+            scene = Start("--promotion");
+            scene.App.Promos[0] = "modulario";
+            Run("back");
+            Assert.True(EngineHost.QuitRequested);
+
             scene = Start("--modulario-promo");
             Run("back");
             Assert.StartsWith("Modulario", scene.Menu.PopUps.Single().name);

@@ -13,14 +13,9 @@ namespace Math.Tests
 {
     public class PagesTests : EngineTest
     {
-        /// <summary>A pop-up whose window, its first child, slides in and out.</summary>
+        /// <summary>A pop-up that slides in and out itself.</summary>
         private class TestPopUp : SimpleImagePopUpBase
         {
-            protected override Transform ObjectForOpenCloseAnimation
-            {
-                get { return transform.GetChild(0); }
-            }
-
             protected override void OnTick(object value)
             {
             }
@@ -133,11 +128,12 @@ namespace Math.Tests
             Navigation.NavitageTo(_second);
             EngineHost.Run(1.2f);
             var prefab = EngineHost.CreatePrefab("PopUp");
-            Child(prefab, "Window");
             prefab.AddComponent<TestPopUp>();
             var older = _second.CreateSimpleImagePopUp(prefab);
             var newer = _second.CreateSimpleImagePopUp(prefab);
             EngineHost.Run(1f);
+            Assert.True(newer.gameObject.activeSelf);
+            Assert.Equal(0f, newer.transform.localPosition.y);
 
             Back();
             Assert.True(newer == null);
@@ -202,6 +198,28 @@ namespace Math.Tests
             Assert.Equal(Vector3.zero, _home.transform.localPosition);
             Assert.Equal(new NavigationControl[] { _home }, NavigationControllerBase.Pages);
             Assert.False(Navigation.CanGoBack());
+
+            // Home on the start page itself keeps it.
+            Navigation.GoToStartPage(EntryPointBase.LoadPage.Scrolling);
+            EngineHost.Run(0.4f);
+            Assert.True(_home.gameObject.activeSelf);
+            Assert.Equal(new NavigationControl[] { _home }, NavigationControllerBase.Pages);
+        }
+
+        [Fact]
+        public void WithoutALoadingPage_ALoadingPageNavigationLeavesTheNextOneFree()
+        {
+            BuildScene(EntryPointBase.LoadPage.LoadingPage);
+            _app.LoadingSplashScreenPrefab = null;
+            EntryPointBase.Loading = null;
+            _root.SetActive(true);
+            EngineHost.Run(1.2f);
+
+            Navigation.NavitageTo(_second);
+            Navigation.NavitageTo(_third, EntryPointBase.LoadPage.Scrolling);
+            EngineHost.Run(0.5f);
+            Assert.True(_third.gameObject.activeSelf);
+            Assert.Same(_third, Navigation.ActivPage());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
@@ -11,7 +12,7 @@ using Xunit;
 namespace Math.Tests
 {
     // Resources/Images: star.png (4x2) and its sprites in star/; Resources/Bytes: star.png.bytes
-    // with a meta slicing it into "left" and "right".
+    // with a meta slicing it into "left" and "right", and tile.jpg.bytes with a meta of its own.
     public class ResourcesLoaderTests : EngineTest
     {
         private class LoaderSettings : ResourcesLoaderSettingsBase
@@ -47,6 +48,18 @@ namespace Math.Tests
             Assert.Equal(new Rect(2, 0, 2, 2), sprites[1].rect);
             Assert.Same(texture, loader.Load<Texture>("Bytes/star"));
             Assert.Throws<ArgumentException>(() => loader.Load<Texture>("Bytes/none"));
+            // A jpg takes the wrap mode of its own meta (Repeat); without one it would be Clamp.
+            Assert.Equal(TextureWrapMode.Repeat, loader.Load<Texture>("Bytes/tile").wrapMode);
+        }
+
+        [Fact]
+        public void StreamingAssetsLoader_RunsWithoutItsHelper_AndFindsNoSpritesWhereNoBundleHasThem()
+        {
+            EngineHost.StreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets");
+            var loader = new ResourcesLoaderStreamingAssets();
+            loader.SetNavigationController(null);
+            loader.LoadBundles(new List<string> { "graphics" }, false);
+            Assert.Empty(loader.ExtractSprites("Graphics/none.png", null));
         }
 
         [Fact]

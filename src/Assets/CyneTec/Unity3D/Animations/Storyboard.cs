@@ -8,7 +8,7 @@ namespace Assets.CyneTec.Unity3D.Animations
     /// Runs its Children in parallel on the game's frame time (Time.deltaTime, so scaled time);
     /// order them with a negative BeginTime. When every non-repeating child is done it raises
     /// Completed once and stops. It then drops the finished children and the Completed handlers,
-    /// so a storyboard that is reused starts clean on the next Begin.
+    /// so a storyboard that is reused starts clean on the next Begin; Stop drops the handlers too.
     /// </summary>
     public class Storyboard : MonoBehaviour
     {
@@ -36,6 +36,7 @@ namespace Assets.CyneTec.Unity3D.Animations
         public void Stop()
         {
             _isRunning = false;
+            Completed = null;
             if (IsDestroyOnStop)
                 Destroy(this);
         }

@@ -62,13 +62,15 @@ namespace Assets.CyneTec.Unity3D.ChildLock
         }
 
         /// <summary>
-        /// Reattach and Restart also come here, so each call adds a fresh countdown timer and
-        /// scaling storyboard.
+        /// Reattach and Restart also come here, so each call replaces the countdown timer and adds
+        /// a fresh scaling storyboard. A button's scale is recorded when the banner first comes to
+        /// it, before any zoom.
         /// </summary>
         public override void Show(UIButtonLockableBase button)
         {
+            if (_currentButton != button)
+                _initScaleOfButton = button.transform.localScale;
             _currentButton = button;
-            _initScaleOfButton = button.transform.localScale;
             DrawBanner(button);
             StartCountdownSeconds();
             AnimateScaling(button.gameObject.transform, true);
@@ -96,7 +98,10 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 
         private void StartCountdownSeconds()
         {
-            // The display starts at 3 before the first tick.
+            // A countdown still running is stopped first. The display starts at 3 before the
+            // first tick.
+            if (_countdownTimer != null)
+                StopCountdownSeconds();
             SetSeconds(3);
             SetSuffix(3);
 

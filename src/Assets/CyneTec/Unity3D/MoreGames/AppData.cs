@@ -183,7 +183,7 @@ namespace Assets.CyneTec.Unity3D.MoreGames
             }
 
             // Select correct list of names of apps.
-            List<string> appsNames = (storeAppNames != null) && storeAppNames.Count > 0 ? storeAppNames : defaultDataAppNames;
+            List<string> appsNames = (storeAppNames != null) && storeAppNames.Count > 0 ? storeAppNames : defaultDataAppNames ?? new List<string>();
             var relatedAppsList = new List<AppBuildData>();
             foreach (var app in appsNames)
             {
@@ -232,8 +232,8 @@ namespace Assets.CyneTec.Unity3D.MoreGames
         }
 
         /// <summary>
-        /// Default data wins, then the full build, then the free build; the last lookup throws
-        /// KeyNotFoundException if the free build name is not a key of this app.
+        /// Default data wins, then the full build, then the free build; an app with none of them
+        /// gets an empty icon.
         /// </summary>
         private static string GetIcon(AppData appData, string fullVersionName, string freeVersionName)
         {
@@ -241,17 +241,16 @@ namespace Assets.CyneTec.Unity3D.MoreGames
             {
                 return appData.DefaultData.Icon;
             }
-            if (appData.StoreDatas.ContainsKey(fullVersionName)
+            if (!String.IsNullOrEmpty(fullVersionName) && appData.StoreDatas.ContainsKey(fullVersionName)
                 && !String.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Icon))
             {
                 return appData.StoreDatas[fullVersionName].Icon;
             }
-            return appData.StoreDatas[freeVersionName].Icon;
+            return !String.IsNullOrEmpty(freeVersionName) && appData.StoreDatas.ContainsKey(freeVersionName) ? appData.StoreDatas[freeVersionName].Icon : String.Empty;
         }
 
         /// <summary>
-        /// Same priority as GetIcon: default, then full build, then free build, which throws if
-        /// missing.
+        /// Same priority as GetIcon: default, then full build, then free build, else empty.
         /// </summary>
         private static string GetName(AppData appData, string fullVersionName, string freeVersionName)
         {
@@ -259,12 +258,12 @@ namespace Assets.CyneTec.Unity3D.MoreGames
             {
                 return appData.DefaultData.Name;
             }
-            if (appData.StoreDatas.ContainsKey(fullVersionName)
+            if (!String.IsNullOrEmpty(fullVersionName) && appData.StoreDatas.ContainsKey(fullVersionName)
                 && !String.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Name))
             {
                 return appData.StoreDatas[fullVersionName].Name;
             }
-            return appData.StoreDatas[freeVersionName].Name;
+            return !String.IsNullOrEmpty(freeVersionName) && appData.StoreDatas.ContainsKey(freeVersionName) ? appData.StoreDatas[freeVersionName].Name : String.Empty;
         }
 
         /// <summary>

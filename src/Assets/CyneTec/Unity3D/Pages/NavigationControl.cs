@@ -245,14 +245,14 @@ namespace Assets.CyneTec.Unity3D.Pages
         }
 
         /// <summary>
-        /// Losing enable mid-hold cancels the press and removes the shared banner, so no banner
-        /// outlives its button.
+        /// Losing enable mid-hold cancels the press and removes the shared banner when this button
+        /// holds it, so no banner outlives its button.
         /// </summary>
         protected override void OnDisable()
         {
             if (!UseChildLock) return;
             Unpress();
-            DestroyBanners();
+            if (_ownerOfBanner == gameObject) DestroyBanners();
         }
 
         void OnApplicationFocus(bool focusStatus)

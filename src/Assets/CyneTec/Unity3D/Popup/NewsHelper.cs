@@ -55,10 +55,12 @@ namespace Assets.CyneTec.Unity3D.Popup
                 if (!www.isDone || !String.IsNullOrEmpty(www.error))
                 {
                     Debug.LogWarning("Can not download news notifications. Error:" + www.error);
+                    www.Dispose();
                     yield break;
                 }
 
                 string response = www.text;
+                www.Dispose();
 
                 if (response != null)
                 {

@@ -51,9 +51,13 @@ namespace Assets.CyneTec.Unity3D.Popup
 
         protected virtual IEnumerator AnimateOpenCoroutine()
         {
-            ObjectForOpenCloseAnimation.gameObject.SetActive(false);
             // The moved object is hidden for one frame so it is not drawn at its layout position
-            // before the animation moves it off screen.
+            // before the animation moves it off screen. The popup's own object is moved off
+            // screen instead, as hiding it would stop this coroutine.
+            if (ObjectForOpenCloseAnimation == transform)
+                transform.localPosition = new Vector3(transform.localPosition.x, Screen.height / transform.localScale.y);
+            else
+                ObjectForOpenCloseAnimation.gameObject.SetActive(false);
             yield return new WaitForEndOfFrame();
 
             // Checked again because the switch or the object may have changed during the frame
@@ -135,7 +139,7 @@ namespace Assets.CyneTec.Unity3D.Popup
 
         /// <summary>
         /// The callback is stored before animating so OnDisable can still run it if the popup goes
-        /// away mid-animation. When the animation completes normally, both paths may call it.
+        /// away mid-animation. The normal paths clear it before calling it, so it runs once.
         /// </summary>
         public virtual void Close(Action onComplete)
         {
@@ -149,6 +153,7 @@ namespace Assets.CyneTec.Unity3D.Popup
             }
             else
             {
+                _onPopupDestroy = null;
                 if ( onComplete != null )
                     onComplete();
             }
@@ -191,6 +196,7 @@ namespace Assets.CyneTec.Unity3D.Popup
             storyboard.Children.Add( alphaAnimation );
             storyboard.Completed += ( sender, args ) =>
                 {
+                    _onPopupDestroy = null;
                     if ( onComplete != null )
                         onComplete();
                 };

@@ -85,10 +85,13 @@ namespace Assets.CyneTec.Unity3D.Promotions
             var promoImagePath = PromosImagesPath + promo;
             var texture = EntryPointBase.ResourcesLoader.Load<Texture2D>( promoImagePath );
 
-            // With no promo image the method returns without showing anything and without
-            // navigating back.
+            // With no promo image nothing is shown, and the back action goes on as when no promo
+            // is chosen.
             if ( texture == null )
+            {
+                EntryPointBase.NavigationController.GoBack();
                 return;
+            }
 
             var popUp = pageBase.CreateImagePopUp();
             popUp.MarginPercent = 5;

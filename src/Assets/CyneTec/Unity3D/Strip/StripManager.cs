@@ -106,6 +106,7 @@ namespace Assets.CyneTec.Unity3D.Strip
         public void RemoveAllItems()
         {
             Strip.RemoveAllChild();
+            Items.Clear();
         }
 
         public void SetRightSpringLocalPosition(Vector2 position)

@@ -26,7 +26,8 @@ namespace Assets.CyneTec.Unity3D.NGUI.Animations
         private void Awake()
         {
             _uiSprite = gameObject.GetComponent<UISprite>();
-            _uiSprite.color = _prevColor = Color;
+            if (_uiSprite != null)
+                _uiSprite.color = _prevColor = Color;
         }
 
         private void Update()

@@ -164,8 +164,12 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
 				curentPage.PopUps.Remove(item);
 			}
 
+			// On the start page itself there is nowhere to go, so no transition starts.
 			var startPage = Pages.First();
-			MakeNavigation(curentPage.gameObject, startPage.gameObject, NaivgationDirection.Dismiss, null, loadType);
+			if (curentPage != startPage)
+			{
+				MakeNavigation(curentPage.gameObject, startPage.gameObject, NaivgationDirection.Dismiss, null, loadType);
+			}
 			
 			// The stack is cut back to the start page at once, while the transition started above
 			// is still running.
@@ -236,7 +240,8 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
                _currentPage.OnNavigatedFromCompleted();
                _nextPage.transform.localPosition = new Vector3(0, 0);               
                _nextPage.OnNavigatedToCompleted();
-               _nextPage.GetComponent<UIPanel>().SetDirty();
+               var panel = _nextPage.GetComponent<UIPanel>();
+               if (panel != null) panel.SetDirty();
                currentPageGameObject.SetActive(false);
 			   currentPageGameObject.transform.localPosition = Vector3.zero;
 			   // On a back step the left page leaves the list; on a forward step it stays so it
@@ -254,9 +259,9 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
 			NaivgationDirection direction, object newPageArgs)
         {
             var preloadPage = EntryPointBase.Loading;
-            IsNavigationRan = true;
-            // Without a loading screen the lock is set and never cleared, so later navigation
-            // calls are ignored.
+            // Without a loading screen nothing happens and no lock is set, so later navigation
+            // calls still run.
+            IsNavigationRan = preloadPage != null;
             if (preloadPage != null)
             {
                 preloadPage.SetActive(true);

@@ -16,7 +16,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
 
         protected override void Start()
         {	        
-            _pageBase = TargetPanel.GetComponent<NavigationControl>();
+            _pageBase = TargetPanel != null ? TargetPanel.GetComponent<NavigationControl>() : null;
             if(_pageBase == null)
             {
                 Debug.LogError("Can not find page under this GameObject:" + TargetPanel);

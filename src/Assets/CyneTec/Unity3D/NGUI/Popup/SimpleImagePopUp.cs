@@ -15,8 +15,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.Popup
         public GameObject PopUpLayout;
 
         /// <summary>
-        /// A child: the open animation hides the moved object for a frame, and hiding the popup
-        /// itself would stop that animation.
+        /// A child, so the gray widget behind it stays in place while the layout slides.
         /// </summary>
         protected override Transform ObjectForOpenCloseAnimation
         {

@@ -80,9 +80,8 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                 var mList = (List<T>) field.GetValue(component);
                 if (mList.Count < objectToAttach.PositionsInCollection.Count)
                 {
-                    // A list that is too short is replaced by a new one, so existing entries are
-                    // lost.
-                    mList = new List<T>(new T[objectToAttach.PositionsInCollection.Count]);
+                    // A list that is too short is extended, so existing entries are kept.
+                    mList.AddRange(new T[objectToAttach.PositionsInCollection.Count - mList.Count]);
                 } 
                 for (var i = 0; i < objectToAttach.PositionsInCollection.Count; i++)
                 {
@@ -105,11 +104,10 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                 && objectToAttach.FieldName.Equals(field.Name))
             {
                 var mArray = (T[])field.GetValue(component);
-                // A too-short array is replaced the same way; the old elements are not copied
-                // over.
+                // A too-short array is extended the same way, keeping the old elements.
                 if (mArray.Length < objectToAttach.PositionsInCollection.Count)
                 {
-                    mArray = new T[objectToAttach.PositionsInCollection.Count];
+                    Array.Resize(ref mArray, objectToAttach.PositionsInCollection.Count);
                 } 
                 for (var i = 0; i < objectToAttach.PositionsInCollection.Count; i++)
                 {

@@ -46,9 +46,8 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                 }
 
                 var texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { filterMode = FilterMode.Bilinear };
-                // FirstOrDefault(_ => true) takes the first entry whatever its value, so only the
-                // ".png" meta is ever read; a missing meta gives Clamp.
-                texture.wrapMode = texturesExtension.Select(a => ReadWrapModeFromMeta(path + a + ".meta")).FirstOrDefault(_ => true);
+                // The meta of the file that was loaded sets the wrap mode; a missing meta gives Clamp.
+                texture.wrapMode = ReadWrapModeFromMeta(path + texturesExtension.First(a => Resources.Load<TextAsset>(path + a) != null) + ".meta");
                 
                 // The 2x2 size is a placeholder; LoadImage resizes the texture to the decoded
                 // image.
@@ -73,9 +72,13 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             else
             {
                 // Removing the cache entry first keeps a later Load or ExtractSprites from handing
-                // back a destroyed texture.
+                // back a destroyed texture; the sprites made from it go with it.
                 _texturesFromBytes.Remove(keyValuePair.Key);
                 UnityEngine.Object.Destroy(keyValuePair.Value.Key);
+                foreach (var sprite in keyValuePair.Value.Value)
+                {
+                    UnityEngine.Object.Destroy(sprite);
+                }
             }
         }
 

@@ -45,7 +45,10 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 
         public override void SetNavigationController(NavigationControllerBase navigationController)
         {
-            _helper.InitNavigationControllerActions(navigationController);
+            if (_helper != null)
+            {
+                _helper.InitNavigationControllerActions(navigationController);
+            }
         }
 
         /// <summary>
@@ -158,7 +161,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
         {
             // Drops the extension but keeps the folder: "Ui/Atlas.png" becomes "Ui/Atlas".
             string pathToAssetBundle = System.IO.Path.GetDirectoryName(path) + "/" + System.IO.Path.GetFileNameWithoutExtension(path);
-            List<Sprite> list = FindAssetsByFullPath<Sprite>(pathToAssetBundle).ToList();
+            List<Sprite> list = (FindAssetsByFullPath<Sprite>(pathToAssetBundle) ?? new List<Sprite>()).ToList();
             return list;
         }
     }
