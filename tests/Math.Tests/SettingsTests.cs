@@ -63,6 +63,10 @@ namespace Math.Tests
             Assert.Equal(-50, toggles[1].transform.localPosition.y);
             Assert.Equal(0, first.transform.localPosition.y);
             Assert.Equal(-80, second.transform.localPosition.y);
+            // Each group switches only its own toggles.
+            toggles[0].value = true;
+            second.ContentList.GetComponentsInChildren<UIToggle>()[1].value = true;
+            Assert.True(toggles[0].value);
         }
     }
 }

@@ -287,8 +287,8 @@ namespace math.Scripts.Pages
 				_visibleTextOnClouds.Clear();
 
 				// Matched clouds are taken out of the list, so the list running empty marks the
-				// end of the game. They are still destroyed by Finish, because Finish iterates
-				// this same list.
+				// end of the game. Each destroys itself after its lightning, or when the page
+				// hides it.
 				_cloudsList.Remove(currentCloud);
 				_cloudsList.Remove(currentCloud.Pair);
 

@@ -26,9 +26,8 @@ namespace Assets.Scripts.Pages.Menu
 		{
 			_cashedTransform = transform;
 			_defaultScale = _cashedTransform.localScale;
-			// Both axes are built from the y scale, so a button with a non-uniform scale turns
-			// uniform while it pulses.
-			_zoomedScale = new Vector2(_defaultScale.y + ScalingAmplitude, _defaultScale.y + ScalingAmplitude);
+			// Each axis grows by ScalingAmplitude, so a non-uniform scale keeps its shape.
+			_zoomedScale = new Vector2(_defaultScale.x + ScalingAmplitude, _defaultScale.y + ScalingAmplitude);
 		}
 
 		private void OnEnable()

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Pages.Settings
 
         public UIList ContentList;
 
-        private int _lastGroupIndex = 1;
+        private static int _lastGroupIndex = 1;
 
         public Dictionary<IComparable, string> RadiobuttonsLabels = new Dictionary<IComparable, string>();
 

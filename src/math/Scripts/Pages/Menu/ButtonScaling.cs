@@ -26,9 +26,8 @@ namespace math.Scripts.Pages.Menu
 			_cashedTransform = transform;
 
 			_defaultScale = _cashedTransform.localScale;
-			// Both axes use the default y plus ScalingAmplitude, so a y of 1 pulses up to 1.09 by
-			// 1.09.
-			_zoomedScale = new Vector2 (_defaultScale.y + ScalingAmplitude,
+			// Each axis grows by ScalingAmplitude, so a scale of 1 by 1 pulses up to 1.09 by 1.09.
+			_zoomedScale = new Vector2 (_defaultScale.x + ScalingAmplitude,
 			                            _defaultScale.y + ScalingAmplitude);
 		}
 

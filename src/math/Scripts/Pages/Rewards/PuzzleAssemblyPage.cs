@@ -363,8 +363,8 @@ namespace math.Scripts.Pages.Rewards
         }
 
         /// <summary>
-        /// Overwrites the whole stored string with just this index followed by ';'. It does not
-        /// append to what was saved before.
+        /// Appends this index followed by ';' to what was saved before (the setter adds to the
+        /// stored string); an index already placed is not added again.
         /// </summary>
         private void SaveReward(int index)
         {

@@ -23,10 +23,10 @@ namespace math.Scripts.Pages.Settings
 
         private readonly Dictionary<System.IComparable, UIToggle> _valueCheckboxesMap = new Dictionary<System.IComparable, UIToggle>();
         /// <summary>
-        /// A per-instance counter, so every group gets group id 1; NGUI toggles sharing a group id
-        /// exclude each other.
+        /// Shared by all groups, so each group gets its own group id; NGUI toggles sharing a group
+        /// id exclude each other.
         /// </summary>
-        private int _lastGroupIndex = 1;
+        private static int _lastGroupIndex = 1;
 
         private void Start()
         {

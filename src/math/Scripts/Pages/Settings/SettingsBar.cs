@@ -107,14 +107,15 @@ namespace math.Scripts.Pages.Settings
                 Destroy(_buyFullPopUp);
             }
 
-            // When a slide is already running, closing skips the animation and tears the panel
-            // down at once.
+            // When a slide is already running, closing stops it, skips the animation and tears the
+            // panel down at once.
             if (!IsAnimate)
             {
                 PanelShiftAnimation(_settingsBarFinishPosition, _settingsBarDefaultPosition, true);
             }
             else
             {
+                _storyBoard.Stop();
                 Disable(true);
             }
         }
@@ -166,8 +167,7 @@ namespace math.Scripts.Pages.Settings
             // A new handler is attached to this storyboard on every call.
             _storyBoard.Completed += (sender, args) =>
                                         {
-                                            // A second close during the slide (the buy-full
-                                            // button both goes back and closes) tore it down.
+                                            // The settings may have been torn down meanwhile.
                                             if (SettingsHelper == null) return;
                                             // After the slide the list is laid out again and every
                                             // widget redrawn, because positions changed while
