@@ -79,7 +79,6 @@ namespace math.Scripts.Pages.Rewards
             }
             _stripObjects.Clear();
             StripManager.RemoveAllItems();
-            StripManager.Items.Clear();
         }
 
         private void OnResetButtonClick(object sender, EventArgs eventArgs)

@@ -167,8 +167,6 @@ namespace math.Scripts.Pages.Settings
             // A new handler is attached to this storyboard on every call.
             _storyBoard.Completed += (sender, args) =>
                                         {
-                                            // The settings may have been torn down meanwhile.
-                                            if (SettingsHelper == null) return;
                                             // After the slide the list is laid out again and every
                                             // widget redrawn, because positions changed while
                                             // moving.

@@ -261,9 +261,9 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
             var preloadPage = EntryPointBase.Loading;
             // Without a loading screen nothing happens and no lock is set, so later navigation
             // calls still run.
-            IsNavigationRan = preloadPage != null;
             if (preloadPage != null)
             {
+                IsNavigationRan = true;
                 preloadPage.SetActive(true);
                 // The page swap waits until the loading screen has drawn its first frame, so the
                 // switch happens behind it.

@@ -47,7 +47,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 
                 var texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { filterMode = FilterMode.Bilinear };
                 // The meta of the file that was loaded sets the wrap mode; a missing meta gives Clamp.
-                texture.wrapMode = ReadWrapModeFromMeta(path + texturesExtension.First(a => Resources.Load<TextAsset>(path + a) != null) + ".meta");
+                texture.wrapMode = ReadWrapModeFromMeta(path + System.IO.Path.GetExtension(textAsset.name) + ".meta");
                 
                 // The 2x2 size is a placeholder; LoadImage resizes the texture to the decoded
                 // image.

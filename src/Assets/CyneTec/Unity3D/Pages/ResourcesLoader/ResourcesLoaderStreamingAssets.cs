@@ -99,7 +99,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                 }
             }
 
-            return null;
+            return new List<T>();
         }
         
         private T FindAssetByFullPath<T>(string assetName) where T : Object
@@ -117,7 +117,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                 }
             }
 
-            // Unlike FindAssetsByFullPath, which returns null, a missing asset here throws.
+            // Unlike FindAssetsByFullPath, which returns an empty list, a missing asset here throws.
             throw new System.ArgumentException("Incorrect asset name:" + assetNameLower);
         }
 
@@ -161,7 +161,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
         {
             // Drops the extension but keeps the folder: "Ui/Atlas.png" becomes "Ui/Atlas".
             string pathToAssetBundle = System.IO.Path.GetDirectoryName(path) + "/" + System.IO.Path.GetFileNameWithoutExtension(path);
-            List<Sprite> list = (FindAssetsByFullPath<Sprite>(pathToAssetBundle) ?? new List<Sprite>()).ToList();
+            List<Sprite> list = FindAssetsByFullPath<Sprite>(pathToAssetBundle).ToList();
             return list;
         }
     }
