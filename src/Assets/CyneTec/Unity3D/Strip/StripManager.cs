@@ -263,7 +263,7 @@ namespace Assets.CyneTec.Unity3D.Strip
             }
             else if (AutoCorrectPosition)
             {
-                newPlace += СorrectedDistance(offset);
+                newPlace += CorrectedDistance(offset);
             }
             // The body is left kinematic after snapping, so only ActivateBorderSpringIfNeed turns
             // physics back on.
@@ -318,7 +318,7 @@ namespace Assets.CyneTec.Unity3D.Strip
         /// only items that end beyond the point in the swipe direction count. Returns the x shift
         /// that puts that item on the point, or zero if none qualifies.
         /// </summary>
-        private Vector3 СorrectedDistance(Vector3 offset)
+        private Vector3 CorrectedDistance(Vector3 offset)
         {
             bool onSwipe = Math.Abs(offset.x) > 0.000001;
 
@@ -330,31 +330,31 @@ namespace Assets.CyneTec.Unity3D.Strip
             bool findItem = false;
             foreach (StripItemBase item in Items)
             {
-                Vector3 newCategPosition = item.transform.position + offset;
+                Vector3 newItemPosition = item.transform.position + offset;
 
-                bool isNewDistanceLessOldDistance = Vector3.Distance(newCategPosition, AutoCorrectingPoint.position) < Math.Abs(minDistance);
+                bool isNewDistanceLessOldDistance = Vector3.Distance(newItemPosition, AutoCorrectingPoint.position) < Math.Abs(minDistance);
                 if (isNewDistanceLessOldDistance)
                 {
-                    if (IsNewPositionAtCorrectSide(direction, newCategPosition) || !onSwipe)
+                    if (IsNewPositionAtCorrectSide(direction, newItemPosition) || !onSwipe)
                     {
                         // Kept signed so the returned shift has the right direction. Comparisons
                         // use its absolute value.
-                        minDistance = newCategPosition.x - AutoCorrectingPoint.position.x;
+                        minDistance = newItemPosition.x - AutoCorrectingPoint.position.x;
                         findItem = true;
                     }
                 }
             }
 
-            if (findItem == false)
+            if (!findItem)
                 minDistance = 0;
             return new Vector3(-minDistance, 0);
         }
       
-        private bool IsNewPositionAtCorrectSide(Scrollbar.Direction direction, Vector3 newCategPosition)
+        private bool IsNewPositionAtCorrectSide(Scrollbar.Direction direction, Vector3 newItemPosition)
         {
             return direction == Scrollbar.Direction.LeftToRight
-                                         ? newCategPosition.x > AutoCorrectingPoint.position.x
-                                         : newCategPosition.x < AutoCorrectingPoint.position.x;
+                                         ? newItemPosition.x > AutoCorrectingPoint.position.x
+                                         : newItemPosition.x < AutoCorrectingPoint.position.x;
         }
 
         private void ScrollIfNeed(object sender, StripItemBase.DragEventArgs eventArgs)
