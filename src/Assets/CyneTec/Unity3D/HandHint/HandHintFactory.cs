@@ -12,7 +12,7 @@ namespace Assets.CyneTec.Unity3D.HandHint
         {
             // Matches the exact type, so a subclass prefab is not found. If no prefab matches,
             // FirstOrDefault yields null and this throws.
-            var go = (GameObject)Instantiate(HintsPrefabs.FirstOrDefault(h => h.GetType() == typeof(T)).transform.parent.gameObject);
+            var go = Instantiate(HintsPrefabs.FirstOrDefault(h => h.GetType() == typeof(T)).transform.parent.gameObject);
 
             // Reparenting keeps the world position, so the local scale and position are reset
             // afterwards to place the hint at the factory's origin.
@@ -20,10 +20,7 @@ namespace Assets.CyneTec.Unity3D.HandHint
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
 
-            var result = go.GetComponentInChildren<T>();
-
-            return result;
-
+            return go.GetComponentInChildren<T>();
         }
     }
 }

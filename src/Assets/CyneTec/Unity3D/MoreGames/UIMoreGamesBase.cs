@@ -39,12 +39,7 @@ namespace Assets.CyneTec.Unity3D.MoreGames
         {
             var modularioAppData = AppData.GetApps(EntryPointBase.Current.ShortName,
                                                     EntryPointBase.Current.BuildName,
-                                                    data =>
-                                                    {
-                                                        List<string> list = new List<string>();
-                                                        list.Add(ModularioApp);
-                                                        return list;
-                                                    }).
+                                                    data => new List<string> { ModularioApp }).
                                                     FirstOrDefault();
             if (modularioAppData == null)
             {

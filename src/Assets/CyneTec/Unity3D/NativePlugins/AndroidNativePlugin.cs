@@ -122,8 +122,7 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
         {
             if (_currentActivity != null)
             {
-                var country = _currentActivity.Call<string>("getCountry");
-                return country;
+                return _currentActivity.Call<string>("getCountry");
             }
             return null;
         }
@@ -132,8 +131,7 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
         {
             if (_currentActivity != null)
             {
-                var country = _currentActivity.Call<string>("getLanguage");
-                return country;
+                return _currentActivity.Call<string>("getLanguage");
             }
             return null;
         }

@@ -100,7 +100,7 @@ namespace Assets.CyneTec.Unity3D.Popup
             {
                 // Called without a null check, so a handler must be attached before the popup
                 // animates. The subclasses attach one in Awake before calling base.Awake.
-                EnableDisableAnimationTick((float)(progress));
+                EnableDisableAnimationTick(progress);
             };
 
             var storyboard = gameObject.AddComponent<Storyboard>();

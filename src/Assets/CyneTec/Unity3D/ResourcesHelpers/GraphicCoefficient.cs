@@ -51,9 +51,8 @@ namespace Assets.CyneTec.Unity3D.ResourcesHelpers
             var jsonValueText = jsonObject.GetString("scaleCoeff");
             // A fixed "." separator keeps parsing the same whatever the device culture; a missing
             // or malformed value throws instead of returning 1.
-            var val = float.Parse(jsonValueText,
+            return float.Parse(jsonValueText,
                 new NumberFormatInfo { NumberDecimalSeparator = ".", NumberGroupSeparator = "," });
-            return val;
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
 
         public static GameObject AddChild(this GameObject parent, GameObject prefab, bool worldPositionStays = true)
         {
-            GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(prefab);
             // With a null parent, the instance is returned unparented and its transform and layer
             // are left as instantiated.
             if (go != null && parent != null)
@@ -73,7 +73,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
 
         public static T AddChildByComponent<T>(this GameObject parent, T prefabComponent, bool worldPositionStays = true) where T : Component
         {
-            T go = Object.Instantiate(prefabComponent) as T;
+            T go = Object.Instantiate(prefabComponent);
             if (go != null && parent != null)
             {
                 Transform t = go.transform;
@@ -85,7 +85,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
                 go.gameObject.layer = parent.layer;
 				
             }
-            return go as T;
+            return go;
         }
 
     }

@@ -59,8 +59,8 @@ namespace Assets.CyneTec.Unity3D.NGUI.ChildLock
             // Keeps the on-screen size proportional to screen width whatever the button's scale.
             // Example: 960 / 1920 * 1, divided by a parent scale of 0.5, times a root scale of 1,
             // gives 1.
-            float scale = (((float)Screen.width) / DefaultScreenSize.x * DefaultLocalScale.x) /
-                      gameObject.transform.parent.transform.lossyScale.x *
+            float scale = (Screen.width / DefaultScreenSize.x * DefaultLocalScale.x) /
+                      gameObject.transform.parent.lossyScale.x *
                       NGUITools.GetRoot(gameObject).transform.localScale.x;
             gameObject.transform.localScale = Vector3.one * scale;
 
@@ -135,7 +135,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.ChildLock
         protected override void MakeLeftBottom()
         {
             gameObject.transform.localEulerAngles = new Vector3(180, 0f, 0f);
-            Background.transform.localEulerAngles = Vector3.zero;
+            Background.localEulerAngles = Vector3.zero;
             Text.localEulerAngles = new Vector3(180, 0, 0);
             _getYPosition = buttonWidget => buttonWidget.worldCorners[1].y;
         }
@@ -143,7 +143,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.ChildLock
         protected override void MakeLeftTop()
         {
             gameObject.transform.localEulerAngles = Vector3.zero;
-            Background.transform.localEulerAngles = Vector3.zero;
+            Background.localEulerAngles = Vector3.zero;
             Text.localEulerAngles = Vector3.zero;
             _getYPosition = buttonWidget => buttonWidget.worldCorners[0].y;
         }
@@ -151,7 +151,7 @@ namespace Assets.CyneTec.Unity3D.NGUI.ChildLock
         protected override void MakeRightTop()
         {
             gameObject.transform.localEulerAngles = new Vector3(0, 180, 0);
-            Background.transform.localEulerAngles = Vector3.zero;
+            Background.localEulerAngles = Vector3.zero;
             Text.localEulerAngles = new Vector3(0, 180, 0);
             _getYPosition = buttonWidget => buttonWidget.worldCorners[0].y;
         }

@@ -214,11 +214,10 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
 
 			var storyboard = currentPageGameObject.AddComponent<Storyboard>();
 
-			var duration = NavigationAnimationDuration;
 			var scrollOutAnim = new DoubleAnimation
             {
                 To = Screen.width,
-                Duration = duration
+                Duration = NavigationAnimationDuration
             };
             scrollOutAnim.Tick += (value) =>
             {

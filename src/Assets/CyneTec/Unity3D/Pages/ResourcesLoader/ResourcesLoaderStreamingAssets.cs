@@ -161,8 +161,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
         {
             // Drops the extension but keeps the folder: "Ui/Atlas.png" becomes "Ui/Atlas".
             string pathToAssetBundle = System.IO.Path.GetDirectoryName(path) + "/" + System.IO.Path.GetFileNameWithoutExtension(path);
-            List<Sprite> list = FindAssetsByFullPath<Sprite>(pathToAssetBundle).ToList();
-            return list;
+            return FindAssetsByFullPath<Sprite>(pathToAssetBundle);
         }
     }
 

@@ -65,8 +65,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                         int i = line.IndexOf(spritesNameRule);
                         // Takes everything after the key to the end of the line, so names may
                         // contain any characters.
-                        string str = line.Substring(i + spritesNameRule.Length, line.Length - spritesNameRule.Length - i);
-                        spriteInfo.Name = str;
+                        spriteInfo.Name = line.Substring(i + spritesNameRule.Length, line.Length - spritesNameRule.Length - i);
                         continue;
                     }
 
