@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.CyneTec.Unity3D.Analytics;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.CyneTec.Unity3D.Loading;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NativePlugins;
@@ -405,7 +406,7 @@ namespace Assets.CyneTec.Unity3D.Application
             {
                 // The header name is compared in lower case, so "Content-Type" and "content-type"
                 // both match.
-                var header = System.Linq.Enumerable.FirstOrDefault(loader.responseHeaders.Keys, key => key.ToLower() == "content-type");
+                var header = loader.responseHeaders.Keys.FirstOrDefault(key => key.ToLower() == "content-type");
                 if (string.IsNullOrEmpty(header))
                 {
                     Debug.LogError("News: content-type not found!!");

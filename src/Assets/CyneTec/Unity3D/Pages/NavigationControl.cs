@@ -164,7 +164,7 @@ namespace Assets.CyneTec.Unity3D.Pages
         {
             // Popups are parented to the page and kept in PopUps. Scale and position are reset so
             // the prefab sits at the page origin. Nothing here removes entries from PopUps.
-            GameObject go = GameObjectExtendetMethods.AddChild(gameObject, EntryPointBase.Current.PopUpPrefab);
+            GameObject go = gameObject.AddChild(EntryPointBase.Current.PopUpPrefab);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             var res = go.GetComponent<TextPopUpBase>();
@@ -174,7 +174,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 
         public virtual ImagePopUpBase CreateImagePopUp()
         {
-            GameObject go = GameObjectExtendetMethods.AddChild(gameObject, EntryPointBase.Current.ImagePopUpPrefab);
+            GameObject go = gameObject.AddChild(EntryPointBase.Current.ImagePopUpPrefab);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             var res = go.GetComponent<ImagePopUpBase>();
@@ -184,7 +184,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 
         public virtual InputPopUpBase CreateInputPopUp()
         {
-            GameObject go = GameObjectExtendetMethods.AddChild(gameObject, EntryPointBase.Current.InputPopUpPrefab);
+            GameObject go = gameObject.AddChild(EntryPointBase.Current.InputPopUpPrefab);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             var res = go.GetComponent<InputPopUpBase>();
@@ -194,7 +194,7 @@ namespace Assets.CyneTec.Unity3D.Pages
 
         public virtual SimpleImagePopUpBase CreateSimpleImagePopUp(GameObject prefab)
         {
-            GameObject go = GameObjectExtendetMethods.AddChild(gameObject, prefab);
+            GameObject go = gameObject.AddChild(prefab);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             var res = go.GetComponent<SimpleImagePopUpBase>();
@@ -358,7 +358,7 @@ namespace Assets.CyneTec.Unity3D.Pages
         /// </summary>
         void OnApplicationPause(bool pauseStatus)
         {
-            if (pauseStatus == false) OnPress(false);
+            if (!pauseStatus) OnPress(false);
         }
 
         void OnDisable()

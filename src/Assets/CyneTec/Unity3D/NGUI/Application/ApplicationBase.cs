@@ -1,3 +1,4 @@
+using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.Pages;
 using UnityEngine;
@@ -8,9 +9,9 @@ namespace Assets.CyneTec.Unity3D.NGUI.Application
     /// Entry point for NGUI apps. It supplies the NGUI navigation controller, button components and
     /// start page.
     /// </summary>
-    public abstract class ApplicationBase : global::Assets.CyneTec.Unity3D.Application.EntryPointBase
+    public abstract class ApplicationBase : EntryPointBase
     {
-        public global::Assets.CyneTec.Unity3D.NGUI.Pages.PageBase StartPage;
+        public PageBase StartPage;
 
         protected override void Start()
         {
@@ -32,23 +33,23 @@ namespace Assets.CyneTec.Unity3D.NGUI.Application
         public override NavigationControllerBase InitNavigationController()
         {
             // StartPage must already be set, in the inspector or through SetStartPage.
-            NavigationController = new global::Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController(this.StartPage);
+            NavigationController = new Pages.NavigationController(StartPage);
             return NavigationController;
         }
 
         public override UIButtonSimpleBase CreateUiButtonSimple(GameObject go)
         {
-            return go.AddComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonSimple>();
+            return go.AddComponent<UIButtonSimple>();
         }
 
         public override UIButtonLockableBase CreateUiButtonLockable(GameObject go)
         {
-            return go.AddComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.UIButtonLockable>();
+            return go.AddComponent<UIButtonLockable>();
         }
 
         public override void SetStartPage(GameObject startPageGo)
         {
-            StartPage = startPageGo.GetComponent<global::Assets.CyneTec.Unity3D.NGUI.Pages.PageBase>();
+            StartPage = startPageGo.GetComponent<PageBase>();
         }
     }
 }
