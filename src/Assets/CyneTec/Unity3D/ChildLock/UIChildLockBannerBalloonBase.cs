@@ -145,20 +145,20 @@ namespace Assets.CyneTec.Unity3D.ChildLock
         /// </summary>
         protected void AnimateScaling(Transform ownerButton, bool zoomIn)
         {
-            var bgScalingAnimation = new DoubleAnimation
+            var scalingAnimation = new DoubleAnimation
                 {
                     From = zoomIn ? 1f : 1.15f,
                     To = zoomIn ? 1.15f : 1f,
                     Duration = TimeSpan.FromSeconds(0.1)
                 };
 
-            bgScalingAnimation.Tick += delegate(object value)
+            scalingAnimation.Tick += delegate(object value)
                 {
                     ownerButton.localScale = new Vector3((float) value, (float) value, (float) value);
                 };
 
             _scalingStoryboard = gameObject.AddComponent<Storyboard>();
-            _scalingStoryboard.Children.Add(bgScalingAnimation);
+            _scalingStoryboard.Children.Add(scalingAnimation);
             _scalingStoryboard.Begin();
         }
 

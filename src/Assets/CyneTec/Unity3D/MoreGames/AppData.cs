@@ -208,7 +208,7 @@ namespace Assets.CyneTec.Unity3D.MoreGames
                 var id = GetId(appData, fullVersionName, freeVersionName);
                 var name = GetName(appData, fullVersionName, freeVersionName);
                 var icon = GetIcon(appData, fullVersionName, freeVersionName);
-                var abd = new AppBuildData()
+                var appBuildData = new AppBuildData()
                 {
                     Icon = icon,
                     Name = name,
@@ -217,15 +217,15 @@ namespace Assets.CyneTec.Unity3D.MoreGames
 
                 // Apps missing any of icon, id or name are dropped, which hides apps not published
                 // in this store.
-                if (!String.IsNullOrEmpty(abd.Icon)
-                    && !String.IsNullOrEmpty(abd.Id)
-                    && !String.IsNullOrEmpty(abd.Name))
+                if (!String.IsNullOrEmpty(appBuildData.Icon)
+                    && !String.IsNullOrEmpty(appBuildData.Id)
+                    && !String.IsNullOrEmpty(appBuildData.Name))
                 {
-                    relatedAppsList.Add(abd);
+                    relatedAppsList.Add(appBuildData);
                 }
                 else
                 {
-                    Debug.LogWarning("Incorrect app data: icon=" + abd.Icon + " id=" + abd.Id + " name=" + abd.Name + " Maybe this application is not published in this store.");
+                    Debug.LogWarning("Incorrect app data: icon=" + appBuildData.Icon + " id=" + appBuildData.Id + " name=" + appBuildData.Name + " Maybe this application is not published in this store.");
                 }
             }
             return relatedAppsList;
@@ -302,12 +302,12 @@ namespace Assets.CyneTec.Unity3D.MoreGames
         {
             if (AllAppsData.Count == 0)
             {
-                ReadAddsData();
+                ReadAppsData();
             }
             return AllAppsData;
         }
 
-        private static void ReadAddsData()
+        private static void ReadAppsData()
         {
             var text = Resources.Load<TextAsset>(AppsDataJson);
             if (text == null)

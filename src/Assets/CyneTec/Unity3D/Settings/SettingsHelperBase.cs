@@ -9,7 +9,7 @@ namespace Assets.CyneTec.Unity3D.Settings
     {
         public GameObject SettingsList;
 
-        protected readonly List<GameObject> _setttingsControls = new List<GameObject>();
+        protected readonly List<GameObject> _settingsControls = new List<GameObject>();
         public Dictionary<Type, GameObject> _prefabsDictionary = new Dictionary<Type, GameObject>();
 
         public virtual void Awake()
@@ -35,8 +35,8 @@ namespace Assets.CyneTec.Unity3D.Settings
             GameObject control = SettingsList.AddChild(prefab);
             // The running index prefixes the name, for example "0.Toggle(Clone)", so controls sort
             // in the order they were added.
-            control.name = _setttingsControls.Count + "." + control.name;
-            _setttingsControls.Add(control);
+            control.name = _settingsControls.Count + "." + control.name;
+            _settingsControls.Add(control);
 
             var settingsControlMonoBehaviour = control.GetComponent<T>();
             if (settingsControlMonoBehaviour == null)

@@ -73,19 +73,19 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
 
         public static T AddChildByComponent<T>(this GameObject parent, T prefabComponent, bool worldPositionStays = true) where T : Component
         {
-            T go = Object.Instantiate(prefabComponent);
-            if (go != null && parent != null)
+            T instance = Object.Instantiate(prefabComponent);
+            if (instance != null && parent != null)
             {
-                Transform t = go.transform;
+                Transform t = instance.transform;
                 
                 t.SetParent(parent.transform, worldPositionStays);
                 t.localPosition = Vector3.zero;
                 t.localRotation = Quaternion.identity;
                 t.localScale = Vector3.one;
-                go.gameObject.layer = parent.layer;
+                instance.gameObject.layer = parent.layer;
 				
             }
-            return go;
+            return instance;
         }
 
     }

@@ -156,19 +156,19 @@ namespace Assets.CyneTec.Unity3D.NGUI.Pages
 
 			// Uses the last page in the list, not Pages[CurrentPageIndex]; pop-ups are closed
 			// without animation so none remain on the page being left.
-			var curentPage = Pages.Last();
-			foreach (var item in curentPage.PopUps.ToList())
+			var currentPage = Pages.Last();
+			foreach (var item in currentPage.PopUps.ToList())
 			{
 				item.gameObject.SetActive(false);
-				curentPage.gameObject.Remove(item.gameObject);
-				curentPage.PopUps.Remove(item);
+				currentPage.gameObject.Remove(item.gameObject);
+				currentPage.PopUps.Remove(item);
 			}
 
 			// On the start page itself there is nowhere to go, so no transition starts.
 			var startPage = Pages.First();
-			if (curentPage != startPage)
+			if (currentPage != startPage)
 			{
-				MakeNavigation(curentPage.gameObject, startPage.gameObject, NaivgationDirection.Dismiss, null, loadType);
+				MakeNavigation(currentPage.gameObject, startPage.gameObject, NaivgationDirection.Dismiss, null, loadType);
 			}
 			
 			// The stack is cut back to the start page at once, while the transition started above

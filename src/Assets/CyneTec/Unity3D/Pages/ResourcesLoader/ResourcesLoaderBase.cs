@@ -10,7 +10,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 		/// </summary>
 		public abstract T Load<T>(string path) where T : UnityEngine.Object;
 
-		public abstract void Unload(UnityEngine.Object T);
+		public abstract void Unload(UnityEngine.Object asset);
 
 		/// <summary>
 		/// Splits a loaded texture into named sprites, which ReflectionLoader then looks up by

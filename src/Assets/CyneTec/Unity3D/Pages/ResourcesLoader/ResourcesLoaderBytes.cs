@@ -59,15 +59,15 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             return Resources.Load<T>(path);
         }
         
-        public override void Unload(UnityEngine.Object T)
+        public override void Unload(UnityEngine.Object asset)
         {
 	        var keyValuePair =
-		        _texturesFromBytes.FirstOrDefault(v => v.Value.Key == T as Texture);
+		        _texturesFromBytes.FirstOrDefault(v => v.Value.Key == asset as Texture);
 	        // A default pair means no cached texture matched, so the object was not created by
 	        // ExtractSprites and is destroyed directly.
 	        if (keyValuePair.Equals(default(KeyValuePair<string, KeyValuePair<Texture, List<Sprite>>>)))
             {
-                UnityEngine.Object.Destroy(T);
+                UnityEngine.Object.Destroy(asset);
             }
             else
             {

@@ -15,17 +15,17 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             return Resources.Load<T>(path);
         }
 
-        public override void Unload(UnityEngine.Object T)
+        public override void Unload(UnityEngine.Object asset)
         {
             // Resources.UnloadAsset cannot be used on components or GameObjects, so those are
             // destroyed instead.
-            if (T is Component || T is GameObject)
+            if (asset is Component || asset is GameObject)
             {
-                UnityEngine.Object.Destroy(T);
+                UnityEngine.Object.Destroy(asset);
             }
             else
             {
-                Resources.UnloadAsset(T);
+                Resources.UnloadAsset(asset);
             }
         }
         

@@ -32,7 +32,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
         /// <summary>
         /// Intentionally does nothing; bundle assets are freed only through UnloadAllAssetBundles.
         /// </summary>
-        public override void Unload(UnityEngine.Object T)
+        public override void Unload(UnityEngine.Object asset)
         {
             
         }

@@ -150,10 +150,10 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 
                         if (ComponentsWithoutReflection.ContainsKey(component.GetType()))
                         {
-                            List<AccessResources> accessResourceses = ComponentsWithoutReflection[component.GetType()];
-                            foreach (var accessResourcese in accessResourceses)
+                            List<AccessResources> accessors = ComponentsWithoutReflection[component.GetType()];
+                            foreach (var accessor in accessors)
                             {
-                                accessResourcese.SetResources(component, null);
+                                accessor.SetResources(component, null);
                             }
                         }
                         else
@@ -238,14 +238,14 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 
                         if (ComponentsWithoutReflection.ContainsKey(component.GetType()))
                         {
-                            List<AccessResources> accessResourceses = ComponentsWithoutReflection[component.GetType()];
-                            foreach (var accessReourcese in accessResourceses)
+                            List<AccessResources> accessors = ComponentsWithoutReflection[component.GetType()];
+                            foreach (var accessor in accessors)
                             {
-                                if (typeof(Texture).IsAssignableFrom(accessReourcese.Type))
+                                if (typeof(Texture).IsAssignableFrom(accessor.Type))
                                 {
-                                    accessReourcese.SetResources(component, assetToLoad.LoadedTexture);
+                                    accessor.SetResources(component, assetToLoad.LoadedTexture);
                                 }
-                                else if (typeof(Sprite).IsAssignableFrom(accessReourcese.Type))
+                                else if (typeof(Sprite).IsAssignableFrom(accessor.Type))
                                 {
                                     // Sprites are looked up per target, and the one whose name
                                     // equals SpriteName is assigned. If no name matches, Find
@@ -253,7 +253,7 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                                     // must be a Texture2D or the cast throws.
                                     List<Sprite> sprites = EntryPointBase.ResourcesLoader.ExtractSprites(assetToLoad.Path, (Texture2D)assetToLoad.LoadedTexture);
                                     Sprite sp = sprites.Find(x => x.name.Equals(objectToLoading.SpriteName));
-                                    accessReourcese.SetResources(component, sp);
+                                    accessor.SetResources(component, sp);
                                 }
                             }
                         }

@@ -142,10 +142,10 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             }
         }
 
-        public override void Unload(UnityEngine.Object T)
+        public override void Unload(UnityEngine.Object asset)
         {
-            int index = _loadedAssetBundles.FindIndex(x => x.Equals(T));
-            AssetBundle assetBundle = _loadedAssetBundles.Find(x => x.Equals(T));
+            int index = _loadedAssetBundles.FindIndex(x => x.Equals(asset));
+            AssetBundle assetBundle = _loadedAssetBundles.Find(x => x.Equals(asset));
             if (assetBundle != null)
             {
                 _loadedAssetBundles.Remove(assetBundle);

@@ -54,8 +54,8 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
                         // Splitting on the key's characters leaves the value as the first piece: "
                         // x: 12" gives "12". This only works while the value contains none of the
                         // key's characters.
-                        string[] str = line.Split(spritesSize.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        spriteInfo.Size = Convert.ToSingle(str[0]);
+                        string[] parts = line.Split(spritesSize.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        spriteInfo.Size = Convert.ToSingle(parts[0]);
                         Debug.Log(spriteInfo.Size);
                         continue;
                     }
@@ -71,29 +71,29 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
 
                     if (line.Contains(xParseRule))
                     {
-                        string[] str = line.Split(xParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        spriteInfo.Rect.x = Convert.ToInt32(str[0]);
+                        string[] parts = line.Split(xParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        spriteInfo.Rect.x = Convert.ToInt32(parts[0]);
                         continue;
                     }
 
                     if (line.Contains(yParseRule))
                     {
-                        string[] str = line.Split(yParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        spriteInfo.Rect.y = Convert.ToInt32(str[0]);
+                        string[] parts = line.Split(yParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        spriteInfo.Rect.y = Convert.ToInt32(parts[0]);
                         continue;
                     }
 
                     if (line.Contains(widthParseRule))
                     {
-                        string[] str = line.Split(widthParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        spriteInfo.Rect.width = Convert.ToInt32(str[0]);
+                        string[] parts = line.Split(widthParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        spriteInfo.Rect.width = Convert.ToInt32(parts[0]);
                         continue;
                     }
 
                     if (line.Contains(heightParseRule))
                     {
-                        string[] str = line.Split(heightParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                        spriteInfo.Rect.height = Convert.ToInt32(str[0]);
+                        string[] parts = line.Split(heightParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        spriteInfo.Rect.height = Convert.ToInt32(parts[0]);
                         spriteInfoList.Add(spriteInfo);
                         spriteInfo = new SpriteInfo();
                         continue;
@@ -124,8 +124,8 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             {
                 if (line.Contains(wrapModeParseRule))
                 {
-                    string[] str = line.Split(wrapModeParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                    wrapModeRaw = str[0];
+                    string[] parts = line.Split(wrapModeParseRule.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    wrapModeRaw = parts[0];
                     break;
                 }
             }
@@ -154,8 +154,8 @@ namespace Assets.CyneTec.Unity3D.Pages.ResourcesLoader
             {
                 if (line.Contains(spritesSize))
                 {
-                    string[] str = line.Split(spritesSize.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                    sizeRaw = str[0];
+                    string[] parts = line.Split(spritesSize.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    sizeRaw = parts[0];
                     break;
                 }
             }
