@@ -15,7 +15,7 @@ namespace Assets.CyneTec.Unity3D.ChildLock
         protected Storyboard _scalingStoryboard;
         protected DispatcherTimer _timerBeforeHide;
 
-        public Vector2 DefaultLocalScale = new Vector3(0.7f, 0.7f);
+        public Vector2 DefaultLocalScale = new Vector2(0.7f, 0.7f);
         public Vector2 DefaultScreenSize = new Vector2(960, 540);
 
         public Transform Background;

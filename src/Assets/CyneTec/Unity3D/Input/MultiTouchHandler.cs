@@ -1,8 +1,4 @@
-using Assets.CyneTec.Unity3D.StandardClassesExtended;
-using NGUI.Scripts.Internal;
 using System.Collections.Generic;
-using UnityEngine;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace Assets.CyneTec.Unity3D.Input {
 	/// <summary>

@@ -1,5 +1,3 @@
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace Assets.CyneTec.Unity3D.Modulario {
 	/// <summary>
 	/// A module receives its tasks manager through this method.

@@ -45,8 +45,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
                     }
                     while (eol > pos);
                 }
-                else sb.Append(Newline);
-                // Empty line
+                else sb.Append(Newline); // Empty line
             }
             return sb.ToString().Trim();
         }
@@ -61,13 +60,11 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
             // Find last whitespace in line
             int i = max - 1;
             while (i >= 0 && !Char.IsWhiteSpace(text[pos + i])) i--;
-            if (i < 0) return max;
-            // Found no whitespace; hard break
+            if (i < 0) return max; // Found no whitespace; hard break
 
             // Find last non-whitespace character
             while (i >= 0 && Char.IsWhiteSpace(text[pos + i])) i--;
-            if (i < 0) return 0;
-            // Entire line is whitespace
+            if (i < 0) return 0; // Entire line is whitespace
 
             // Compute length of content (including the non-ws character)
             return i + 1;

@@ -1,6 +1,3 @@
-using Assets.CyneTec.Unity3D.StandardClassesExtended;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace Assets.CyneTec.Unity3D.Animations.EasingFunction
 {
     /// <summary>

@@ -1,7 +1,3 @@
-using NGUI.Scripts.Internal;
-using UnityEngine;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace Assets.CyneTec.Unity3D.NGUI.Popup {
 	/// <summary>
 	/// Chooses between a full-screen popup and a centered popup.

@@ -1,7 +1,3 @@
-using UnityEngine;
-
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace Assets.CyneTec.Unity3D.NGUI.ResourcesHelpers {
 	/// <summary>
 	/// The possible results of checking a resource path.

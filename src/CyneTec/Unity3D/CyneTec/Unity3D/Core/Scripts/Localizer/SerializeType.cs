@@ -1,5 +1,4 @@
 using System;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer {
 	/// <summary>
