@@ -142,7 +142,7 @@ namespace math.Scripts.Pages
 
             for (int i = 0; i < MathGameTasksManager.FormulaPart1; i++)
             {
-                GameObject item = (GameObject) Instantiate(miniAppleGO);
+                GameObject item = Instantiate(miniAppleGO);
                 if (item != null)
                 {
                     Items.Add(item.transform);
@@ -159,7 +159,7 @@ namespace math.Scripts.Pages
                 // When the pear slots run out, the remaining pears are not created.
                 if (pearsPositions.Count > 0)
                 {
-                    GameObject item = (GameObject)Instantiate(miniPearGO);
+                    GameObject item = Instantiate(miniPearGO);
                     if (item != null)
                     {
                         Items.Add(item.transform);

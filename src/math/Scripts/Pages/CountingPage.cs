@@ -65,8 +65,7 @@ namespace math.Scripts.Pages
             // Spaces flowers evenly. For example, 1920 px wide with 3 flowers gives 480 px between
             // them.
             var posx = Screen.width / (MathGameTasksManager.CorrectAnswer + 1.0f);
-            var n = MathGameTasksManager.CorrectAnswer;
-            AddItems(n, FlowerPrefab, posx, true);
+            AddItems(MathGameTasksManager.CorrectAnswer, FlowerPrefab, posx, true);
             var index = 0;
             foreach (Transform item in Items)
             {

@@ -1,5 +1,3 @@
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace math.Scripts.Pages
 {
 	/// <summary>

@@ -166,7 +166,7 @@ namespace math.Scripts.Pages
                 var newItems = completed.Except(this._oppendActs).ToList();
                 // The sound plays once for the whole batch and only when the page was opened with
                 // a true argument; the scale animation below runs either way.
-                if (this._needToAnimateActivity && newItems.Count() > 0)
+                if (this._needToAnimateActivity && newItems.Count > 0)
                 {
                     Application.AppMediaPlayer.PlaySoundEffect("AchievementCompleted", true);
                 }

@@ -178,7 +178,7 @@ namespace math.Scripts.Pages
 			{
 				for (int j = 0; j < _cloudsCountVertically; j++)
 				{
-					Cloud cloud = (Cloud) Instantiate(CloudPrefab);
+					Cloud cloud = Instantiate(CloudPrefab);
 					cloud.transform.parent = CloudsContainer;
 					// Uses the smaller of the two ratios so the cloud keeps its aspect and fits
 					// inside both the cell width and the cell height.

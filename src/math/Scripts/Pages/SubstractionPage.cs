@@ -25,8 +25,8 @@ namespace math.Scripts.Pages
         protected override void Awake()
         {
             base.Awake();
-            Background.height = UnityEngine.Screen.height;
-            Background.width = UnityEngine.Screen.width;
+            Background.height = Screen.height;
+            Background.width = Screen.width;
         }
 
         protected override void Start()
@@ -76,7 +76,7 @@ namespace math.Scripts.Pages
         {
             // Spacing splits the screen width into one more gap than the number of apples, capped
             // at 10 apples. With a width of 1100 and 7 apples the spacing is 1100/8 = 137.5.
-            float itemsSpace = UnityEngine.Screen.width / ((MathGameTasksManager.FormulaPart1 <= 10f ? MathGameTasksManager.FormulaPart1 : 10f) + 1f);
+            float itemsSpace = Screen.width / ((MathGameTasksManager.FormulaPart1 <= 10f ? MathGameTasksManager.FormulaPart1 : 10f) + 1f);
             var totalItemsCount = MathGameTasksManager.FormulaPart1;
             AddItems(totalItemsCount, ApplePrefab, itemsSpace, false);
         }

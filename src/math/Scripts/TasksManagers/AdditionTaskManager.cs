@@ -47,8 +47,7 @@ namespace math.Scripts.TasksManagers
 
             CorrectAnswer = FormulaPart1 + FormulaPart2;
 
-            var formulaParts = new List<string> { FormulaPart1.ToString(), "+", FormulaPart2.ToString() };
-            return formulaParts;
+            return new List<string> { FormulaPart1.ToString(), "+", FormulaPart2.ToString() };
         }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace math.Scripts.TasksManagers
 {
-    [CreateAssetMenuAttribute(fileName = "CountingTasksManager", menuName = "Modulario/Create CountingTasksManager", order = 2)]
+    [CreateAssetMenu(fileName = "CountingTasksManager", menuName = "Modulario/Create CountingTasksManager", order = 2)]
     public class CountingTaskManager : MathGameTasksManager
     {
         public virtual EnumCountingRange GetRange()

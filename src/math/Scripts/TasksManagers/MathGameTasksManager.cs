@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace math.Scripts.TasksManagers
 {
-    [CreateAssetMenuAttribute(fileName = "TasksManager", menuName = "Modulario/Create MathGameTasksManager", order = 1)]
+    [CreateAssetMenu(fileName = "TasksManager", menuName = "Modulario/Create MathGameTasksManager", order = 1)]
     public class MathGameTasksManager : TasksManagerBase
     {
         [System.NonSerialized]

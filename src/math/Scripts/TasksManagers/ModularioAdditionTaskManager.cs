@@ -6,7 +6,6 @@ using math.Scripts.Pages;
 using math.Scripts.Pages.Settings;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace math.Scripts.TasksManagers {
 	/// <summary>
@@ -35,12 +34,11 @@ namespace math.Scripts.TasksManagers {
 			FormulaPart2 = Int32.Parse(task[1]);
 			// For example, task {"3","4"} shows "3 + 4" and expects 7.
 			CorrectAnswer = FormulaPart1 + FormulaPart2;
-			var list = new List<string> {
+			return new List<string> {
 				FormulaPart1.ToString(),
 				"+",
 				FormulaPart2.ToString()
 			};
-			return list;
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using math.Scripts.Pages;
 using math.Scripts.Pages.Settings;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace math.Scripts.TasksManagers {
 	/// <summary>

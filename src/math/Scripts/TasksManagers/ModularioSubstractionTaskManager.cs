@@ -6,7 +6,6 @@ using math.Scripts.Pages;
 using math.Scripts.Pages.Settings;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace math.Scripts.TasksManagers {
 	/// <summary>
@@ -32,12 +31,11 @@ namespace math.Scripts.TasksManagers {
 			FormulaPart2 = Int32.Parse(task[1]);
 			// For example, {"9","4"} shows "9 - 4" and expects 5.
 			CorrectAnswer = FormulaPart1 - FormulaPart2;
-			var list = new List<string> {
+			return new List<string> {
 				FormulaPart1.ToString(),
 				"-",
 				FormulaPart2.ToString()
 			};
-			return list;
 		}
 
 		/// <summary>

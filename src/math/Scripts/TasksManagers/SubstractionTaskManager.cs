@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using math.Scripts.Pages;
 using math.Scripts.Pages.Settings;
 using UnityEngine;
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
 
 namespace math.Scripts.TasksManagers {
 	[CreateAssetMenu(fileName = "SubstractionTasksManager", menuName = "Modulario/Create SubstractionTasksManager", order = 2)]
@@ -43,12 +42,11 @@ namespace math.Scripts.TasksManagers {
 				FormulaPart2 = FormulaPart2 - FormulaPart1;
 			}
 			CorrectAnswer = FormulaPart1 - FormulaPart2;
-			var list = new List<string> {
+			return new List<string> {
 				FormulaPart1.ToString(),
 				"-",
 				FormulaPart2.ToString()
 			};
-			return list;
 		}
 	}
 }

@@ -53,8 +53,8 @@ namespace math.Scripts.Pages.FindSolution
                 AutoReverse = true,
                 Duration = _animationTime,
                 EasingFunction = new Assets.CyneTec.Unity3D.Animations.EasingFunction.CubicEase { EasingMode = Assets.CyneTec.Unity3D.Animations.EasingFunction.EasingMode.EaseOut },
-                From = @from,
-                To = @to
+                From = from,
+                To = to
             };
             doubleAnimation.Tick += y =>
             {

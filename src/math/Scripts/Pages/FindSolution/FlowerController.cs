@@ -45,7 +45,7 @@ namespace math.Scripts.Pages.FindSolution
                     RepeatForever = false,
                     AutoReverse = true,
                     Duration = _flowerAnimationTime,
-                    From = @from,
+                    From = from,
                     To = to
                 };
                 doubleAnimation.Tick += y =>

@@ -60,7 +60,7 @@ namespace math.Scripts.Pages.Menu
 					// The light is centred on the selected flag. If no prefix matches, it stays
 					// where it was and every flag is shaded.
 					ButtonLight.parent = button.transform;
-					ButtonLight.transform.localPosition = Vector3.zero;
+					ButtonLight.localPosition = Vector3.zero;
 					button.Shadow.alpha = 0;
 				}
 				else

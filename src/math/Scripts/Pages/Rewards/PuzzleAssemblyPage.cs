@@ -391,10 +391,10 @@ namespace math.Scripts.Pages.Rewards
                 Duration = time,
                 EasingFunction = new BackEase { EasingMode = EasingMode.EaseIn }
             };
-            animation1.Tick += new Assets.CyneTec.Unity3D.Animations.SimpleAnimationBase.AnimationTickEventHandler(scale =>
+            animation1.Tick += scale =>
             {
                 targetTransform.localScale = Vector2.one * (float)scale;
-            });
+            };
 
             var animation2 = new DoubleAnimation
             {
@@ -404,12 +404,12 @@ namespace math.Scripts.Pages.Rewards
                 Duration = time + time,
                 EasingFunction = new ElasticEase { EasingMode = EasingMode.EaseOut }
             };
-            animation2.Tick += new Assets.CyneTec.Unity3D.Animations.SimpleAnimationBase.AnimationTickEventHandler(scale =>
+            animation2.Tick += scale =>
             {
                 // Keeps the drag bounds matched to the piece's scale while it is changing.
                 PuzzleObject.UpdateBorderRectangle();
                 targetTransform.localScale = Vector2.one * (float)scale;
-            });
+            };
 
             _storyboard.Children.Add(animation1);
             _storyboard.Children.Add(animation2);

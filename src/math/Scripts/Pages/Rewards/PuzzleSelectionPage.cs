@@ -141,7 +141,7 @@ namespace math.Scripts.Pages.Rewards
             // Strip position i stands for theme i+1.
             for (int i = 0; i < 8; i++)
             {
-                GameObject newItemObject = Instantiate(StripItemPrefab) as GameObject;
+                GameObject newItemObject = Instantiate(StripItemPrefab);
                 if (newItemObject == null)
                     continue;
                 StripItem stripItem = newItemObject.GetComponent<StripItem>();
@@ -217,7 +217,7 @@ namespace math.Scripts.Pages.Rewards
             // Calling this also overwrites the assembly page's current theme state for theme
             // index+1, and seeds "6;" for themes that have no saved data yet.
             bool isActive = PuzzleAssemblyPage.LoadCurrentRewardProgress(index + 1);
-            String resourcePath = "Graphics/Rewards/" + (index + 1) + "/Thumb";
+            string resourcePath = "Graphics/Rewards/" + (index + 1) + "/Thumb";
             // Records the first unfinished theme in the strip as the scroll and hint target.
             if(!isActive && _nextDisabledItem == -1)
             {

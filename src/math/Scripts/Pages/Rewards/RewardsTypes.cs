@@ -1,5 +1,3 @@
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace math.Scripts.Pages.Rewards {
     /// <summary>
     /// The numeric suffix on each name matches its ordinal.
@@ -15,4 +13,4 @@ namespace math.Scripts.Pages.Rewards {
         Ant7,
         Mosquito8
     }
-};
+}

@@ -13,8 +13,6 @@ namespace math.Scripts.Pages.Settings
         private RadioButtonGroup _radioButtonGroup;
         private DoneButton _doneBtn;
         
-        public AdditionSettings() { }
-
         public void OpenSettings(Action doneAction)
         {
             DoneAction = doneAction;

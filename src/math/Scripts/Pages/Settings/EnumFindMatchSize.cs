@@ -1,5 +1,3 @@
-using CyneTec.Unity3D.CyneTec.Unity3D.Core.Scripts.Localizer;
-
 namespace math.Scripts.Pages.Settings {
 	/// <summary>
 	/// Each value is the first dimension times 10 plus the second, for example Size4X3 = 43.

@@ -53,8 +53,8 @@ namespace math.Scripts.Pages.Settings
 					if (!IsAnimate && EntryPointBase.Current.IsFullVersion)
 					{
 						// Value is IComparable; the keys above are EnumFindMatchSize values, so
-						// unboxing through object gives the enum back.
-						AppOptions.FindMatchSize = (EnumFindMatchSize)(object)_radioButtonGroup.Value;
+						// the cast unboxes the enum.
+						AppOptions.FindMatchSize = (EnumFindMatchSize)_radioButtonGroup.Value;
 						FlurryAgent.Instance.logEvent("changed_preferences_in_MemoryActivity");
 						EntryPointBase.NavigationController.GoBack();
 						// DoneAction runs only after a successful save.

@@ -70,7 +70,7 @@ namespace math.Scripts.Pages.Settings
 				// balloon count is saved.
 				if (!IsAnimate && EntryPointBase.Current.IsFullVersion)
 				{
-					AppOptions.CompareRange = (EnumCompareRange)(object)_radioButtonGroup.Value;
+					AppOptions.CompareRange = (EnumCompareRange)_radioButtonGroup.Value;
 					// The balloon count is written only here; the triple buttons change only the
 					// pending value and its highlight.
 					AppOptions.CountBalloons = _enumCountBalloons;

@@ -203,8 +203,7 @@ namespace math.Scripts.Pages.Settings
         {
             int number;
             string str = Application.AppOptions.CurrentRewardIndex;
-            var x = str.Split(';').Select(s => int.TryParse(s, out number) ? number : -1).ToList();
-            return x;
+            return str.Split(';').Select(s => int.TryParse(s, out number) ? number : -1).ToList();
         }
 
         /// <summary>
