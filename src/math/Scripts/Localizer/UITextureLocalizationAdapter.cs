@@ -11,13 +11,13 @@ namespace math.Scripts.Localizer
     {
         public string TexturePath;
 
-        private UITexture _texture;
+        private UITexture _uiTexture;
 
         private string _prevTexturePath;
 
         private void Start()
         {
-            _texture = GetComponent<UITexture>();
+            _uiTexture = GetComponent<UITexture>();
         }
 
         /// <summary>
@@ -28,9 +28,9 @@ namespace math.Scripts.Localizer
             if (_prevTexturePath == TexturePath) return;
             _prevTexturePath = TexturePath;
 
-            EntryPointBase.ResourcesLoader.Unload(_texture.mainTexture);
+            EntryPointBase.ResourcesLoader.Unload(_uiTexture.mainTexture);
             var tex = EntryPointBase.ResourcesLoader.Load<Texture>(TexturePath);
-            _texture.mainTexture = tex;
+            _uiTexture.mainTexture = tex;
         }
     }
 }

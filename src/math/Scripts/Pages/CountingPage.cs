@@ -64,8 +64,8 @@ namespace math.Scripts.Pages
 
             // Spaces flowers evenly. For example, 1920 px wide with 3 flowers gives 480 px between
             // them.
-            var posx = Screen.width / (MathGameTasksManager.CorrectAnswer + 1.0f);
-            AddItems(MathGameTasksManager.CorrectAnswer, FlowerPrefab, posx, true);
+            var spacing = Screen.width / (MathGameTasksManager.CorrectAnswer + 1.0f);
+            AddItems(MathGameTasksManager.CorrectAnswer, FlowerPrefab, spacing, true);
             var index = 0;
             foreach (Transform item in Items)
             {

@@ -198,12 +198,12 @@ namespace math.Scripts.Pages
             }
         }
 
-        private void SetBalloon(Balloon balloon, int number, int sprite)
+        private void SetBalloon(Balloon balloon, int number, int spriteNum)
         {
             // Refilled each round in balloon order; TappedIncorrectBalloon judges taps against it.
             _numbersList.Add(number);
             balloon.gameObject.SetActive(true);
-            balloon.SetBallon(number, sprite, CheckNumber);
+            balloon.SetBallon(number, spriteNum, CheckNumber);
         }
 
         private void CheckNumber(Balloon balloon, int number)
@@ -280,7 +280,7 @@ namespace math.Scripts.Pages
             return _findMaxMinType == FindMaxMinType.max ?  number < max : number > min;
         }
 
-        private void LockAndUnlockRepeatButton(float additionalDelay, params string[] soundName)
+        private void LockAndUnlockRepeatButton(float additionalDelay, params string[] soundNames)
         {
             MathGameTasksManager.RepeatAssignmentInteractable = false;
 
@@ -291,7 +291,7 @@ namespace math.Scripts.Pages
             }
 
             double duration = 0;
-            foreach (var s in soundName)
+            foreach (var s in soundNames)
             {
                 duration += Application.AppMediaPlayer.GetSoundDuration(s).TotalMilliseconds + 500;
             }

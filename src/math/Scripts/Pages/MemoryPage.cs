@@ -168,11 +168,11 @@ namespace math.Scripts.Pages
 		/// </summary>
 		private void CreateClouds()
 		{
-			float workWith = Screen.width*WorkAreaCoef;
+			float workWidth = Screen.width*WorkAreaCoef;
 			float workHeight = Screen.height*WorkAreaCoef;
 
-			float currentWidth = workWith/_cloudsCountHorizontally;
-			float currentHeight = workHeight/_cloudsCountVertically;
+			float cellWidth = workWidth/_cloudsCountHorizontally;
+			float cellHeight = workHeight/_cloudsCountVertically;
 
 			for (int i = 0; i < _cloudsCountHorizontally; i++)
 			{
@@ -182,10 +182,10 @@ namespace math.Scripts.Pages
 					cloud.transform.parent = CloudsContainer;
 					// Uses the smaller of the two ratios so the cloud keeps its aspect and fits
 					// inside both the cell width and the cell height.
-					cloud.transform.localScale = Vector2.one*Mathf.Min(currentWidth/_cloudSize.x, currentHeight/_cloudSize.y);
+					cloud.transform.localScale = Vector2.one*Mathf.Min(cellWidth/_cloudSize.x, cellHeight/_cloudSize.y);
 
-					cloud.transform.localPosition = new Vector2(currentWidth*i + currentWidth*CloudPosCoef - workWith*CloudPosCoef,
-					                                            currentHeight*j - workHeight*CloudPosCoef + currentHeight*CloudPosCoef);
+					cloud.transform.localPosition = new Vector2(cellWidth*i + cellWidth*CloudPosCoef - workWidth*CloudPosCoef,
+					                                            cellHeight*j - workHeight*CloudPosCoef + cellHeight*CloudPosCoef);
 					_cloudsList.Add(cloud);
 				}
 			}
@@ -209,29 +209,29 @@ namespace math.Scripts.Pages
 			{
 				// Next's upper bound is exclusive, so the starting number lies in 0..9.
 				int start = _random.Next(MinNumber, MaxNumber);
-				int num = start;
+				int number = start;
 				// Walks upward, wrapping back to 0 after MaxNumber, until it finds a number not
 				// yet used. If it comes all the way round it stops and accepts a duplicate, which
 				// only happens when there are more than 11 pairs.
-				while (numbers.Contains(num))
+				while (numbers.Contains(number))
 				{
-					num++;
+					number++;
 
-					if (num > MaxNumber)
-						num = 0;
+					if (number > MaxNumber)
+						number = MinNumber;
 
-					if (num == start)
+					if (number == start)
 						break;
 				}
-				numbers.Add(num);
+				numbers.Add(number);
 
 				var cloud1 = _cloudsList[i*2];
 				var cloud2 = _cloudsList[i*2+1];
 				cloud1.Pair = cloud2;
 				cloud2.Pair = cloud1;
 
-				cloud1.SetCloud(num, CheckClouds);
-				cloud2.SetCloud(num, CheckClouds);
+				cloud1.SetCloud(number, CheckClouds);
+				cloud2.SetCloud(number, CheckClouds);
 			}
 		}
 

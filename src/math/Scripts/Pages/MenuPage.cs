@@ -107,11 +107,11 @@ namespace math.Scripts.Pages
 			// The first element of the reward activity decides the route: above zero goes straight
 			// to the game menu; otherwise the puzzle selection page opens first, with a callback
 			// that then goes to the game menu.
-			var raward = OptionsProvider.GetCurrentRewardActivity();
+			var rewardActivity = OptionsProvider.GetCurrentRewardActivity();
 
-			var is_playing = raward[0] > 0;
+			var isPlaying = rewardActivity[0] > 0;
 
-			if (is_playing)
+			if (isPlaying)
 			{
 				EntryPointBase.NavigationController.NavitageTo(GameMenuPage);
 			}

@@ -34,10 +34,10 @@ namespace math.Scripts.TasksManagers {
 		public override List<int> GetBalloonsNumbers(int index) {
 			// Holds the wrong answers plus the correct one, so the correct answer is never missing
 			// from the balloons.
-			var tmp = new List<int>(Tasks[index].IncorrectAnswers) {Tasks[index].CorrectAnswer};
+			var numbers = new List<int>(Tasks[index].IncorrectAnswers) {Tasks[index].CorrectAnswer};
 			// Shuffled so the correct answer does not always end up last.
-			tmp.Shuffle();
-			return tmp;
+			numbers.Shuffle();
+			return numbers;
 		}
 
 		public override void SetNavigationButtons(GameObject[] navigationButtons, Scene scene, Position homeButtonPosition = Position.LeftTop) {

@@ -77,7 +77,7 @@ namespace math.Scripts.Pages.FindMax
                 Destroy(_balloonAnimationStoryboard);
 
             _balloonAnimationStoryboard = gameObject.AddComponent<Storyboard>();
-            var baloonAnimation = new DoubleAnimation
+            var balloonAnimation = new DoubleAnimation
             {
                 RepeatForever = repeat,
                 AutoReverse = autoReverse,
@@ -87,13 +87,13 @@ namespace math.Scripts.Pages.FindMax
                 BeginTime = TimeSpan.FromMilliseconds(waitForBegin ? UnityEngine.Random.Range(_waitDuration.Milliseconds, 0) : 0),
                 EasingFunction = new PowerEase{EasingMode = EasingFunction.EasingMode.EaseInOut, Power = 2}
             };
-            baloonAnimation.Tick += value =>
+            balloonAnimation.Tick += value =>
             {
                 // Only y is animated. The x set when the balloon was created is kept.
                 tr.localPosition = new Vector2(tr.localPosition.x, (float) value);
 
             };
-            _balloonAnimationStoryboard.Children.Add(baloonAnimation);
+            _balloonAnimationStoryboard.Children.Add(balloonAnimation);
             _balloonAnimationStoryboard.Completed += (sender, args) =>
             {
                 _balloonAnimationStoryboard.Stop();

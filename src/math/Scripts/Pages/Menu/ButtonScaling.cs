@@ -16,7 +16,7 @@ namespace math.Scripts.Pages.Menu
 
 		private Storyboard _animatingStoryboard;
 
-		#region Implementation of IoBehaviour
+		#region Implementation of MonoBehaviour
 		/// <summary>
 		/// Awake must capture the scale before any animation changes it, because every later
 		/// OnEnable pulses from this value.

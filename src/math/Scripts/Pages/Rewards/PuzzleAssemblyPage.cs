@@ -384,19 +384,19 @@ namespace math.Scripts.Pages.Rewards
             // the same transform.
             _storyboard = gameObject.AddComponent<Storyboard>();
 
-            var animation1 = new DoubleAnimation
+            var growAnimation = new DoubleAnimation
             {
                 From = 0.3f,
                 To = 1.3f,
                 Duration = time,
                 EasingFunction = new BackEase { EasingMode = EasingMode.EaseIn }
             };
-            animation1.Tick += scale =>
+            growAnimation.Tick += scale =>
             {
                 targetTransform.localScale = Vector2.one * (float)scale;
             };
 
-            var animation2 = new DoubleAnimation
+            var shrinkAnimation = new DoubleAnimation
             {
                 From = 1.3f,
                 To = 1f,
@@ -404,15 +404,15 @@ namespace math.Scripts.Pages.Rewards
                 Duration = time + time,
                 EasingFunction = new ElasticEase { EasingMode = EasingMode.EaseOut }
             };
-            animation2.Tick += scale =>
+            shrinkAnimation.Tick += scale =>
             {
                 // Keeps the drag bounds matched to the piece's scale while it is changing.
                 PuzzleObject.UpdateBorderRectangle();
                 targetTransform.localScale = Vector2.one * (float)scale;
             };
 
-            _storyboard.Children.Add(animation1);
-            _storyboard.Children.Add(animation2);
+            _storyboard.Children.Add(growAnimation);
+            _storyboard.Children.Add(shrinkAnimation);
             _storyboard.Begin();
             targetTransform.gameObject.SetActive(true);
         }

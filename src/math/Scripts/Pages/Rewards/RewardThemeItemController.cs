@@ -52,33 +52,33 @@ namespace math.Scripts.Pages.Rewards
             _storyboard = gameObject.AddComponent<Storyboard>();
             // Grows the scale from 1 to 1.3 over 0.5 s. The back ease-in dips slightly below 1
             // before growing.
-            DoubleAnimation animation = new DoubleAnimation
+            DoubleAnimation growAnimation = new DoubleAnimation
                                             {
                                                 From = 1f,
                                                 To = 1.3f,
                                                 Duration = duration,
                                                 EasingFunction = new BackEase {EasingMode = EasingMode.EaseIn}
                                             };
-            animation.Tick += scale =>
+            growAnimation.Tick += scale =>
                                   {
                                       targetTransform.localScale = Vector2.one * (float) scale;
                                   };
 
             // Shrinks the scale from 1.3 back to 1 over the same 0.5 s.
-            DoubleAnimation animation2 = new DoubleAnimation
+            DoubleAnimation shrinkAnimation = new DoubleAnimation
                                              {
                                                  From = 1.3f,
                                                  To = 1f,
                                                  BeginTime = -duration,
                                                  Duration = duration
                                              };
-            animation2.Tick += scale =>
+            shrinkAnimation.Tick += scale =>
                                    {
                                        targetTransform.localScale = Vector2.one * (float) scale;
                                    };
 
-            _storyboard.Children.Add(animation);
-            _storyboard.Children.Add(animation2);
+            _storyboard.Children.Add(growAnimation);
+            _storyboard.Children.Add(shrinkAnimation);
             // Swaps back to the real background before notifying the caller.
             _storyboard.Completed += (sender, args) =>
                                         {

@@ -31,8 +31,8 @@ namespace math.Scripts.Pages.Settings
         private const string AppLanguageName = "AppLanguage";
         public string AppLanguageDefault = "DefaultValue";
 
-        private const string LanguageName = "NumbersLanguage";
-        private readonly string LanguageDefault = "DefaultValue";
+        private const string NumbersLanguageName = "NumbersLanguage";
+        private readonly string NumbersLanguageDefault = "DefaultValue";
 
         private const string FindMatchSizeName = "FindMatchSize";
         private const EnumFindMatchSize FindMatchSizeDefault = EnumFindMatchSize.Size3X2;
@@ -56,11 +56,11 @@ namespace math.Scripts.Pages.Settings
         {
             get
             {
-                return (string) GetValueOrDefault(LanguageName, LanguageDefault);
+                return (string) GetValueOrDefault(NumbersLanguageName, NumbersLanguageDefault);
             }
             set
             {
-                Save(LanguageName, value);
+                Save(NumbersLanguageName, value);
             }
         }
 
@@ -202,8 +202,8 @@ namespace math.Scripts.Pages.Settings
         public static List<int> GetCurrentRewardActivity()
         {
             int number;
-            string str = Application.AppOptions.CurrentRewardIndex;
-            return str.Split(';').Select(s => int.TryParse(s, out number) ? number : -1).ToList();
+            string activityString = Application.AppOptions.CurrentRewardIndex;
+            return activityString.Split(';').Select(s => int.TryParse(s, out number) ? number : -1).ToList();
         }
 
         /// <summary>

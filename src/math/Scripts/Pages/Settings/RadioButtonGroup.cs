@@ -85,7 +85,7 @@ namespace math.Scripts.Pages.Settings
 
             // Height is the sum of all child collider heights and width the widest one, so the
             // background fits the stacked list.
-            float firstChildHeight = 0, maxWidth = 0;
+            float totalHeight = 0, maxWidth = 0;
             for (int i = 0; i < ContentList.gameObject.transform.childCount; i++)
             {
                 Transform child = ContentList.gameObject.transform.GetChild(i);
@@ -95,7 +95,7 @@ namespace math.Scripts.Pages.Settings
                 BoxCollider boxCollider = child.GetComponent<BoxCollider>();
                 if (boxCollider != null)
                 {
-                    firstChildHeight += boxCollider.size.y;
+                    totalHeight += boxCollider.size.y;
                     float width = boxCollider.size.x;
                     if (width > maxWidth)
                     {
@@ -104,7 +104,7 @@ namespace math.Scripts.Pages.Settings
                 }
             }
 
-            SetSize(new Vector3(maxWidth, firstChildHeight));
+            SetSize(new Vector3(maxWidth, totalHeight));
             ContentList.OnReposition();
         }
 
