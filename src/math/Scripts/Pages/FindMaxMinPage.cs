@@ -74,7 +74,7 @@ namespace math.Scripts.Pages
         {
             base.OnNavigatedToCompleted();
 
-            var soundName = _findMaxMinType == FindMaxMinType.max ? "findlargest" : "findsmallest";
+            var soundName = _findMaxMinType == FindMaxMinType.max ? MediaPlayer.FindLargest : MediaPlayer.FindSmallest;
             var completeSoundName = Application.AppMediaPlayer.PlayLocalizedSound(soundName, IntroDelayVo);
             var introDuration = Application.AppMediaPlayer.GetSoundDuration(completeSoundName).TotalSeconds;
             // Taps are ignored until the intro delay plus the prompt's length have passed.
@@ -89,7 +89,7 @@ namespace math.Scripts.Pages
 
         protected void RepeatTask()
         {
-            var soundName = _findMaxMinType == FindMaxMinType.max ? "findlargest" : "findsmallest";
+            var soundName = _findMaxMinType == FindMaxMinType.max ? MediaPlayer.FindLargest : MediaPlayer.FindSmallest;
             var completeSoundName = Application.AppMediaPlayer.PlayLocalizedSound(soundName, 0);
             LockAndUnlockRepeatButton(0, completeSoundName);
         }

@@ -168,7 +168,7 @@ namespace math.Scripts.Pages
                 // a true argument; the scale animation below runs either way.
                 if (this._needToAnimateActivity && newItems.Count > 0)
                 {
-                    Application.AppMediaPlayer.PlaySoundEffect("AchievementCompleted", true);
+                    Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.AchievementCompleted, true);
                 }
 
                 foreach (var index in newItems.Where(index => index >= 0))

@@ -72,7 +72,7 @@ namespace math.Scripts.Pages
 		{
 			base.OnNavigatedTo(arg);
 
-			Application.AppMediaPlayer.PlayLocalizedSound("findmatch");
+			Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.FindMatch);
 
 			FlurryAgent.Instance.logEvent("MemoryActivity");
 

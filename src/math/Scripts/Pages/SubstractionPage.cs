@@ -59,7 +59,7 @@ namespace math.Scripts.Pages
 
         protected override string AssignmentSound
         {
-            get { return "findsolution"; }
+            get { return MediaPlayer.FindSolution; }
         }
 
         protected override void InitGame()
@@ -91,7 +91,7 @@ namespace math.Scripts.Pages
             yield return new WaitForSeconds(1.0f);
             if (MathGameTasksManager.FormulaPart2 != 0)
             {
-                Application.AppMediaPlayer.PlaySoundEffect("bite_into_apple", false);
+                Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.BiteIntoApple, false);
             }
 
             // Marks apples from the end of the list backwards, FormulaPart2 of them.

@@ -27,7 +27,7 @@ namespace math.Scripts.Pages.FindSolution
                 // other flowers just fade.
                 if (Index >= 1 && Index <= EnSoundsCount)
                 {
-                    Application.AppMediaPlayer.PlayLocalizedSound("en_" + Index,0);
+                    Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.NumbersPrefix + Index,0);
                 }
                 
                 if (_storyboard != null)

@@ -119,7 +119,7 @@ namespace math.Scripts.Pages.Rewards
             // Drops the page below this one from the navigation stack, so going back skips it.
             Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.Pages.RemoveAt(Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex - 1);
             Assets.CyneTec.Unity3D.NGUI.Pages.NavigationController.CurrentPageIndex--;
-            Application.AppMediaPlayer.PlaySoundEffect("PuzzleAppear", true);
+            Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.PuzzleAppear, true);
             AnimateObject(PuzzleObject.CashedTransform);
         }
 
@@ -319,7 +319,7 @@ namespace math.Scripts.Pages.Rewards
                 _currentPuzzleTextures[CurrentPuzzleIndex].gameObject.SetActive(true);
                 SaveReward(CurrentPuzzleIndex);
                 ResetPuzzle();
-                Application.AppMediaPlayer.PlaySoundEffect("PuzzleSnap", true);
+                Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.PuzzleSnap, true);
                 ButtonNextSprite.enabled = true;
                 ButtonNext.enabled = true;
                 StartCoroutine(WaitActionTutorial());
@@ -339,7 +339,7 @@ namespace math.Scripts.Pages.Rewards
             yield return new WaitForSeconds(0.4f);
             if (isComplete)
             {
-                Application.AppMediaPlayer.PlaySoundEffect("PuzzleCollected", true);
+                Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.PuzzleCollected, true);
             }
             // Repeats the tap hint on the next button up to 30 times, first after 2 s and then
             // every 5 s plus the length the callback returns.
