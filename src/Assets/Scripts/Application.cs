@@ -1,4 +1,3 @@
-using Assets.Scripts;
 using Assets.Scripts.Localizer;
 using Assets.Scripts.Pages.Settings;
 

@@ -87,7 +87,7 @@ namespace Assets.Scripts.Pages {
 
 			// Each tree has ten slots. A used slot is removed, so no two fruits share a position.
 			// FormulaPart1 must be at most ten.
-			var treePositions = new List<Vector2>
+			var applesPositions = new List<Vector2>
 			{
 				new Vector2(-879, 42),
 				new Vector2(-777, 207),
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Pages {
 				new Vector2(-397, -1)
 			};
 
-			var treePositions2 = new List<Vector2>
+			var pearsPositions = new List<Vector2>
 			{
 				new Vector2(-16, -26),
 				new Vector2(128, 61),
@@ -124,16 +124,16 @@ namespace Assets.Scripts.Pages {
 					Items.Add(item.transform);
 					Items[i].parent = ItemsParent;
 					Items[i].localScale = _itemsScale;
-					var random = Random.Range(0, treePositions.Count);
-					Items[i].localPosition = treePositions[random];
-					treePositions.RemoveAt(random);
+					var index = Random.Range(0, applesPositions.Count);
+					Items[i].localPosition = applesPositions[index];
+					applesPositions.RemoveAt(index);
 				}
 			}
 
 			for (int i = FormulaPart1; i < (FormulaPart1 + FormulaPart2); i++) {
 				// Pears stop when the ten slots run out. Any extra count in FormulaPart2 is
 				// skipped, so fewer pears appear.
-				if (treePositions2.Count > 0)
+				if (pearsPositions.Count > 0)
 				{
 					var item = Instantiate(miniPearGO) as GameObject;
 					if (item != null)
@@ -141,9 +141,9 @@ namespace Assets.Scripts.Pages {
 						Items.Add(item.transform);
 						Items[i].parent = ItemsParent;
 						Items[i].localScale = _itemsScale;
-						var random = Random.Range(0, treePositions2.Count);
-						Items[i].localPosition = treePositions2[random];
-						treePositions2.RemoveAt(random);
+						var index = Random.Range(0, pearsPositions.Count);
+						Items[i].localPosition = pearsPositions[index];
+						pearsPositions.RemoveAt(index);
 					}
 				}
 			}

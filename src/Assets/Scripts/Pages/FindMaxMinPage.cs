@@ -68,7 +68,7 @@ namespace Assets.Scripts.Pages
 
 			base.OnNavigatedTo(arg);
 			FlurryAgent.Instance.logEvent(_gameType == GameType.Max ? "ChooseMaxNumberActivity" : "ChooseMinNumberActivity");
-			Application.AppMediaPlayer.PlayLocalizedSound(_gameType == GameType.Max ? "findlargest" : "findsmallest");
+			Application.AppMediaPlayer.PlayLocalizedSound(_gameType == GameType.Max ? MediaPlayer.FindLargest : MediaPlayer.FindSmallest);
 		}
 
 		public override void OnNavigatedToCompleted()
@@ -179,17 +179,16 @@ namespace Assets.Scripts.Pages
 			// Ignores further taps once the round is won, until ShowBalloons resets the flag.
 			if (_correctAnswerTapped) return;
 
-			// Despite its name, TappedCorrectBalloon returns true for a wrong tap, which sinks
-			// that balloon.
-			if (TappedCorrectBalloon(number))
+			// A wrong tap sinks that balloon.
+			if (TappedIncorrectBalloon(number))
 			{
-				Application.AppMediaPlayer.PlayLocalizedSound("incorrect" + Random.Range(1, IncorrectSoundsMax));
+				Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.Incorrect + Random.Range(1, IncorrectSoundsMax));
 				balloon.MoveDown(balloon.transform.localPosition.y, _wrongPoint, _moveDownQuick, false, null);
 				return;
 			}
 
 			_correctAnswerTapped = true;
-			Application.AppMediaPlayer.PlayLocalizedSound("correct" + Random.Range(1, 11));
+			Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.Correct + Random.Range(1, MediaPlayer.CorrectSoundsCount));
 			_score++;
 			ProgressBarController.FillProgress(_score, true);
 			if (_score >= ScoreToWin)
@@ -209,7 +208,7 @@ namespace Assets.Scripts.Pages
 				}
 		}
 
-		private bool TappedCorrectBalloon(int number)
+		private bool TappedIncorrectBalloon(int number)
 		{
 			var maxNumber = _numbersList[0];
 			for (var i = 1; i < _numbersList.Count; i++) if (_numbersList[i] > maxNumber) maxNumber = _numbersList[i];

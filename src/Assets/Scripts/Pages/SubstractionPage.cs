@@ -38,7 +38,7 @@ namespace Assets.Scripts.Pages
         {
             base.OnNavigatedTo(arg);
             FlurryAgent.Instance.logEvent("SubtractionActivity");
-            Application.AppMediaPlayer.PlayLocalizedSound("findsolution");
+            Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.FindSolution);
             // The score is reset every time the page is opened; settings changes call InitGame
             // directly and keep the score.
             Score = 0;
@@ -83,7 +83,7 @@ namespace Assets.Scripts.Pages
             yield return new WaitForSeconds(1f);
             //Проигрывание звуков откусывания яблока
             if (FormulaPart2 != 0)
-                Application.AppMediaPlayer.PlaySoundEffect("bite_into_apple");
+                Application.AppMediaPlayer.PlaySoundEffect(MediaPlayer.BiteIntoApple);
             //цикл откусываня яблока
             for (int i = ItemsSprites.Count - 1; i >= ItemsSprites.Count - FormulaPart2; i--)
                 ItemsSprites[i].spriteName = EatedAppleName;

@@ -38,16 +38,16 @@ namespace Assets.Scripts.Pages.FindSolution
 			if (_storyboard != null) Destroy(_storyboard);
 			_storyboard = gameObject.AddComponent<Storyboard>();
 
-			float row = Transform.localPosition.y;
+			float from = Transform.localPosition.y;
 			float x = Transform.localPosition.x;
-			float row2 = Transform.localPosition.y + AnimationOffsetY;
+			float to = Transform.localPosition.y + AnimationOffsetY;
 			var animation = new DoubleAnimation
 			{
 				AutoReverse = true,
 				Duration = _animationTime,
 				EasingFunction = new EasingFunction.CubicEase { EasingMode = EasingFunction.EasingMode.EaseOut },
-				From = row,
-				To = row2
+				From = from,
+				To = to
 			};
 			animation.Tick += y => Transform.localPosition = new Vector2(x, (float)y);
 			_storyboard.Children.Add(animation);

@@ -31,12 +31,12 @@ namespace Assets.Scripts.Pages.FindSolution
 			var wordScaleX = availableWidth / Answers.Length;
 			var wordScaleY = availableHeight;
 			// The 0.9 factor shifts the first answer slightly left of its column line.
-			float imgX = -((float)Screen.width) / 2 + colWidth * NumberOffsetXCoef;
+			float startX = -((float)Screen.width) / 2 + colWidth * NumberOffsetXCoef;
 
 			var index = 0;
 			foreach (var controller in Answers)
 			{
-				controller.Transform.localPosition = new Vector3(imgX + (colWidth * index), 0.0f, 0.0f);
+				controller.Transform.localPosition = new Vector3(startX + (colWidth * index), 0.0f, 0.0f);
 				// All answers share one scale derived from the last label's size, fitting it into
 				// 80% of its slot and screen height.
 				controller.Transform.localScale = Vector2.one * Mathf.Min(wordScaleX / Answers[Answers.Length - 1].Text.width * ScreenBorderScaleCoef, wordScaleY / Answers[Answers.Length - 1].Text.height * ScreenBorderScaleCoef);

@@ -25,19 +25,19 @@ namespace Assets.Scripts.Pages.FindSolution
 			if (_isAnimating) return;
 			// Only indices 1 to 20 have number sounds; others animate silently.
 			if (Index >= 1 && Index <= EnSoundsCount)
-				Application.AppMediaPlayer.PlayLocalizedSound("en_" + Index);
+				Application.AppMediaPlayer.PlayLocalizedSound(MediaPlayer.NumbersPrefix + Index);
 
 			if (_storyboard != null) Destroy(_storyboard);
 			_storyboard = gameObject.AddComponent<Storyboard>();
 
-			var row1 = FlowerSprite.alpha;
-			var row2 = row1 / 2;
+			var from = FlowerSprite.alpha;
+			var to = from / 2;
 			var animation = new DoubleAnimation
 			{
 				AutoReverse = true,
 				Duration = _flowerAnimationTime,
-				From = row1,
-				To = row2
+				From = from,
+				To = to
 			};
 			animation.Tick += y => FlowerSprite.alpha = (float)y;
 			_storyboard.Children.Add(animation);

@@ -64,7 +64,7 @@ namespace Assets.Scripts.Pages.Settings
                     // One analytics event is logged for max mode; every other game type logs the
                     // min event.
                     FlurryAgent.Instance.logEvent("changed_preferences_in_" +
-                        ((gameType == FindMaxMinPage.GameType.CompareGameMax)
+                        ((gameType == FindMaxMinPage.GameType.Max)
                         ? "ChooseMaxNumberActivity"
                         : "ChooseMinNumberActivity"));
                     ApplicationBase.NavigationController.GoBack();

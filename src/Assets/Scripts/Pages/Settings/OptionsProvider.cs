@@ -155,7 +155,7 @@ namespace Assets.Scripts.Pages.Settings
             var currentValue = GetRewardProgres(index);
             // A null value means nothing is stored yet, so the first write saves the value as
             // given; later writes add to the end unless rewrite is set.
-            if (currentValue != null && rewrite == false)
+            if (currentValue != null && !rewrite)
             {
                 currentValue += value;
             }
@@ -168,8 +168,7 @@ namespace Assets.Scripts.Pages.Settings
             var rewardString = GetRewardProgresName(index);
             // This returns null when the key has never been saved, and SetRewardProgres depends on
             // that.
-            var currentValue = (string)GetValueOrDefault(rewardString, null);
-            return currentValue;
+            return (string)GetValueOrDefault(rewardString, null);
         }
 
         public static List<int> GetCurrentRewardActivity()
@@ -178,8 +177,7 @@ namespace Assets.Scripts.Pages.Settings
             var activityString = Application.AppOptions.CurrentRewardIndex;
             // Entries are separated by ';', so the default "0;" gives [0, -1]. The trailing empty
             // entry, like any text that is not a number, becomes -1.
-            List<int> rewardsList = activityString.Split(new [] { ';' }).Select(s => int.TryParse(s, out value) ? value : -1).ToList();
-            return rewardsList;
+            return activityString.Split(new [] { ';' }).Select(s => int.TryParse(s, out value) ? value : -1).ToList();
         }
 
         public void SetCurrentRewardActivity(int value, bool isIndex)

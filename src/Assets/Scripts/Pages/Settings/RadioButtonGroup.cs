@@ -92,7 +92,7 @@ namespace Assets.Scripts.Pages.Settings
                 }
             }
 
-            float posY = 0;
+            float totalHeight = 0;
             float boxWidth = 0;
             // The height adds up each row's collider height, and the width is the widest collider.
             // Rows without a collider are left out of both.
@@ -103,7 +103,7 @@ namespace Assets.Scripts.Pages.Settings
                 BoxCollider boxCollider = childTransform.GetComponent<BoxCollider>();
                 if (boxCollider != null)
                 {
-                    posY += boxCollider.size.y;
+                    totalHeight += boxCollider.size.y;
                     float boxColliderWidth = boxCollider.size.x;
                     if (boxColliderWidth > boxWidth)
                     {
@@ -111,7 +111,7 @@ namespace Assets.Scripts.Pages.Settings
                     }
                 }
             }
-            SetSize(new Vector3(boxWidth , posY));
+            SetSize(new Vector3(boxWidth , totalHeight));
         }
 
         private void SetSize(Vector3 size)

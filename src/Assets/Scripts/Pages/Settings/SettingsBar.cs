@@ -124,9 +124,9 @@ namespace Assets.Scripts.Pages.Settings
             _buyFullPopUp = NGUITools.AddChild(_cashTransform.parent.gameObject, BuyFullPopUpPrefab);
             if (_buyFullPopUp != null)
             {
-                var prefab = _buyFullPopUp.GetComponent<BuyFullPopUp>();
+                var buyFullPopUp = _buyFullPopUp.GetComponent<BuyFullPopUp>();
                 // Pressing the buy button also closes the settings panel.
-                prefab.ButtonBuyFull.Click += (sender, args) => Close(null);
+                buyFullPopUp.ButtonBuyFull.Click += (sender, args) => Close(null);
             }
         }
         /// <summary>
@@ -172,9 +172,9 @@ namespace Assets.Scripts.Pages.Settings
             // Positions are the panel centre in local x. On a 1200 px wide screen the width is
             // 400, so hidden = 800 (fully off the right edge) and shown = 400 (flush with the
             // right edge).
-            var tmp = SettingsHelper.Background.width/2f;
-            _settingsBarDefaultPosition = Screen.width/2f + tmp;
-            _settingsBarFinishPosition = Screen.width/2f - tmp;
+            var halfBackgroundWidth = SettingsHelper.Background.width/2f;
+            _settingsBarDefaultPosition = Screen.width/2f + halfBackgroundWidth;
+            _settingsBarFinishPosition = Screen.width/2f - halfBackgroundWidth;
         }
         /// <summary>
         /// Анимация открытия-закрытия страницы с настройками

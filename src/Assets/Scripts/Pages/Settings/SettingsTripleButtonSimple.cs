@@ -44,9 +44,9 @@ namespace Assets.Scripts.Pages.Settings
             // Matches a button by comparing its label text with the enum's numeric value, e.g.
             // Balloons3 picks the button labelled "3". ButtonLabels must be in the same order as
             // ButtonSimple.
-            foreach (var button in ButtonLabels)
+            foreach (var label in ButtonLabels)
             {
-                if (button.text == ((int)enumCountBalloons).ToString())
+                if (label.text == ((int)enumCountBalloons).ToString())
                 {
                     _buttonSprites[i].spriteName = _normalSpriteName + PressedString;
                     // The image button's normal sprite is updated as well, so a hover or release
